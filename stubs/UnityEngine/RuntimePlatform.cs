@@ -1,0 +1,14 @@
+// Stand-in for part of the Unity engine (UnityEngine.RuntimePlatform): the platforms the game's code names.
+namespace UnityEngine
+{
+	public enum RuntimePlatform
+	{
+		OSXEditor = 0,
+		OSXPlayer = 1,
+		WindowsPlayer = 2,
+		WindowsEditor = 7,
+		IPhonePlayer = 8,
+		Android = 11,
+		LinuxPlayer = 13
+	}
+}
