@@ -1,0 +1,8 @@
+// Stand-in for NGUI 2.x: UIViewport, which fits a camera's view between two corner transforms (keeps the corners).
+using UnityEngine;
+
+public class UIViewport : MonoBehaviour {
+	public Camera sourceCamera;
+	public Transform topLeft;
+	public Transform bottomRight;
+}
