@@ -179,11 +179,9 @@ public class CHEATER : MonoBehaviour {
 				
 				Debug.Log("CHEAT: Gimme the CASSSSSH!");
 				
-				// Coach and StatStrip are looked up lazily and cached; if none exists in the scene
-				// the calls below throw.
-				if(coach==null){
-					coach=FSSave.GetCoach();
-				}
+				// The coach is looked up each time, as loading the save replaces it. StatStrip is
+				// looked up lazily and cached; if none exists in the scene the calls below throw.
+				coach=FSSave.GetCoach();
 				
 				if (stats == null){
 					stats=(StatStrip)FindObjectOfType(typeof(StatStrip));
@@ -204,9 +202,7 @@ public class CHEATER : MonoBehaviour {
 				
 				Debug.Log("CHEAT: Gimme the CASSSSSH!");
 				
-				if(coach==null){
-					coach=FSSave.GetCoach();
-				}
+				coach=FSSave.GetCoach();
 				
 				if (stats == null){
 					stats=(StatStrip)FindObjectOfType(typeof(StatStrip));
@@ -254,9 +250,7 @@ public class CHEATER : MonoBehaviour {
 			//FANS!
 			if(Input.GetKey(KeyCode.F)&&Input.GetKey(KeyCode.A)&&Input.GetKey(KeyCode.N)&&Input.GetKey(KeyCode.S)){
 				
-				if(coach==null){
-					coach=FSSave.GetCoach();
-				}
+				coach=FSSave.GetCoach();
 				
 				if (stats == null){
 					stats=(StatStrip)FindObjectOfType(typeof(StatStrip));

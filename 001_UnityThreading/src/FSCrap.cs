@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using JsonFx.Json;
 using System;
 using UnityEngine;
 
@@ -72,7 +71,7 @@ public class FSData
     public int tutorialComplete, buildingCount, houseCount, missionCount, missionLevel, simGamesPlayed, levelReached, playsUnlocked;
     /// <summary>
     /// These string fields are separate from the LastSession and LastRewardSession properties.
-    /// ConvertToCrap reads only the properties.
+    /// ConvertToCrap and ConvertFromCrap use only the properties, which hold the saved dates.
     /// </summary>
     public string lastSession, lastRewardSession;
     public int playStreak;
@@ -200,8 +199,46 @@ public class FSData
         }
         return returnList.ToArray();
     }
-    public FSData ConvertFromCrap(){
-        return null;
+    /// <summary>
+    /// The inverse of ConvertToCrap: references are shared, arrays become ArrayLists, and the saved
+    /// UTC session dates are read back as local time.
+    /// </summary>
+    public static FSData ConvertFromCrap(FSCrap crap){
+        FSData data = new FSData() {
+            account = crap.account,
+            buildingCount = crap.buildingCount,
+            coach = crap.coach,
+            gameId = crap.gameId,
+            houseCount = crap.houseCount,
+            levelFirstSeen = crap.levelFirstSeen,
+            levelReached = crap.levelReached,
+            miniGamesAvailable = crap.miniGamesAvailable,
+            missionCount = crap.missionCount,
+            missionLevel = crap.missionLevel,
+            playsUnlocked = crap.playsUnlocked,
+            xmppPassword = crap.xmppPassword,
+            streetBank = crap.streetBank,
+            hsBank = crap.hsBank,
+            collegeBank = crap.collegeBank,
+            proBank = crap.proBank,
+            selectedBall = crap.selectedBall,
+            simGamesPlayed = crap.simGamesPlayed,
+            tutorialComplete = crap.tutorialComplete,
+            versionID = crap.versionID,
+            LastSession = FSUtility.ConvertToLocalTime(crap.lastSession),
+            LastRewardSession = FSUtility.ConvertToLocalTime(crap.lastRewardSession),
+            playStreak = crap.playStreak
+        };
+        data.buildings.AddRange(crap.buildings);
+        data.missions.AddRange(crap.missions);
+        data.players.AddRange(crap.players);
+        data.seenParts.AddRange(crap.seenParts);
+        data.courtParts.AddRange(crap.courtParts);
+        data.unlockedBuildings.AddRange(crap.unlockedBuildings);
+        data.seenBuildings.AddRange(crap.seenBuildings);
+        data.challenges.AddRange(crap.challenges);
+        data.unlockedTrophies.AddRange(crap.unlockedTrophies);
+        return data;
     }
 	/// <summary>
 	/// Save data may hold three levels. It is widened to four, with the new slot false. An empty

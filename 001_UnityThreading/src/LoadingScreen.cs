@@ -37,7 +37,7 @@ public class LoadingScreen : MonoBehaviour
 			loadingBar = normalLoadBar;
 		}
 		
-		if(Manager_Game.CurrentGameMode == GameModes.STORY){
+		if(Manager_Game.CurrentGameMode == Manager_Game.GameMode.STARTUP){
 			
 			loadingBar.ShowLoadingBar(FSUtility.LoadLevel("CoreGameplay"));
 			
@@ -70,7 +70,7 @@ public class LoadingScreen : MonoBehaviour
 			
 			Debug.Log(waitingLevelLoadName + " - " + Application.GetStreamProgressForLevel(waitingLevelLoadName) + "% - " + Application.CanStreamedLevelBeLoaded(waitingLevelLoadName));
 
-			if(Manager_Game.CurrentGameMode == GameModes.STORY){
+			if(Manager_Game.CurrentGameMode == Manager_Game.GameMode.STARTUP){
 			
 				// Story mode waits until all four streamed levels are available before loading
 				// gameplay.
@@ -80,7 +80,7 @@ public class LoadingScreen : MonoBehaviour
 					Application.CanStreamedLevelBeLoaded("Missions")	)
 				{
 					isAwaitingLoad = false;
-					FSUtility.LoadLevel("CoreGamePlay");
+					FSUtility.LoadLevel("CoreGameplay");
 					
 				}
 				

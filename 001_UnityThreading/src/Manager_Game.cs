@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using GameSparks.Api.Responses;
 
 /// <summary>
 /// Central controller kept across scene loads. Static fields hold the registered managers and game
@@ -62,14 +61,16 @@ public class Manager_Game : Recieves_Callback {
 		MINIGAME,
 		MAINMENU,
 		TROPHYROOM,
-		VIEWINTRO
+		VIEWINTRO,
+		GAME_2K
 	}
 
 	public enum Environment{
 		Street, 
 		HighSchool, 
 		College, 
-		Professional
+		Professional,
+		Tutorial
 	}
 	public static Environment currentEnvironment;
 	/// <summary>
@@ -604,7 +605,7 @@ public class Manager_Game : Recieves_Callback {
 			FSUtility.LoadLevel(minigame);
 			break;
 		case GameMode.ENVIRONMENT:
-			FSUtility.LoadLevel(currentEnvironment.ToString());
+			FSUtility.LoadLevel(GetLevelName(currentEnvironment));
 			break;
 		case GameMode.TROPHYROOM:
 			FSUtility.LoadLevel("TrophyRoom");
@@ -656,6 +657,7 @@ public class Manager_Game : Recieves_Callback {
 			// picker, load the save, and only then let the builder, player and mission managers
 			// react to the loaded environment.
 			firstLoad = false;
+			FSUtility.curLevel = (int)currentEnvironment;
 			Physics.gravity = defaultGravity;
 			gameCamera = (GameCam) FindObjectOfType(typeof(GameCam));
 			SetUpBlendPoints();
@@ -666,6 +668,10 @@ public class Manager_Game : Recieves_Callback {
 			builder.OnEnvironmentLoad();
 			pManager.OnEnvironmentLoad();
 			mManager.OnEnvironmentLoad();
+			// Only now is the environment seen, after its first-visit setup has run; for Street
+			// this also stops the intro from playing at the next start.
+			FSSave.Data.levelFirstSeen[(int)currentEnvironment] = true;
+			FSSave.Save();
 			courtManager = (CourtPlayerManager) FindObjectOfType(typeof(CourtPlayerManager));
 			// && binds tighter than ||. With standaloneCourt true, this line runs even when
 			// courtManager is null.

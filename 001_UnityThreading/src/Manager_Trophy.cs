@@ -58,7 +58,7 @@ public class Manager_Trophy : MonoBehaviour
 		
 		
 		//Loops through active trophies and activates proper trophy
-		string[] trophyIds = FSSave.Data.unlockedTrophies.ToArray();
+		string[] trophyIds = (string[])FSSave.Data.unlockedTrophies.ToArray(typeof(string));
 		// Each saved ID must match a TrophyIDs name and a trophy present in the scene, or the
 		// lookup or Enum.Parse throws.
 		for(int i = 0; i < trophyIds.Length; ++i)

@@ -210,6 +210,7 @@ public class Manager_UI : MonoBehaviour
 				element.DisplayUIElement(false);
 			}
 		}
+		lastElementSet = temp.ToArray();
 	}
 	
 	/// <summary>
@@ -368,7 +369,7 @@ public class Manager_UI : MonoBehaviour
 	
 	
 	//notificationtype, title, text, icon, choices, choice1, choice2, choice3, choice4, sender
-	public void DisplayDialog(DialogBox.Actor actor, string messageText, string buttonTitle, Recieves_Callback sender)
+	public void DisplayDialog(DialogBox.Actor actor, string messageText, string buttonTitle, Recieves_Callback sender = null)
 	{
 		// The request is queued while another notification is up or display is blocked. Otherwise
 		// it is shown at once. Every DisplayDialog overload below follows this same rule.
@@ -466,7 +467,7 @@ public class Manager_UI : MonoBehaviour
 		DisplayNotification(notificationType.DIALOGBOX_PLAIN, title, messageText, icon, 2, choice1, choice2, null, null, null, sender, null, DialogBox.Actor.CITY_PLANNER);
 	}
 	
-	public void DisplayDialog(string title, string messageText, string icon, string buttonTitle, Recieves_Callback sender)
+	public void DisplayDialog(string title, string messageText, string icon, string buttonTitle, Recieves_Callback sender = null)
 	{
 		if(isDisplayingNotification || !canDisplayNotificaion)
 		{

@@ -61,7 +61,7 @@ public class MenuChallenge_SelectPanel : MonoBehaviour
 		{
 			Manager_Game.instance.ChallengeID = friendAccount;
 			Manager_Game.instance.currentChallenge = recievedChallenge;
-			MenuMinigames mg = (MenuMinigames)Manager_UI.GetUIElement(UI_ElementTypes.MENU_MINIGAMES)[0];
+			MenuMinigames mg = (MenuMinigames)Manager_UI.GetUIElement(UI_Element.UI_ElementTypes.MENU_MINIGAMES)[0];
 			Manager_Game.instance.minigameMode = Manager_Game.MinigameMode.RECEIVING_CHALLENGE;
 			mg.selectionType = MenuMinigames.MinigameSelection.NORMAL;
 			mg.SetMinigame((int)System.Enum.Parse(typeof(Minigame.MinigameType), recievedChallenge.challenge_Name));

@@ -1,0 +1,27 @@
+/// <summary>
+/// Player actions that stay locked until the missions teach them. Demolishing and the court menu
+/// start locked; Manager_Mission unlocks them from mission progress, and the tutorial as it goes.
+/// </summary>
+public static class UserActionLock {
+
+	public enum UserAction {
+		DESTROY,
+		OPEN_BUILDER,
+		OPEN_MENUCOURT,
+		OPEN_ROSTER,
+		REPAIR
+	}
+
+	private static bool[] locked = { true, false, true, false, false };
+
+	/// <summary>
+	/// True when the action is allowed.
+	/// </summary>
+	public static bool CheckAction(UserAction a){
+		return !locked[(int)a];
+	}
+
+	public static void UnlockAction(UserAction a){
+		locked[(int)a] = false;
+	}
+}
