@@ -288,6 +288,7 @@ public class Builder : MonoBehaviour
 				}
                 currentBuilding.DestroyBuidling();
 				Destroy(currentBuilding.gameObject);
+				FSSave.Save();
 			}
 		}
 		
@@ -524,15 +525,16 @@ public class Builder : MonoBehaviour
 					    if (!unlockedBuildings.Contains(iB)){ // is not already unlocked
 		                    switch (FSUtility.curLevel)
 							{
-								case (int) Manager_Game.Environments.HIGH_SCHOOL:
+								case (int) Manager_Game.Environment.Street: // the city of the "HighSchool" scene
+								case (int) Manager_Game.Environment.HighSchool:
 									// continue skips to the next prefab, leaving it out of the
 									// unlocked list.
 									if(!iB.availableHighSchool){continue;}
 									break;
-								case (int) Manager_Game.Environments.COLLEGE:
+								case (int) Manager_Game.Environment.College:
 									if(!iB.availableCollege){continue;}
 									break;
-								case (int) Manager_Game.Environments.PRO:
+								case (int) Manager_Game.Environment.Professional:
 									if(!iB.availablePro){continue;}
 									break;
 								default:

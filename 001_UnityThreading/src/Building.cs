@@ -104,7 +104,9 @@ public class Building : MonoBehaviour
         MAX,
         HALL_OF_FAME,
         HARDWARE_STORE,
-        MEMORABILIA
+        MEMORABILIA,
+        SHOP,
+        NONE
     }
     #endregion
 
@@ -149,6 +151,7 @@ public class Building : MonoBehaviour
     public BuildingState buildingState = BuildingState.DEFAULT;
 
     public int buildingCurrency;
+    public static class Currency { public const int COINS = 0, CASH = 1; } // values of buildingCurrency
     public int overrideRushCost;
 
     public int[] upgradeRevenue;
@@ -844,10 +847,9 @@ public class Building : MonoBehaviour
         {
             // Used when no upgrade is possible, this always resets the building to DEFAULT, even
             // for one already upgraded.
-            Manager_Game.mManager.SendMissionEvent(Mission.MissionType.CITY_REPAIR, this);
-
             this.buildingState = BuildingState.DEFAULT;
             myData.buildingState = (int)BuildingState.DEFAULT;
+            Manager_Game.mManager.SendMissionEvent(Mission.MissionType.CITY_REPAIR, this);
             GoogleAnalytics.LogEvent(GoogleAnalytics.eventCatagories.BUILDING, "REPAIRED Buidling", buildingType.ToString(), 1);
 
             UpdateMaterial();

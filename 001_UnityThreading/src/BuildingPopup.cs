@@ -89,9 +89,10 @@ public class BuildingPopup : UI_Element {
 	
 	public void HitRush() {
 		Debug.Log ("spending some cash");
-		// Unlike BuildingInfo, this rushes with no dialog and spends no cash here. It silently
-		// does nothing when cash is short or rushLock is set.
+		// Unlike BuildingInfo, this rushes with no dialog. It silently does nothing when cash is
+		// short or rushLock is set.
 		if (FSSave.GetCoach().GetCash() >= curBuilding.GetRushCost() && !rushLock) {
+			FSSave.GetCoach().SpendCash(curBuilding.GetRushCost());
 			curBuilding.Rush();
 			((StatStrip)FindObjectOfType(typeof(StatStrip))).RefreshValues();
 			FSSave.Save();

@@ -106,6 +106,8 @@ public class GameplayMission : Mission {
 			{
 				willActivateAt = FSUtility.ConvertToLocalTime(myData.expiredAt).AddHours(this.reactivateTime);
 			}
+			isActive = m.active;
+			isComplete = m.completed;
 		}
 		else
 		{

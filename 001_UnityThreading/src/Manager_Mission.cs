@@ -209,11 +209,10 @@ public class Manager_Mission : MonoBehaviour {
 			{
 				foreach(Building b in m.unlock_Buidling)
 				{
-					// Keys are the Building object's hash code, while DoUnlocks keys by the hash
-					// of buildingName.
-					if(!FSSave.CheckUnlockedBuilding(b.GetHashCode()))
+					// Keyed by the hash of buildingName, as DoUnlocks and every reader key them.
+					if(!FSSave.CheckUnlockedBuilding(b.buildingName.GetHashCode()))
 					{
-						FSSave.AddUnlockedBuilding(b.GetHashCode());
+						FSSave.AddUnlockedBuilding(b.buildingName.GetHashCode());
 						newUnlock = true;
 					}
 				}
@@ -305,7 +304,7 @@ public class Manager_Mission : MonoBehaviour {
 	/// </summary>
 	/// <param name="mType">MissionType event is targeting</param>
 	/// <param name="data">Data to send to all missions listening</param>
-	public void SendMissionEvent( Mission.MissionType mType, System.Object data)
+	public void SendMissionEvent( Mission.MissionType mType, System.Object data = null)
 	{
 		// Only active missions of the current environment hear events; missions elsewhere do not
 		// progress.
@@ -331,6 +330,7 @@ public class Manager_Mission : MonoBehaviour {
 	
 	public void CompleteMission(Mission m)
 	{
+		m.MissionComplete();
 	}
 	
 	public void ShowMissionCompletion()

@@ -304,7 +304,7 @@ public class MenuBuilder : MenuBase
 		
 		// Enum names map to titles by swapping underscores for spaces; this category gets its
 		// ampersand title spelled out instead.
-		if(category != ((int)Building.BuildingCategory.PARKS_AND_RECREATION))
+		if(category != ((int)Building.BuildingCategory.PARKS_REC))
 		{
 			subMenuTitle.text = ((Building.BuildingCategory)category).ToString().Replace('_', ' ');
 		}

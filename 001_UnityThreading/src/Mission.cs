@@ -254,10 +254,10 @@ public abstract class Mission : Recieves_Callback {
 		{
 			if(myData.active == false || this.isActive == false)
 			{
-				if(myData.completed == true || this.isComplete == true)
+				if(myData.completed == true || this.isComplete == true || myData.expired)
 				{
-					// Reactivation needs a completed mission that is repeatable and whose
-					// willActivateAt has passed.
+					// Reactivation needs a completed or expired mission that is repeatable and
+					// whose willActivateAt has passed.
 					if(this.repeatable)
 					{
 						if(System.DateTime.Now.CompareTo(this.willActivateAt)>0)
@@ -418,7 +418,7 @@ public abstract class Mission : Recieves_Callback {
 			}
 			else
 			{
-				mData = myData;
+				FSSave.Data.missions[FSSave.Data.missions.IndexOf(mData)] = myData;
 			}
 		}
 		
@@ -483,7 +483,7 @@ public abstract class Mission : Recieves_Callback {
 		m.expired = true;
 		m.completed = true;
 		m.active = false;
-		m.expiredAt = System.DateTime.Now;
+		m.expiredAt = FSUtility.ConvertToUTCTime(System.DateTime.Now);
 		myData = m;
 		FSSave.Save();
 		
@@ -554,6 +554,11 @@ public abstract class Mission : Recieves_Callback {
 		// Clearing completed leaves an expired mission open to repeat rather than counted as done.
 		myData.completed = false; // in order to repeat mission
 		myData.expiredAt = FSUtility.ConvertToUTCTime(System.DateTime.Now);
+		// Inactive, so Update stops expiring it and waits for willActivateAt instead.
+		myData.active = false;
+		isActive = false;
+		mManager.SortActiveMissions();
+		((MenuWorld)Manager_UI.GetUIElement(UI_Element.UI_ElementTypes.MENU_WORLD)[0]).UpdateMissionNumber();
 		FSSave.Save();
 	}
 	

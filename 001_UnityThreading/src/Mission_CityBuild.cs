@@ -62,7 +62,7 @@ public class Mission_CityBuild : Mission
 			Building building = (Building)data;
 			// When construction starts, only the behavior runs. Progress is counted only when the
 			// event arrives with the building in some other state.
-			if(OnConstructionBehavior != null && building.buildingState == Building.BuildingState.CONSTRUCTING)
+			if(OnConstructionBehavior != null && building.buildingState == Building.BuildingState.CONSTRUCTION)
 			{
 				// With no types listed, every construction start runs the behavior.
 				if(types.Length == 0)
@@ -85,7 +85,7 @@ public class Mission_CityBuild : Mission
 						}
 					}
 				}
-			}else if(building.buildingState != Building.BuildingState.CONSTRUCTING)
+			}else if(building.buildingState != Building.BuildingState.CONSTRUCTION)
 			{
 				Debug.Log("MissionID: "+missionID);
 				// With no types listed, all progress goes into slot 0, and anyHouse narrows that

@@ -191,8 +191,9 @@ public class Mission_Demolish : Mission{
 		int maxVal = 0;
 		int currentVal = 0;
 		
+		// A location based mission counts one per placement ID.
 		for(int i = 0; i < threshold.Length; i++){
-			maxVal+=threshold[i];
+			maxVal+= locationBased ? 1 : threshold[i];
 		}
 		
 		for(int i = 0; i < myData.progress.Length; i++)

@@ -222,8 +222,9 @@ public class Mission_Repair : Mission {
 			}
 			else {
 				Building.BuildingType buildType = building.buildingType;
-				// A building still in disrepair never counts.
-				if(building.buildingState == Building.BuildingState.DISREPAIR) return;
+				// A building still in disrepair never counts, nor one only starting construction
+				// (its CITY_BUILD comes again when it is finished).
+				if(building.buildingState == Building.BuildingState.DISREPAIR || building.buildingState == Building.BuildingState.CONSTRUCTION) return;
 				// With no types, every hit goes into progress[1], and only threshold[0] is really
 				// used as a count.
 				if(types.Length == 0){

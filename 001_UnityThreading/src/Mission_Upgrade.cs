@@ -96,7 +96,7 @@ public class Mission_Upgrade : Mission {
 				if(types.Length == 0){
 					// With no types, every upgrade counts unless anyHouse is set; then only
 					// housing-category buildings count. This uses category, not isHouse.
-					if(!anyHouse || building.category == Building.BuildingCategory.housing){
+					if(!anyHouse || building.category == Building.BuildingCategory.HOUSING){
 						myData.progress[0] = (int)myData.progress[0] + 1;
 					}
 				}
