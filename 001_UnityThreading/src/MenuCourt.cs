@@ -371,13 +371,9 @@ public class MenuCourt : UI_Element {
 
         int i;
 
-        // The scan stops at the first null, so a player stored after a slot freed by
-        // RemovePlayerForGame is not seen and can be added twice.
+        // Every slot is checked for the player, since RemovePlayerForGame can free a slot before
+        // others; a new player goes into the first free slot.
         for(i=0; i < currSelectedPlayers.Length; i++) {
-            if(currPlayerComps[i] == null ) {
-                break;
-            }
-
             if(currPlayerComps[i] == player) {
                 repeat = true;
                 break;
@@ -385,7 +381,7 @@ public class MenuCourt : UI_Element {
         }
 
         if(!repeat) {
-            currPlayerComps[i] = player;
+            currPlayerComps[System.Array.IndexOf(currPlayerComps, null)] = player;
             curNumPlayers++;
             
             if(curNumPlayers == numPlayersNeeded) {

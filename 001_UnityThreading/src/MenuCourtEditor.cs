@@ -314,9 +314,8 @@ public class MenuCourtEditor : MenuBase
 		// mission events and the stat refresh.
 		if(!FSSave.DoesOwnPart(partID)) // if not owned, don't send duplicate messages
 		{		
-			// Currency 0 means coins. A coin part the player cannot afford falls through to the
-			// cash check with the same cost, and the failure message names the part's own
-			// currency.
+			// Currency 0 means coins, any other cash; a part is paid only in its own currency,
+			// and the failure message names it.
 			if(ePart.partCurrency == 0 && ePart.partCost <= FSSave.GetCoach().GetCoins()) // if they use coins
 			{
 				FSSave.GetCoach().SpendCoins(ePart.partCost); // spend coins
@@ -330,7 +329,7 @@ public class MenuCourtEditor : MenuBase
 				eItem.SetOwned(true);
                 Manager_Game.mManager.SendMissionEvent(Mission.MissionType.COURT_BUILD_SPECIFC, ePart.partID);
 			}
-			else if(ePart.partCost <= FSSave.GetCoach().GetCash()) // or cash
+			else if(ePart.partCurrency != 0 && ePart.partCost <= FSSave.GetCoach().GetCash()) // or cash
 			{
 				FSSave.GetCoach().SpendCash(ePart.partCost);
 				FSSave.NewCourtPart(partID);

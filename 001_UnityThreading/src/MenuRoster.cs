@@ -202,9 +202,9 @@ public class MenuRoster : MenuBase {
 			}
 		}else if (selectionState == PlayerSelectionState.SIM){
 			if(id >= 0){
-			   // Only AVAILABLE players can be toggled for the simulation; other clicks are
-			   // ignored.
-			   if(FSSave.GetPlayer(id).GetPlayerState() == FSPlayerPracticeable.State.AVAILABLE){
+			   // Only players in the NORMAL state (not practising or injured) can be toggled
+			   // for the simulation; other clicks are ignored.
+			   if(FSSave.GetPlayer(id).GetPlayerState() == FSPlayer.playerStates.NORMAL){
 					MenuCourt courtMenu = (MenuCourt)Manager_UI.GetUIElement(UI_Element.UI_ElementTypes.MENU_COURT)[0];
 					
 					// If AddPlayerForGame refuses, the player is removed instead, so a second

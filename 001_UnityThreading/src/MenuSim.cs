@@ -159,8 +159,8 @@ public class MenuSim : UI_Element {
 		
 		for( int i = 0; i < playbook.PlayListOffense.Count; i++) {
 			curPlay = playbook.PlayListOffense[i];
-			// playId is rewritten to the list position on every open; PurchaseConfirmed and
-			// FSSave.SetPlay depend on it.
+			// playId is rewritten on every open: offence plays take their list position and
+			// defence plays follow after them, so ownership saved by playId tells the two apart.
 			curPlay.playId = i;
 			
 			gridOffense.GridInstances[i].GetComponent<EditorItemPlay>().Setup(tCamOffense.transform, gameObject, curPlay);
@@ -171,7 +171,7 @@ public class MenuSim : UI_Element {
 		
 		for( int i = 0; i < playbook.PlayListDefense.Count; i++) {
 			curPlay = playbook.PlayListDefense[i];
-			curPlay.playId = i;
+			curPlay.playId = playbook.PlayListOffense.Count + i;
 			
 			gridDefense.GridInstances[i].GetComponent<EditorItemPlay>().Setup(tCamDefense.transform, gameObject, curPlay);
 		}
@@ -382,7 +382,7 @@ public class MenuSim : UI_Element {
 		
 		for( int i = 0; i < gridInstances.Length; i++) {
 			editorItemPlay = gridInstances[i].GetComponent<EditorItemPlay>();
-			// Matched by playId, which Open set to each play's list index.
+			// Matched by playId, which Open set for each play.
 			if(editorItemPlay.buttonPlay.playId == purchasePlay.playId){
 				editorItemPlay.SetOwned (true);
 				break;

@@ -83,7 +83,7 @@ public class PlayerPart : MonoBehaviour{
 		{
 			SetPractice();
 		}
-		else if(player.playerState.Equals((int)FSPlayer.State.INJURED))
+		else if(player.playerState.Equals((int)FSPlayer.playerStates.INJURED))
 		{
 			SetInjured();
 		} else if(roster.SelectionState == MenuRoster.PlayerSelectionState.SIM){
