@@ -39,9 +39,9 @@ public class BackboardSpawner : MonoBehaviour
                 {
                     movers[nextMover].SetAndMoveBackboard((GameObject)Instantiate(backboards_Normal));
                 }
-                // Gaps shrink as the round runs: the factor is 0.5 at the start and near 1 at the
-                // end, so a 2 s roll gives 1 s then about 2 s.
-                float nextTime = Random.Range(minTimeInterval, maxTimeInterval) * Mathf.Lerp(1.0f, 0.5f, guiManager.RemainingTime / totalTime);
+                // Gaps shrink as the round runs: the factor is 1 at the start and near 0.5 at the
+                // end, so a 2 s roll gives 2 s then about 1 s.
+                float nextTime = Random.Range(minTimeInterval, maxTimeInterval) * Mathf.Lerp(0.5f, 1.0f, guiManager.RemainingTime / totalTime);
                 Debug.Log("Next time: " + nextTime);
                 yield return new WaitForSeconds(nextTime);
             }

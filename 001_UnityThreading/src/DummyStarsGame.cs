@@ -78,16 +78,19 @@ public class DummyStarsGame : Minigame {
 	public override void OnPause() {
 		base.OnPause();
 
-		if (gameController != null)
+		// Only when the base paused; a second OnPause resumes through OnResume.
+		if (gameController != null && isPaused)
 			gameController.Pause();
 
 		Manager_UI.EnableUIElement(UI_Element.UI_ElementTypes.MINIGAME_PAUSEMENU);
 	}
 
 	public override void OnResume() {
-		base.OnResume();
-
+		// The controller restores the scale it stored at pause, which base.OnPause had already
+		// zeroed, so the base's 1 is set last.
 		if (gameController != null)
 			gameController.Resume();
+
+		base.OnResume();
 	}
 }

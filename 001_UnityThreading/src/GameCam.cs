@@ -165,12 +165,10 @@ public class GameCam : MonoBehaviour {
 	
 	public void BlendToOrigin(float time, bool force)
 	{
-		// Skips a repeat origin blend unless forced; the id is copied afterwards because the blend
-		// goes through the shared manual point.
+		// Skips a repeat origin blend unless forced.
 		if (!force && destination != null && destination.ID == origin.ID)
 			return;
-		BlendToPosition(origin.position, origin.forward, time);
-		destination.ID = origin.ID;
+		BlendToPoint(origin, time);
 	}
 
 	public void BlendToLast(float time){

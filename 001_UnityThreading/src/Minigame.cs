@@ -118,6 +118,9 @@ public abstract class Minigame : Recieves_Callback {
 
 	public virtual void OnMinigameComplete() {
 		GoogleAnalytics.LogEvent(GoogleAnalytics.eventCatagories.MINIGAME, "EXIT MINIGAME", minigameType.ToString(), 1);
+		// Pays, saves and returns to the environment; a standalone scene has no Manager_Game.
+		if (Manager_Game.instance)
+			Manager_Game.instance.OnMinigameComplete(this);
 	}
 
 	/// <summary>

@@ -93,7 +93,7 @@ public class Minigame_LockerMatchup : Minigame {
 		int lockerID = -1;
 		// Each pair needs its own prefab, so itemPrefabs must hold at least half as many entries
 		// as lockers or the retry loop never ends.
-		for (int j = 0; j < lockers.Count; j += 2) {
+		for (int j = 0; j + 1 < lockers.Count; j += 2) {
 			//get new id
 			do {
 				id = Random.Range(0, itemPrefabs.Length);

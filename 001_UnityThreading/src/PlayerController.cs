@@ -848,6 +848,8 @@ public class PlayerController : MonoBehaviour {
 
             after.Endurance = Mathf.Min(100, after.Endurance);
             after.Shooting = Mathf.Min(100, after.Shooting);
+            // The gain that PlayerStatTranslator.ApplyStatUpdates adds to the saved player.
+            after.shooting = after.Shooting;
         }
 
         return after;

@@ -67,6 +67,7 @@ public class PlayerScript : MonoBehaviour {
 		moveTo = new Vector3 (transform.position.x, 0.0f, transform.position.z);
 		
 		if (goal == null) goal = GameObject.Find ("GoalPost/Goal");
+		_goalTarget = goal.transform;
 		
 		apexTimer = 0.0f;
 		

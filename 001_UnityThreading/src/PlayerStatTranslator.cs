@@ -48,6 +48,9 @@ public class PlayerStatTranslator : MonoBehaviour
         fromScene = sceneData.fromScene;
         sceneDataInstance.name = "sceneData";
         menu = (MenuSim)GameObject.FindObjectOfType(typeof(MenuSim));
+        // Arriving with a minigame's results applies their gains.
+        if (loadStats && data != null)
+            ApplyStatUpdates();
 	}
 	
 	// Update is called once per frame

@@ -37,7 +37,7 @@ public class StandaloneCourt : MonoBehaviour
 		Manager_Game.instance.standaloneCourt = true;
 		
 		// Unless we're playing 2K, add the commentators
-		if(Manager_Game.CurrentGameMode != Manager_Game.FSGameMode.GAME_2K) {			
+		if(Manager_Game.CurrentGameMode != Manager_Game.GameMode.GAME_2K) {			
 			// Call 'LevelLoaded' so that way the commentators are added.
 			((MenuWorld)Manager_UI.GetUIElement(UI_Element.UI_ElementTypes.MENU_WORLD)[0]).LevelLoaded();			
 		}

@@ -1,5 +1,5 @@
 using UnityEngine;
-using Manager_Game;
+using static Manager_Game;
 
 /// <summary>
 /// Holds court selection, music, saved player stats, the active power-up and the win and lose

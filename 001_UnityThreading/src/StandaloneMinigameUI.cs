@@ -296,25 +296,95 @@ public class StandaloneMinigameUI : MonoBehaviour
 		OnLoginPressed(true);
 	}
 
+	/// <summary>
+	/// Moves the banked totals into the career save, then returns to the main menu after
+	/// transferDelay.
+	/// </summary>
 	private void OnTransferConfirmPressed()
 	{
+		transferConfirmButton.SetActiveRecursively(false);
+		// Greyed out while the transfer runs, as the main menu's transfer button is.
+		Color color = transferConfirmSprite.color;
+		color.a = 0.5f;
+		transferConfirmSprite.color = color;
+
+		CurrencyTransfer transfer = (CurrencyTransfer)FindObjectOfType( typeof( CurrencyTransfer ) );
+		if (transfer != null)
+		{
+			if (transfer.TotalCoins > 0)
+			{
+				GoogleAnalytics.LogEvent( GoogleAnalytics.eventCatagories.CURRENCY_TRANSFER, "TRANSFER FROM STANDALONE", "COINS", transfer.TotalCoins );
+			}
+			if (transfer.TotalCash > 0)
+			{
+				GoogleAnalytics.LogEvent( GoogleAnalytics.eventCatagories.CURRENCY_TRANSFER, "TRANSFER FROM STANDALONE", "CASH", transfer.TotalCash );
+			}
+			transfer.Collect();
+		}
+		UpdateTotals();
+
+		infoLabel.text = "TRANSFER COMPLETE";
+		transferTimer = transferDelay;
     }
 	
 	private void OnLoginPressed()
 	{
+		OnLoginPressed(false);
 	}
 
+	/// <summary>
+	/// A signed-in player goes straight on to the transfer panel. Otherwise skip (coming from the
+	/// transfer button) waits for the login button, and a press of it signs in.
+	/// </summary>
 	private void OnLoginPressed(bool skip)
 	{
+		if (facebook.isFacebookInit)
+		{
+			OnFacebookLoginSuccessful();
+		}
+		else if (skip)
+		{
+			loginButton.SetActiveRecursively(true);
+			backToMenuButton.SetActiveRecursively(true);
+			infoLabel.text = "LOG IN TO TRANSFER YOUR COINS AND CASH";
+		}
+		else
+		{
+			loginButton.SetActiveRecursively(false);
+			infoLabel.text = "LOGGING IN...";
+			Facebook_EasyFB.login();
+			facebook.isFacebookInit = Facebook_EasyFB.isLoggedIn;
+			if (facebook.isFacebookInit)
+			{
+				OnFacebookLoginSuccessful();
+			}
+			else
+			{
+				OnFacebookLoginFail( "LOGIN FAILED" );
+			}
+		}
 	}
 
 	public void OnFacebookLoginSuccessful()
 	{
+		SelectEndPanel( EndPanels.TRANSFER );
+		loginButton.SetActiveRecursively(false);
+		backToMenuButton.SetActiveRecursively(false);
+		transferConfirmButton.SetActiveRecursively(true);
+		transferConfirmSprite.color = transferBackupColor;
+		infoLabel.text = "TRANSFER YOUR COINS AND CASH";
+		UpdateTotals();
 	}
 
+	/// <summary>
+	/// Back on the login panel with the reason, to try again or go back to the menu.
+	/// </summary>
 	public void OnFacebookLoginFail( string error )
 	{
-
+		SelectEndPanel( EndPanels.LOGIN );
+		loginButton.SetActiveRecursively(true);
+		backToMenuButton.SetActiveRecursively(true);
+		infoLabel.text = error;
 	}
 
 	private void SetupInfoPanel()
@@ -395,9 +465,24 @@ public class StandaloneMinigameUI : MonoBehaviour
         Manager_Challenges.instance.NewChallenge( SceneData_Account.account_static, Manager_Game.StandaloneChallengeName, currentGame.GetScore() );
     }
 
+    /// <summary>
+    /// Downloads the picture into its own copy of the material and scales the width to the image's
+    /// aspect. A player with no picture keeps the default.
+    /// </summary>
     public IEnumerator LoadImage( string url, UITexture targetTexture )
     {
-        yield break;
+        if (string.IsNullOrEmpty( url ))
+        {
+            yield break;
+        }
+
+        WWW wwwImage = new WWW( url );
+        yield return wwwImage;
+
+        targetTexture.material = new Material( targetTexture.material );
+        targetTexture.material.mainTexture = wwwImage.texture;
+        float aspect = (float)targetTexture.material.mainTexture.width / (float)targetTexture.material.mainTexture.height;
+        targetTexture.transform.localScale = new Vector3( iconWidth * aspect, iconHeight, 1 );
     }
 
     private void ShowEnd()
@@ -423,11 +508,43 @@ public class StandaloneMinigameUI : MonoBehaviour
             coinLabel.text = rewards.Reward_coin.ToString();
         }
 
+        endReward = rewards;
         UpdateTotals();
     }
 
+    // The finished game's reward as shown on the end panel, banked once by UpdateTotals.
+    private Minigame.MinigameReward endReward;
+    private bool rewardBanked;
+
+    /// <summary>
+    /// Adds the finished game's reward to the pending totals that CurrencyTransfer keeps for the
+    /// career, once however often the end panel is shown, saves them and shows them.
+    /// </summary>
     private void UpdateTotals()
     {
+        CurrencyTransfer transfer = (CurrencyTransfer)FindObjectOfType( typeof( CurrencyTransfer ) );
+        if (transfer == null)
+        {
+            return;
+        }
+
+        if (endReward != null && !rewardBanked)
+        {
+            rewardBanked = true;
+            transfer.TotalCoins += endReward.Reward_coin;
+            transfer.TotalCash += endReward.Reward_cash;
+            transfer.GamesCounter++;
+            transfer.SaveFile();
+        }
+
+        for (int i = 0; i < totalCoinLabels.Length; i++)
+        {
+            totalCoinLabels[ i ].text = transfer.TotalCoins.ToString();
+        }
+        for (int i = 0; i < totalCashLabels.Length; i++)
+        {
+            totalCashLabels[ i ].text = transfer.TotalCash.ToString();
+        }
     }
 
     private bool AnyEndActive()

@@ -161,7 +161,7 @@ public class ThreePointMinigameScript : Minigame
 	{
 		Manager_UI.DisableUIElement(UI_Element.UI_ElementTypes.MINIGAME_END);
 		slowMotionCount = 0;
-		// The round starts with 10 seconds. The timer only counts down in MakeXShots and
+		// The round starts with 10 seconds. The timer only counts down in Traditional and
 		// SplashZone modes.
 		timer = 10;
 		
@@ -254,7 +254,7 @@ public class ThreePointMinigameScript : Minigame
 			return;
 
 
-		if (StandaloneGameManager.Instance.currentMode == LevelManager.GameModes.MakeXShots ||
+		if (StandaloneGameManager.Instance.currentMode == LevelManager.GameModes.Traditional ||
 		    StandaloneGameManager.Instance.currentMode == LevelManager.GameModes.SplashZone)
 		{
 			// The clock only runs while the player stands at the spot. In the editor it can be
@@ -348,6 +348,9 @@ public class ThreePointMinigameScript : Minigame
 
 	public void	MadeShot(int ballScore)
 	{
+		// Perfect by the same threshold the net trigger passes to ShotMade.
+		if( PlayerScript.instance.getLastShotPercent >= 0.965f )
+			perfectShots++;
 		currentStreak++;
 		maxStreak = Mathf.Max(currentStreak, maxStreak);
 	}
@@ -488,12 +491,11 @@ public class ThreePointMinigameScript : Minigame
 	}
 
 	/// <summary>
-	/// Always returns a zero reward. The stat increases set in EndGame live on the reward field
-	/// instead.
+	/// The round's reward: zero until EndGame sets its stat increases.
 	/// </summary>
 	public override MinigameReward GetRewards()
 	{
-		return new MinigameReward(0, 0, 0, 0, 0, 0);
+		return reward;
 	}
 
 	void OpenTutWindow()

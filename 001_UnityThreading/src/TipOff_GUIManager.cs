@@ -52,6 +52,8 @@ public class TipOff_GUIManager : Minigame
     // Use this for initialization
     public override void Start()
     {
+        base.Start();
+
         timeRect = new Rect(Screen.width * .05f, Screen.height * .05f, Screen.width / 4, Screen.height / 10);
         scoreRect = new Rect(Screen.width * .75f, Screen.height * .05f, Screen.width / 4, Screen.height / 10);
 
@@ -62,7 +64,9 @@ public class TipOff_GUIManager : Minigame
 
         roundLabelRect = new Rect(0, 0, Screen.width, Screen.height);
 
-        StartCoroutine(StartRoundCoroutine());
+        // Inside the main game the minigame frame starts the first round through StartMinigame.
+        if (FindObjectOfType(typeof(Manager_Game)) == null)
+            StartMinigame();
     }
 
     void OnGUI()
@@ -124,6 +128,7 @@ public class TipOff_GUIManager : Minigame
         yield return new WaitForSeconds(2f);
         remainingTime = maxRemainingTime;
         timerActive = true;
+        miniGameState = Minigame.miniGameStates.PLAYING;
     }
 
     void EndGame()
@@ -134,7 +139,7 @@ public class TipOff_GUIManager : Minigame
 
     public override void StartMinigame()
     {
-        
+        StartCoroutine(StartRoundCoroutine());
     }
 
     public override int GetScore()
