@@ -100,7 +100,6 @@ public class MenuCash : MenuBase
 	protected override void PressedPanelButton (int id)
 	{
 		Manager_IAP.instance.PurchaseProduct(currencyPacks[id].productID);
-		Manager_Game.mManager.SendMissionEvent(Mission.MissionType.PURCHASE, currencyPacks[id]);
 	}
 	
 	void BuyConfirm()
@@ -116,6 +115,7 @@ public class MenuCash : MenuBase
 	
 	protected override void SetupPanels ()
 	{	
+		currencyPacks = Manager_IAP.instance.GetCurrencyPacks();
 		if(currencyPacks == null || currencyPacks.Length == 0)
 		{
 			return;
