@@ -121,7 +121,8 @@ public class FriendButton : MonoBehaviour
 		}
 		
 		
-		this.gameObject.name = FSSave.Data.account.friends[index].name;
+		if( index >= 0 )
+			this.gameObject.name = FSSave.Data.account.friends[index].name;
 	}
 	
 	public IEnumerator LoadImage( string url, UITexture targetTexture )

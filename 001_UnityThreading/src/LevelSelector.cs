@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using TMPro;
 
 public class LevelSelector : MonoBehaviour 
 {
@@ -35,6 +34,7 @@ public class LevelSelector : MonoBehaviour
 		Destroy(blendPoint.gameObject);
 		
 		cam = (GameCam)FindObjectOfType(typeof(GameCam));
+		bCam = (builderCam)FindObjectOfType(typeof(builderCam));
 		tips = (TipView)FindObjectOfType(typeof(TipView));
 	}
 	

@@ -159,6 +159,7 @@ public class Manager_Challenges : MonoBehaviour
         challenges_sent = new Dictionary<string, Challenge>();
         challenge_by_Recipient = new Dictionary<string, System.Collections.Generic.List<Challenge>>();
         challenge_by_Sender = new Dictionary<string, System.Collections.Generic.List<Challenge>>();
+        LoadChallengesFromSaveFile();
         CheckServer();
     }
 

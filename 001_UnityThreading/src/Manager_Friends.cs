@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using UnityEngine.UI;
-using TMPro;
-using Base.BasketBoyDuo;
 
 public class Manager_Friends : MonoBehaviour
 {

@@ -111,7 +111,7 @@ public class MenuChallenge_Select : UI_Element
 		panels.Clear();
 	}
 	
-	public void PressedCancel()
+	public override void PressedCancel()
 	{
 		DisplayUIElement(false);
 	}

@@ -1,5 +1,4 @@
 using UnityEngine;
-using GameSparks.Api.Responses;
 
 /// <summary>
 /// Challenge menu for one mini-game: lists friends to send a challenge to and received challenges

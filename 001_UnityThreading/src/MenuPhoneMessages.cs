@@ -396,11 +396,12 @@ public class MenuPhoneMessages : UI_Element {
 			}
 		}
 		else{
-			// Challenge items are only created and given drag settings; PhoneMessage Setup is not
-			// called on them here.
 			grid.InstantiateElements(Manager_Challenges.challenges_recieved.Count);
-			for(int i = 0; i<Manager_Challenges.challenges_recieved.Count;i++){
+			int i = 0;
+			foreach(Challenge c in Manager_Challenges.challenges_recieved.Values){
+				grid.GridInstances[i].GetComponent<PhoneMessage>().Setup(c,gameObject,tCam.gameObject,i);
 				grid.GridInstances[i].GetComponent<UIDragCamera>().enabled = minDisplayed < Manager_Challenges.challenges_recieved.Count;
+				i++;
 			}
 		}
 	}
