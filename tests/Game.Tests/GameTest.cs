@@ -1,0 +1,138 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Base of the game's tests: a fresh engine stand-in, fresh statics of the game and the stand-ins,
+/// and a temp folder for the save and PlayerPrefs.
+/// </summary>
+public abstract class GameTest : IDisposable
+{
+	protected readonly string dataPath;
+
+	protected GameTest()
+	{
+		EngineHost.Reset();
+		Statics.Reset();
+		dataPath = Path.Combine(Path.GetTempPath(), "gametest-" + Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(dataPath);
+		EngineHost.PersistentDataPath = dataPath;
+	}
+
+	public virtual void Dispose()
+	{
+		EngineHost.Reset();
+		try { Directory.Delete(dataPath, true); } catch (IOException) { }
+	}
+
+	/// <summary>A new active GameObject with one component.</summary>
+	protected static T Make<T>(string name) where T : Component
+	{
+		return new GameObject(name).AddComponent<T>();
+	}
+
+	/// <summary>A new GameObject under a parent, with one component.</summary>
+	protected static T Child<T>(Component parent, string name) where T : Component
+	{
+		GameObject go = new GameObject(name);
+		go.transform.parent = parent.transform;
+		return go.AddComponent<T>();
+	}
+
+	protected static void Frames(int count)
+	{
+		for (int i = 0; i < count; i++)
+			EngineHost.Step();
+	}
+
+	/// <summary>Sends a message as a button, trigger or animation event would.</summary>
+	protected static void Send(Component target, string message, object value = null)
+	{
+		if (value == null)
+			target.gameObject.SendMessage(message, SendMessageOptions.DontRequireReceiver);
+		else
+			target.gameObject.SendMessage(message, value, SendMessageOptions.DontRequireReceiver);
+	}
+
+	/// <summary>
+	/// Puts every static field of the game and of the stand-ins outside the engine back to the value
+	/// it had when the type was first initialised (collections: empty again), so tests don't see each
+	/// other's managers, saves and registries.
+	/// </summary>
+	static class Statics
+	{
+		class Saved
+		{
+			public FieldInfo field;
+			public object value;
+			public Type collectionType;
+			public ArrayList items;
+		}
+
+		static List<Saved> initial;
+
+		public static void Reset()
+		{
+			if (initial == null)
+				Snapshot();
+			foreach (Saved saved in initial)
+			{
+				object value = saved.value;
+				if (value is Array)
+					value = ((Array)value).Clone();
+				else if (saved.collectionType != null)
+				{
+					value = saved.field.IsInitOnly ? saved.field.GetValue(null) : Activator.CreateInstance(saved.collectionType);
+					if (value is IDictionary)
+					{
+						((IDictionary)value).Clear();
+						foreach (DictionaryEntry item in saved.items) ((IDictionary)value).Add(item.Key, item.Value);
+					}
+					else if (value is IList)
+					{
+						((IList)value).Clear();
+						foreach (object item in saved.items) ((IList)value).Add(item);
+					}
+				}
+				if (!saved.field.IsInitOnly)
+					saved.field.SetValue(null, value);
+			}
+		}
+
+		static void Snapshot()
+		{
+			initial = new List<Saved>();
+			Assembly[] assemblies = { typeof(Manager_Game).Assembly, typeof(UILabel).Assembly };
+			foreach (Assembly assembly in assemblies)
+			{
+				foreach (Type type in assembly.GetTypes())
+				{
+					if (type.IsGenericTypeDefinition || (type.Namespace != null && type.Namespace.StartsWith("UnityEngine")))
+						continue;
+					System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(type.TypeHandle);
+					foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					{
+						if (field.IsLiteral || field.Name.StartsWith("<>"))
+							continue;
+						Saved saved = new Saved { field = field, value = field.GetValue(null) };
+						if (saved.value is IEnumerable && !(saved.value is string) && !(saved.value is Array))
+						{
+							saved.collectionType = saved.value.GetType();
+							saved.items = new ArrayList();
+							if (saved.value is IDictionary)
+								foreach (DictionaryEntry item in (IDictionary)saved.value) saved.items.Add(item);
+							else if (saved.value is IList)
+								saved.items.AddRange((IList)saved.value);
+						}
+						initial.Add(saved);
+					}
+				}
+			}
+		}
+	}
+}
