@@ -86,16 +86,7 @@ namespace UnityEngine
 
 		static void Call(MonoBehaviour mb, MethodInfo m)
 		{
-			if (m == null) return;
-			object result;
-			try {
-				result = m.Invoke(mb, null);
-			} catch (TargetInvocationException e) {
-				Debug.LogException(e.InnerException);
-				return;
-			}
-			IEnumerator routine = result as IEnumerator;
-			if (routine != null && !mb.m_Destroyed) StartCoroutine(mb, routine, m.Name);
+			if (m != null) Invoke(mb, m, null, false);
 		}
 
 		static void Run(Action a)
