@@ -40,6 +40,10 @@ public class LoadBarScript : MonoBehaviour {
 	void Update(){
 		if(operation != null){
 			bar.fillAmount = operation.progress;
+			// A finished load switches the bar off; MinigameUI waits for that before the tutorial.
+			if(operation.isDone){
+				enabled = false;
+			}
 		}else if(scenes != null){
 			float progress = 0;
 			foreach(string scene in scenes){

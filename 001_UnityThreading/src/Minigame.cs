@@ -118,9 +118,14 @@ public abstract class Minigame : Recieves_Callback {
 
 	public virtual void OnMinigameComplete() {
 		GoogleAnalytics.LogEvent(GoogleAnalytics.eventCatagories.MINIGAME, "EXIT MINIGAME", minigameType.ToString(), 1);
-		// Pays, saves and returns to the environment; a standalone scene has no Manager_Game.
-		if (Manager_Game.instance)
+		// Pays, saves and returns to the environment without the minigame's screens, as
+		// MinigameExit leaves them; a standalone scene has no Manager_Game.
+		if (Manager_Game.instance) {
+			Manager_UI.DisableUIElement(UI_Element.UI_ElementTypes.MINIGAME_OPTIONS);
+			Manager_UI.DisableUIElement(UI_Element.UI_ElementTypes.MINIGAME_PAUSEMENU);
+			Manager_UI.DisableUIElement(UI_Element.UI_ElementTypes.MINIGAME_UI);
 			Manager_Game.instance.OnMinigameComplete(this);
+		}
 	}
 
 	/// <summary>
