@@ -139,11 +139,14 @@ public class iTween : MonoBehaviour {
 		}
 	}
 
-	/// <summary>Takes the start values (after the delay) and stops the other tweens of the same kind on this object.</summary>
+	/// <summary>
+	/// Takes the start values (after the delay) and stops the other tweens of the same kind on this
+	/// object; value counters are independent of each other and run side by side.
+	/// </summary>
 	void Begin() {
 		running = true;
 		foreach (iTween other in gameObject.GetComponentsInChildren<iTween>(true)) {
-			if (other != this && other.gameObject == gameObject && other.running && other.kind == kind) other.Finish();
+			if (other != this && other.gameObject == gameObject && other.running && other.kind == kind && kind != Kind.ValueTo) other.Finish();
 		}
 
 		switch (kind) {
