@@ -31,10 +31,7 @@ public class ResultsScreen : MonoBehaviour {
 		// quarter indexes teamGameStats directly: 0 to 3 for a quarter and 4 for the whole game,
 		// as documented above.
 		scoreLabel.text = team.teamGameStats[quarter].points.ToString();
-		// The percentage text is cut to its first two characters, so 47.5 shows "47" and 100 shows
-		// "10".
-		string fgText = (team.teamGameStats[quarter].shotPercent * 100.0f).ToString();
-		fgLabel.text = fgText.Substring(0, Mathf.Min(2, fgText.Length));
+		fgLabel.text = Mathf.FloorToInt(team.teamGameStats[quarter].shotPercent * 100.0f).ToString();
 		tpLabel.text = team.teamGameStats[quarter].threePointers.ToString();
 		rbLabel.text = team.teamGameStats[quarter].rebounds.ToString();
 		stealLabel.text = team.teamGameStats[quarter].steals.ToString();

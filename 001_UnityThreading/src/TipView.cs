@@ -58,9 +58,6 @@ public class TipView : UI_Element {
 		{
 			obj.ShiftOff();
 		}
-		// The object is turned off at once, so Update never runs to switch the camera off after
-		// this.
-		gameObject.SetActiveRecursively(false);
 	}
 
     public void ShowTip(string text) {

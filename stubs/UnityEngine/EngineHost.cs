@@ -56,6 +56,8 @@ namespace UnityEngine
 			s_QuitRequested = false;
 			UnityEngine.Analytics.Analytics.CustomEvents.Clear();
 			UnityEngine.Advertisements.Advertisement.Shown.Clear();
+			AudioListener.volume = 1f;
+			Physics.gravity = new Vector3(0f, -9.81f, 0f);
 		}
 
 		/// <summary>
