@@ -82,7 +82,8 @@ public class CourtAI : MonoBehaviour
 			generate = value;
 		}
 	}
-	private eActions currentAction = eActions.none;
+	// Starts as if a sprint had just ended, so the first choice is rolled (none never moves on).
+	private eActions currentAction = eActions.sprint;
 	private float lastActionTime;
 	private int data;
 	private FSPlayer myPlayer = new FSPlayer();
