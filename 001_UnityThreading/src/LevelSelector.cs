@@ -47,6 +47,9 @@ public class LevelSelector : MonoBehaviour
 				cam.BlendToOrigin(blendTime, false);				
 				bCam.EnableScroll();								
 				zoomed = false;				
+				// As DeactivateCam: the world menu again, and other buildings may zoom.
+				world.DisplayUIElement(true);
+				Building.anyZoomed = false;
 			}
 		}
 	}

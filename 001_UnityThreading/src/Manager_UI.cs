@@ -164,8 +164,8 @@ public class Manager_UI : MonoBehaviour
 		if(backgroundPanelCollider == null)
 		{
 			// The collider is looked up once and kept in a static. This needs a registered
-			// BACKGROUND_PANEL element with a collider on it or a child.
-			backgroundPanelCollider = GetUIElement(UI_Element.UI_ElementTypes.BACKGROUND_PANEL)[0].gameObject.GetComponentInChildren<Collider>();
+			// BACKGROUND_PANEL element with a collider on it or a child; the panel may be hidden.
+			backgroundPanelCollider = GetUIElement(UI_Element.UI_ElementTypes.BACKGROUND_PANEL)[0].gameObject.GetComponentsInChildren<Collider>(true)[0];
 		}
 		
 		//enable the collider on the panel

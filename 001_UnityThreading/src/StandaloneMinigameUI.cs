@@ -254,11 +254,11 @@ public class StandaloneMinigameUI : MonoBehaviour
                   // non-null value.
                   if (challengeData != null && challengeData.data.ContainsKey( "Challenge" ))
                   {
-                      SelectEndPanel( EndPanels.CHALLENGE_COMPLETE );
+                      ChallengeComplete();
                   }
                   else if (challengeData != null && challengeData.data.ContainsKey( "Friend" ))
                   {
-                      SelectEndPanel( EndPanels.CHALLENGE_SENT );
+                      ChallengeSent();
                   }
                   break;
 
