@@ -319,7 +319,8 @@ namespace UnityEngine
 					for (int j = 0; j < comps.Count; j++) {
 						comps[j].m_Destroyed = true;
 						MonoBehaviour mb = comps[j] as MonoBehaviour;
-						if (mb != null) StopAllCoroutines(mb);
+						// A reference test: the overloaded == already counts the component as destroyed.
+						if ((object)mb != null) StopAllCoroutines(mb);
 					}
 				}
 				s_Dirty = true;
