@@ -50,6 +50,16 @@ public abstract class GameTest : IDisposable
 			EngineHost.Step();
 	}
 
+	/// <summary>The save file as FSSave.Load reads it; the live save data stays in place.</summary>
+	protected static FSData SavedData()
+	{
+		FSData live = FSSave.Data;
+		FSSave.Load();
+		FSData saved = FSSave.Data;
+		FSSave.Data = live;
+		return saved;
+	}
+
 	/// <summary>Sends a message as a button, trigger or animation event would.</summary>
 	protected static void Send(Component target, string message, object value = null)
 	{

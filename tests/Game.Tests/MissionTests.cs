@@ -155,15 +155,6 @@ public class MissionTests : GameTest
 		return m;
 	}
 
-	static FSData Reloaded()
-	{
-		FSData live = FSSave.Data;
-		FSSave.Load();
-		FSData saved = FSSave.Data;
-		FSSave.Data = live;
-		return saved;
-	}
-
 	static FSMission Saved(FSData data, int id)
 	{
 		return data.missions.Cast<FSMission>().First(m => m.missionID == id);
@@ -199,7 +190,7 @@ public class MissionTests : GameTest
 		// 20 unlocked by its completed precursor, 40 started by the first visit of the Street
 		Assert.Equal(new[] { 20, 40 }, manager.activeMissions.Select(m => m.missionID).OrderBy(i => i));
 		Assert.Contains(highSchool, manager.visibleMissions);
-		FSData saved = Reloaded();
+		FSData saved = SavedData();
 		Assert.True(Saved(saved, 20).active && Saved(saved, 40).active && !Saved(saved, 30).completed);
 		Assert.Same(Manager_Game.mManager, manager);
 		Assert.Same(game.transform, manager.transform.parent);
@@ -346,7 +337,7 @@ public class MissionTests : GameTest
 
 		Assert.True(mission.isComplete);
 		Assert.DoesNotContain(mission, manager.activeMissions);
-		Assert.True(Saved(Reloaded(), 10).completed);
+		Assert.True(Saved(SavedData(), 10).completed);
 		Assert.Empty(EngineHost.Errors);
 	}
 
@@ -378,7 +369,7 @@ public class MissionTests : GameTest
 		Frames(1);
 		Assert.True(gotoCourt.isComplete);
 		Assert.True(chain.isComplete);
-		FSData saved = Reloaded();
+		FSData saved = SavedData();
 		Assert.True(new[] { 11, 12, 13, 14, 15 }.All(id => Saved(saved, id).completed));
 		Assert.Empty(EngineHost.Errors);
 	}
@@ -432,7 +423,7 @@ public class MissionTests : GameTest
 		Assert.Contains(gym, builder.UnlockedBuildings.Cast<Building>());
 		Assert.True(world.messageNotifier.activeSelf);
 		Assert.Equal("1", world.messageNumberLabel.text);
-		FSData saved = Reloaded();
+		FSData saved = SavedData();
 		Assert.Equal(100, saved.coach.coins);
 		Assert.True(Saved(saved, 20).completed && Saved(saved, 21).active);
 		Assert.Contains("GYM".GetHashCode(), saved.unlockedBuildings.Cast<int>());
@@ -469,7 +460,7 @@ public class MissionTests : GameTest
 		Assert.True(next.isActive && later.isVisible);
 		Assert.Contains(next, manager.activeMissions);
 		Assert.False(Manager_Game.uiManager.isDisplayingNotification);
-		FSData saved = Reloaded();
+		FSData saved = SavedData();
 		Assert.Equal(20, saved.coach.fans);
 		Assert.True(Saved(saved, 20).completed && Saved(saved, 21).active);
 		Assert.Contains("GYM".GetHashCode(), saved.unlockedBuildings.Cast<int>());
@@ -499,7 +490,7 @@ public class MissionTests : GameTest
 		Assert.False(timed.isActive);
 		Assert.Empty(manager.activeMissions);
 		Assert.False(world.messageNumberIndicator.activeSelf);
-		FSMission saved = Saved(Reloaded(), 30);
+		FSMission saved = Saved(SavedData(), 30);
 		Assert.True(saved.expired && !saved.active);
 
 		// a day later (the saved expiry moved back) the next environment load brings it back
@@ -513,7 +504,7 @@ public class MissionTests : GameTest
 		Assert.True(world.messageNumberIndicator.activeSelf);
 		Assert.Equal("1", world.messageNumberLabel.text);
 		// the reset replaced the saved record, so it stays active after a reload
-		saved = Saved(Reloaded(), 30);
+		saved = Saved(SavedData(), 30);
 		Assert.True(saved.active && !saved.expired && !saved.completed);
 		Assert.Single(FSSave.Data.missions);
 		Assert.Empty(EngineHost.Errors);
@@ -633,7 +624,7 @@ public class MissionTests : GameTest
 		Send(composite, "Override_CompleteMission");
 		Assert.True(composite.isComplete);
 		Assert.Empty(manager.activeMissions);
-		FSData data = Reloaded();
+		FSData data = SavedData();
 		Assert.True(Saved(data, 16).completed && Saved(data, 17).completed);
 		Assert.Empty(EngineHost.Errors);
 	}

@@ -265,16 +265,6 @@ public class RosterTests : GameTest
 
 	void OpenRoster() { world.PressedRoster(); }
 
-	/// <summary>The save file as FSSave.Load reads it; the live save data stays in place.</summary>
-	static FSData SavedData()
-	{
-		FSData live = FSSave.Data;
-		FSSave.Load();
-		FSData saved = FSSave.Data;
-		FSSave.Data = live;
-		return saved;
-	}
-
 	static FSPlayer Saved(FSPlayer p) { return SavedData().players.Cast<FSPlayer>().FirstOrDefault(s => s.playerID == p.playerID); }
 
 	static AnimationClip Clip(Animation anim, string name, string eventName = null)

@@ -99,15 +99,6 @@ public class StartupTests : GameTest
 		return Manager_UI.GetUIElement(type)[0].gameObject.activeSelf;
 	}
 
-	static FSData SavedData()
-	{
-		FSData live = FSSave.Data;
-		FSSave.Load();
-		FSData saved = FSSave.Data;
-		FSSave.Data = live;
-		return saved;
-	}
-
 	static GameObject Obj(Component parent, string name)
 	{
 		GameObject go = new GameObject(name);
