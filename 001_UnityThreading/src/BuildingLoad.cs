@@ -56,8 +56,8 @@ public class BuildingLoad : Building
 
             anyZoomed = true;
 
-            Manager_UI.EnableUIElement(UI_Element.UI_ElementTypes.BUILDING_INFO);
             ((BuildingInfo)Manager_UI.GetUIElement(UI_Element.UI_ElementTypes.BUILDING_INFO)[0]).SetData(this);
+            Manager_UI.EnableUIElement(UI_Element.UI_ElementTypes.BUILDING_INFO);
         }
         else if (zoomed)
         {

@@ -13,8 +13,9 @@ public abstract class MenuBase : UI_Element
 	
 	// start position of tCam, where every list begins
 	protected Vector3 tCamPos;
-	// world scrolling as it was when the menu opened, restored when it closes
-	protected bool backupScroll;
+	// world scrolling as it was when the menu opened, restored when it closes; true until first
+	// taken, as the world scrolls by default (MenuBuilder restores it once before taking it)
+	protected bool backupScroll = true;
 	
 	void Awake()
 	{

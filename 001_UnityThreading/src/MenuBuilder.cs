@@ -171,6 +171,7 @@ public class MenuBuilder : MenuBase
 	public void OpenCategories()
 	{
 		categoryTabs.SetActiveRecursively(true);
+		UpdateCategoryNewStatus();
 		clickArrow.SetActiveRecursively(arrow);
 		partMenu.SetActiveRecursively(true);
 		introMenu.SetActiveRecursively(false);
