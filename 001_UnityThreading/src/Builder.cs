@@ -121,7 +121,7 @@ public class Builder : MonoBehaviour
                         int id = b.transform.parent.gameObject.GetComponent<Placement>().cellID;
                         // Buildings are identified everywhere by the hash of their name, so
                         // renaming a prefab's buildingName breaks the match with existing saves.
-                        b.SetData(b.buildingName.GetHashCode(), id, DateTime.Now, DateTime.Now, true, b.buildingState);
+                        b.SetData(b.buildingName.StableHashCode(), id, DateTime.Now, DateTime.Now, true, b.buildingState);
                         b.enabled = true;
                         b.CompleteBuildPreplaced();
                         // The scene object is removed after registering; PlaceBuildings later
@@ -154,7 +154,7 @@ public class Builder : MonoBehaviour
 				GameObject building = null;
 				FSBuilding b = FSSave.BuildingAt(i);
 				for (int j = 0; j < availableBuildings.Length; j++){
-					if (availableBuildings[j].GetComponent<Building>().buildingName.GetHashCode() == b.buildingID){
+					if (availableBuildings[j].GetComponent<Building>().buildingName.StableHashCode() == b.buildingID){
                         building = (GameObject)GameObject.Instantiate(availableBuildings[j]);
                     	break;
 					}
@@ -211,7 +211,7 @@ public class Builder : MonoBehaviour
 					
 			// No break, so if two prefabs share a name hash the last one wins.
 			for (int i = 0; i < availableBuildings.Length; i++) {
-				if (availableBuildings [i].GetComponent<Building>().buildingName.GetHashCode() == buildingId) {
+				if (availableBuildings [i].GetComponent<Building>().buildingName.StableHashCode() == buildingId) {
 					availId = i;
 				}
 			}
@@ -436,7 +436,7 @@ public class Builder : MonoBehaviour
 			string houseString = "HOME";
 			// The house is recognised by the hash of "HOME" and is built free, with spinning and
 			// rotation disabled.
-			if (activeBuildingID == houseString.GetHashCode ()) {
+			if (activeBuildingID == houseString.StableHashCode()) {
 				hasHouse = true;
 				house = activeBuilding.GetComponent<Building>();
 				house.canSpin = false;
@@ -521,7 +521,7 @@ public class Builder : MonoBehaviour
                     // A building counts as unlocked if flagged on the prefab or recorded in the
                     // save, and also only if it is available for the current level; an unknown
                     // level unlocks nothing.
-                    if (iB.isUnlocked || FSSave.CheckUnlockedBuilding(iB.buildingName.GetHashCode())){ // unlocked
+                    if (iB.isUnlocked || FSSave.CheckUnlockedBuilding(iB.buildingName.StableHashCode())){ // unlocked
 					    if (!unlockedBuildings.Contains(iB)){ // is not already unlocked
 		                    switch (FSUtility.curLevel)
 							{
@@ -579,7 +579,7 @@ public class Builder : MonoBehaviour
 		{
 			for (int i = 0; i < availableBuildings.Length; i++)
 			{
-				if (availableBuildings[i].GetComponent<Building>().buildingName.GetHashCode() == key)
+				if (availableBuildings[i].GetComponent<Building>().buildingName.StableHashCode() == key)
 				{
 					return availableBuildings[i].GetComponent<Building>();
 				}

@@ -27,7 +27,7 @@ public class BuildingButton : MonoBehaviour
             button.gameObject.GetComponent<UISendIntMessageOnClick>().target = callback;
             // The building is identified by the hash code of its name, so two names with the same
             // hash are indistinguishable to the receiver.
-            button.gameObject.GetComponent<UISendIntMessageOnClick>().valueToSend = b.buildingName.GetHashCode();
+            button.gameObject.GetComponent<UISendIntMessageOnClick>().valueToSend = b.buildingName.StableHashCode();
         }
         else
         {
@@ -35,7 +35,7 @@ public class BuildingButton : MonoBehaviour
             lockedIcon.enabled = true;
 
             button.gameObject.GetComponent<UISendIntMessageOnClick>().target = this.gameObject;
-            button.gameObject.GetComponent<UISendIntMessageOnClick>().valueToSend = b.buildingName.GetHashCode();
+            button.gameObject.GetComponent<UISendIntMessageOnClick>().valueToSend = b.buildingName.StableHashCode();
         }
 
         // Falls back to a sprite named after the building type when the atlas lacks the building's

@@ -216,7 +216,7 @@ public class EditorCategory : MonoBehaviour
 				// parts are marked seen.
 				string realName = editor.GetBaseName() + editor.courtName + part.partName;
 				
-				if( !FSSave.CheckSeenPart( realName.GetHashCode() ) )
+				if( !FSSave.CheckSeenPart( realName.StableHashCode() ) )
 					return true;
 			}
 		}

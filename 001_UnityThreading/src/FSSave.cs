@@ -195,7 +195,7 @@ public static class FSSave {
 	/// </summary>
 	public static bool CheckSeenPart(int hash){
 		foreach(string part in Data.seenParts){
-			if(part.GetHashCode() == hash){
+			if(part.StableHashCode() == hash){
 				return true;
 			}
 		}

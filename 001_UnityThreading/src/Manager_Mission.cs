@@ -210,9 +210,9 @@ public class Manager_Mission : MonoBehaviour {
 				foreach(Building b in m.unlock_Buidling)
 				{
 					// Keyed by the hash of buildingName, as DoUnlocks and every reader key them.
-					if(!FSSave.CheckUnlockedBuilding(b.buildingName.GetHashCode()))
+					if(!FSSave.CheckUnlockedBuilding(b.buildingName.StableHashCode()))
 					{
-						FSSave.AddUnlockedBuilding(b.buildingName.GetHashCode());
+						FSSave.AddUnlockedBuilding(b.buildingName.StableHashCode());
 						newUnlock = true;
 					}
 				}

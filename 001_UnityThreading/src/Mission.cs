@@ -511,9 +511,9 @@ public abstract class Mission : Recieves_Callback {
 		}
 		foreach(Building b in unlock_Buidling)
 		{
-			if(!FSSave.CheckUnlockedBuilding(b.buildingName.GetHashCode()))
+			if(!FSSave.CheckUnlockedBuilding(b.buildingName.StableHashCode()))
 			{
-				FSSave.AddUnlockedBuilding( b.buildingName.GetHashCode() );
+				FSSave.AddUnlockedBuilding( b.buildingName.StableHashCode() );
 				if( !Manager_Game.builder.UnlockedBuildings.Contains( b ) )
 				{
 					Manager_Game.builder.UnlockedBuildings.Add( b );

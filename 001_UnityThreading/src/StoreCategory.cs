@@ -54,7 +54,7 @@ public class StoreCategory : MonoBehaviour {
 			{
 				// Seen buildings are looked up by the hash of the name; the local is true when the
 				// building has not been seen yet.
-				bool seen = !FSSave.CheckSeenBuilding(b.buildingName.GetHashCode());
+				bool seen = !FSSave.CheckSeenBuilding(b.buildingName.StableHashCode());
 				
 				if(seen == true)
 				{

@@ -89,6 +89,20 @@ public static class StringExtensions
         return sum;
     }
 
+    /// <summary>
+    /// A hash of the text that is the same in every run, unlike string.GetHashCode on .NET, so
+    /// the ids saved from names find their objects again after a restart.
+    /// </summary>
+    public static int StableHashCode(this string input)
+    {
+        int hash = 23;
+        for (int i = 0; i < input.Length; i++)
+        {
+            hash = unchecked(hash * 31 + input[i]);
+        }
+        return hash;
+    }
+
     public static string CalculateMD5Hash(this string input)
     {
         // Null is hashed as the empty string, never thrown on.

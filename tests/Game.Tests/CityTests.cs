@@ -13,7 +13,8 @@ using Xunit;
 public class CityTests : GameTest
 {
 	const int Lot1 = 11, Lot2 = 12;
-	static readonly int Burgers = "BURGERS".GetHashCode(), Arcade = "ARCADE".GetHashCode();
+	// The saved ids of the buildings named BURGERS and ARCADE: the same in every run, so a save loads again.
+	const int Burgers = -1907943801, Arcade = 876432359;
 
 	GameObject assets;	// inactive holder: what Unity keeps as prefabs, outside the scene
 	UIAtlas atlas;

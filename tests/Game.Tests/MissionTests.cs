@@ -185,7 +185,7 @@ public class MissionTests : GameTest
 		Assert.True(UserActionLock.CheckAction(UserActionLock.UserAction.DESTROY));
 		Assert.True(UserActionLock.CheckAction(UserActionLock.UserAction.OPEN_MENUCOURT));
 		// the completed mission's building is unlocked under its name's hash, as every reader keys it
-		Assert.True(FSSave.CheckUnlockedBuilding("GYM".GetHashCode()));
+		Assert.True(FSSave.CheckUnlockedBuilding("GYM".StableHashCode()));
 		Assert.Single(FSSave.Data.unlockedBuildings);
 		// 20 unlocked by its completed precursor, 40 started by the first visit of the Street
 		Assert.Equal(new[] { 20, 40 }, manager.activeMissions.Select(m => m.missionID).OrderBy(i => i));
@@ -426,7 +426,7 @@ public class MissionTests : GameTest
 		FSData saved = SavedData();
 		Assert.Equal(100, saved.coach.coins);
 		Assert.True(Saved(saved, 20).completed && Saved(saved, 21).active);
-		Assert.Contains("GYM".GetHashCode(), saved.unlockedBuildings.Cast<int>());
+		Assert.Contains("GYM".StableHashCode(), saved.unlockedBuildings.Cast<int>());
 		// the completion time is kept in UTC, as every other writer keeps it
 		DateTime expiredAt = FSSave.GetMission(20).expiredAt;
 		Assert.Equal(DateTimeKind.Utc, expiredAt.Kind);
@@ -463,7 +463,7 @@ public class MissionTests : GameTest
 		FSData saved = SavedData();
 		Assert.Equal(20, saved.coach.fans);
 		Assert.True(Saved(saved, 20).completed && Saved(saved, 21).active);
-		Assert.Contains("GYM".GetHashCode(), saved.unlockedBuildings.Cast<int>());
+		Assert.Contains("GYM".StableHashCode(), saved.unlockedBuildings.Cast<int>());
 		Assert.Empty(EngineHost.Errors);
 	}
 
