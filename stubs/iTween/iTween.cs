@@ -1,5 +1,5 @@
 // Stand-in for iTween (the tweening library): each call adds a tween component to the target that moves,
-// turns, scales or counts a value over time, and sends its onstart/onupdate/oncomplete messages.
+// turns, scales or counts a value over time, and sends its onupdate/oncomplete messages.
 using System;
 using System.Collections;
 using UnityEngine;
@@ -191,7 +191,6 @@ public class iTween : MonoBehaviour {
 				toValue = Convert.ToSingle(args["to"]);
 				break;
 		}
-		Send("onstart", "onstarttarget", null, false);
 	}
 
 	/// <summary>Puts the object where the tween is at the eased fraction t of the way.</summary>
