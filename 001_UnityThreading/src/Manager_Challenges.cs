@@ -136,11 +136,13 @@ public class Manager_Challenges : MonoBehaviour
     void Start()
     {
         // This is the singleton guard. The first instance survives across scenes, and any later
-        // copy destroys its own GameObject before it touches the static dictionaries.
+        // copy registers it again (for a fresh Manager_Game) and destroys its own GameObject
+        // before it touches the static dictionaries.
         if (instance == null)
             instance = this;
         else if (instance != this)
         {
+            Manager_Game.RegisterManager(Manager_Game.ManagerType.CHALLANGE, instance);
             Destroy(gameObject);
             return;
         }

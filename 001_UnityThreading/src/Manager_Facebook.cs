@@ -37,6 +37,12 @@ public class Manager_Facebook : MonoBehaviour
 		{
 			Manager_Game.RegisterManager(Manager_Game.ManagerType.FACEBOOK, this);
 		}
+		// Already signed in when the main menu opens: the menu pulls the player again, as after a
+		// login, which enables START.
+		else if(isFacebookInit && MainMenu.instance != null)
+		{
+			MainMenu.instance.OnMOTD();
+		}
 	}
 
 	public void LoginFacebook(Recieves_Callback caller)

@@ -613,8 +613,8 @@ public class Manager_Game : Recieves_Callback {
 		case GameMode.VIEWINTRO:
 			FSUtility.LoadLevel("VideoScene");
 			break;
-		// Going to the main menu clears every init flag and destroys this object, so a fresh
-		// Manager_Game must register its managers again.
+		// Going to the main menu clears every init flag and destroys this object and the
+		// interface, so a fresh Manager_Game must register its managers again.
 		case GameMode.MAINMENU:
 			FSUtility.LoadLevel("MainMenu");
 			initialized = false;
@@ -622,6 +622,7 @@ public class Manager_Game : Recieves_Callback {
 				managerInits[i] = false;
 			}
 			Destroy(instance.gameObject);
+			Destroy(uiManager.gameObject);
 			break;
 		}
 	}

@@ -147,7 +147,7 @@ public class StartupTests : GameTest
 		Assert.Equal("THREE POINT", menu.titleLabels[0].text);
 		Assert.Equal(!alreadySignedIn, menu.facebook_login.activeSelf);
 		Assert.Equal(alreadySignedIn, menu.standaloneOptions.activeSelf);
-		Assert.False(menu.startButton_Collider.enabled);
+		Assert.Equal(alreadySignedIn, menu.startButton_Collider.enabled);
 		Assert.Empty(EngineHost.Errors);
 	}
 
@@ -274,9 +274,10 @@ public class StartupTests : GameTest
 		Frames(1);
 
 		Assert.True(Manager_Game.instance == null);
-		// Every manager must register again; only the save is, as the main menu loaded it.
+		// Every manager must register again; only the save is, as the main menu loaded it, and the
+		// challenge manager, which the main menu holds too.
 		for (int i = 0; i < Manager_Game.managerInits.Length; i++)
-			Assert.Equal(i == (int)Manager_Game.ManagerType.SERVER, Manager_Game.managerInits[i]);
+			Assert.Equal(i == (int)Manager_Game.ManagerType.SERVER || i == (int)Manager_Game.ManagerType.CHALLANGE, Manager_Game.managerInits[i]);
 		Assert.NotNull(MainMenu.instance);
 		Assert.Empty(EngineHost.Errors);
 	}
@@ -609,6 +610,27 @@ public class StartupTests : GameTest
 
 		FSSave.Load();
 		Assert.True(RunUntil(() => InEnvironment("HighSchool")));
+		Assert.Empty(EngineHost.Errors);
+	}
+
+	[Fact]
+	public void ReturnToMainMenuThenStartAgain_StreetIsReachedWithEveryManagerAndOneInterface()
+	{
+		ToStreet();
+		World.SendMessage("PressedMainMenu");
+		Press(Dialog, 0);
+		Assert.True(RunUntil(() => Application.loadedLevelName == "MainMenu"));
+		Frames(1);
+		Assert.Equal("START GAME", MainMenu.instance.startButton_Label.text);
+		Assert.True(MainMenu.instance.startButton_Collider.enabled);
+
+		scenesSeen.Clear();
+		Press(MainMenu.instance.startbutton);
+		Assert.True(RunUntil(() => InEnvironment("HighSchool")), "Street was not reached: " + string.Join(", ", scenesSeen));
+
+		Assert.All(Manager_Game.managerInits, b => Assert.True(b));
+		Assert.Same(Manager_Challenges.instance, Manager_Game.challengeManager);
+		Assert.Single(Manager_UI.GetUIElement(UI_Element.UI_ElementTypes.MENU_WORLD));
 		Assert.Empty(EngineHost.Errors);
 	}
 
