@@ -48,12 +48,6 @@ public static class Billing
 		nextEarnedAmount = amount;
 	}
 
-	public static void Reset()
-	{
-		succeedNextPurchase = false;
-		nextEarnedAmount = 0;
-	}
-
 	/// <summary>True when the purchase was paid.</summary>
 	public static bool Purchase(string productId)
 	{

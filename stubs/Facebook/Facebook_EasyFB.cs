@@ -1,6 +1,6 @@
 // Stand-in for the Facebook plug-in (Facebook_EasyFB): sign-in and social calls, answered at once for
-// one local player whose id, name and friends are settings; invites, notifications and posts are
-// logged and recorded.
+// one local player whose id, name and friends are settings; invites and notifications are logged and
+// recorded, posts logged.
 using System.Collections.Generic;
 using LitJson;
 using UnityEngine;
@@ -27,25 +27,12 @@ public static class Facebook_EasyFB
 	// Settings: the local player and the friend list ("/me/friends").
 	public static string PlayerId { get; set; } = "100001";
 	public static string PlayerName { get; set; } = "Local Player";
-	public static List<Friend> Friends { get; set; } = new List<Friend>();
+	public static readonly List<Friend> Friends = new List<Friend>();
 
 	// What the game asked for.
 	public static bool isLoggedIn { get; private set; }
 	public static readonly List<string> Invites = new List<string>();
 	public static readonly List<string> Notifications = new List<string>();
-	public static readonly List<string> Posts = new List<string>();
-
-	public static void Reset()
-	{
-		PlayerId = "100001";
-		PlayerName = "Local Player";
-		Friends = new List<Friend>();
-		isLoggedIn = false;
-		onGraphRequest = null;
-		Invites.Clear();
-		Notifications.Clear();
-		Posts.Clear();
-	}
 
 	public static void login()
 	{
@@ -134,7 +121,6 @@ public static class Facebook_EasyFB
 
 	public static void postToFeed(string message, string link, string picture, string caption)
 	{
-		Posts.Add(message);
 		Debug.Log("Facebook_EasyFB: feed post - " + message);
 	}
 

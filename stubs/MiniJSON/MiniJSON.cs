@@ -55,8 +55,8 @@ public class MiniJSON {
 		if (value == null) {
 			writer.WriteNullValue();
 		}
-		else if (value is string || value is char) {
-			writer.WriteStringValue(value.ToString());
+		else if (value is string) {
+			writer.WriteStringValue((string)value);
 		}
 		else if (value is bool) {
 			writer.WriteBooleanValue((bool)value);
@@ -74,23 +74,8 @@ public class MiniJSON {
 			foreach (object item in (IEnumerable)value) Write(writer, item);
 			writer.WriteEndArray();
 		}
-		else if (value is float) {
-			writer.WriteNumberValue((float)value);
-		}
-		else if (value is double) {
-			writer.WriteNumberValue((double)value);
-		}
-		else if (value is decimal) {
-			writer.WriteNumberValue((decimal)value);
-		}
-		else if (value is ulong) {
-			writer.WriteNumberValue((ulong)value);
-		}
-		else if (value is sbyte || value is byte || value is short || value is ushort || value is int || value is uint || value is long) {
-			writer.WriteNumberValue(Convert.ToInt64(value));
-		}
 		else {
-			writer.WriteStringValue(value.ToString());
+			writer.WriteNumberValue(Convert.ToDouble(value));
 		}
 	}
 }

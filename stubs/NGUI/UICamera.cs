@@ -2,11 +2,11 @@
 using UnityEngine;
 
 public class UICamera : MonoBehaviour {
-	public enum ClickNotification { None, Always, BasedOnDelta }
+	public enum ClickNotification { BasedOnDelta }
 
 	/// <summary>One mouse button or touch being tracked.</summary>
 	public class MouseOrTouch {
-		public ClickNotification clickNotification = ClickNotification.Always;
+		public ClickNotification clickNotification;
 	}
 
 	/// <summary>The touch of the event being handled (the host sends the events, so one shared touch).</summary>

@@ -2,21 +2,20 @@
 using UnityEngine;
 
 public class UIInput : MonoBehaviour {
-	/// <summary>Gets the submit message; the input's own object when not set.</summary>
+	/// <summary>Gets the OnSubmit message; the input's own object when not set.</summary>
 	public GameObject eventReceiver;
-	public string functionName = "OnSubmit";
 
 	public string text = "";
 
 	/// <summary>Whether the field has the keyboard focus.</summary>
 	public bool selected;
 
-	/// <summary>Return pressed while selected submits: the field loses focus and functionName is sent with the text.</summary>
+	/// <summary>Return pressed while selected submits: the field loses focus and OnSubmit is sent with the text.</summary>
 	void Update() {
-		if (selected && (Input.GetKeyDown(KeyCode.Return) || Input.GetKeyDown(KeyCode.KeypadEnter))) {
+		if (selected && Input.GetKeyDown(KeyCode.Return)) {
 			selected = false;
 			GameObject receiver = eventReceiver != null ? eventReceiver : gameObject;
-			receiver.SendMessage(functionName, text, SendMessageOptions.DontRequireReceiver);
+			receiver.SendMessage("OnSubmit", text, SendMessageOptions.DontRequireReceiver);
 		}
 	}
 }

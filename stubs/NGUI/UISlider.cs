@@ -2,13 +2,12 @@
 using UnityEngine;
 
 public class UISlider : MonoBehaviour {
-	/// <summary>Gets the change message; the slider's own object when not set.</summary>
+	/// <summary>Gets the OnSliderChange message; the slider's own object when not set.</summary>
 	public GameObject eventReceiver;
-	public string functionName = "OnSliderChange";
 
 	float mValue = 1f;
 
-	/// <summary>The value, kept between 0 and 1. A change sends functionName with the new value.</summary>
+	/// <summary>The value, kept between 0 and 1. A change sends OnSliderChange with the new value.</summary>
 	public float sliderValue {
 		get { return mValue; }
 		set {
@@ -16,7 +15,7 @@ public class UISlider : MonoBehaviour {
 			if (v == mValue) return;
 			mValue = v;
 			GameObject receiver = eventReceiver != null ? eventReceiver : gameObject;
-			receiver.SendMessage(functionName, mValue, SendMessageOptions.DontRequireReceiver);
+			receiver.SendMessage("OnSliderChange", mValue, SendMessageOptions.DontRequireReceiver);
 		}
 	}
 }

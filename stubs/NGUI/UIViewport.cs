@@ -2,7 +2,6 @@
 using UnityEngine;
 
 public class UIViewport : MonoBehaviour {
-	public Camera sourceCamera;
 	public Transform topLeft;
 	public Transform bottomRight;
 }

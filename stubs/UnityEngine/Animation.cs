@@ -1,26 +1,21 @@
 // Stand-in for the Unity engine: the legacy Animation component. Clips are kept by name; playing
 // states advance with time and fire their clips' AnimationEvents as they pass them. No pose is computed.
-using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 
 namespace UnityEngine
 {
 	public enum WrapMode
 	{
-		Default = 0,
-		Once = 1,
-		Loop = 2,
-		ClampForever = 8
+		Once,
+		Loop
 	}
 
 	public class Animation : Behaviour, IEnumerable
 	{
 		/// <summary>The default clip, played by Play().</summary>
 		public AnimationClip clip;
-		public WrapMode wrapMode;
 
 		List<AnimationState> m_States = new List<AnimationState>();
 		// Names waiting in CrossFadeQueued, each to play once nothing else is playing.
@@ -32,11 +27,9 @@ namespace UnityEngine
 			if (state == null) {
 				state = new AnimationState();
 				state.name = newName;
-				state.m_Animation = this;
 				m_States.Add(state);
 			}
 			state.clip = clip;
-			state.wrapMode = clip.wrapMode;
 		}
 
 		/// <summary>The state of that name. A name no clip was given for gets a blank clip one second long.</summary>
@@ -146,7 +139,7 @@ namespace UnityEngine
 				FireEvents(state, from, to, false);
 				return;
 			}
-			switch (state.EffectiveWrapMode) {
+			switch (state.wrapMode) {
 				case WrapMode.Loop:
 					if (length <= 0f) {
 						state.time = 0f;
@@ -162,12 +155,6 @@ namespace UnityEngine
 						return;
 					state.time = to;
 					FireEvents(state, 0f, to, false);
-					break;
-				case WrapMode.ClampForever:
-					// Holds the last frame and keeps playing; the end's events fire once.
-					state.time = to;
-					if (from < length || from == 0f)
-						FireEvents(state, from, length, true);
 					break;
 				default:
 					FireEvents(state, from, length, true);
@@ -185,67 +172,27 @@ namespace UnityEngine
 				if (!state.enabled)
 					return;
 				if (evt.time >= from && (evt.time < to || (includeEnd && evt.time <= to)))
-					SendEvent(evt);
+					gameObject.SendMessage(evt.functionName, SendMessageOptions.DontRequireReceiver);
 			}
-		}
-
-		/// <summary>Calls the event's function on this GameObject's scripts, with the parameter its method takes.</summary>
-		void SendEvent(AnimationEvent evt) {
-			Type parameter = ReceiverParameter(evt.functionName);
-			if (parameter == null)
-				gameObject.SendMessage(evt.functionName, SendMessageOptions.DontRequireReceiver);
-			else if (parameter == typeof(int))
-				gameObject.SendMessage(evt.functionName, evt.intParameter, SendMessageOptions.DontRequireReceiver);
-			else
-				gameObject.SendMessage(evt.functionName, evt, SendMessageOptions.DontRequireReceiver);
-		}
-
-		// The parameter type of the first script method of that name (null for none or no parameter).
-		Type ReceiverParameter(string methodName) {
-			foreach (MonoBehaviour behaviour in gameObject.GetComponents<MonoBehaviour>()) {
-				for (Type type = behaviour.GetType(); type != null && type != typeof(MonoBehaviour); type = type.BaseType) {
-					foreach (MethodInfo method in type.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
-						if (method.Name != methodName)
-							continue;
-						ParameterInfo[] parameters = method.GetParameters();
-						if (parameters.Length == 0)
-							return null;
-						if (parameters.Length == 1)
-							return parameters[0].ParameterType;
-					}
-				}
-			}
-			return null;
 		}
 	}
 
 	public class AnimationState
 	{
-		internal Animation m_Animation;
-		bool m_Enabled;
-
 		public string name;
 		public AnimationClip clip;
 		public float time;
 		public float speed = 1f;
 		public WrapMode wrapMode;
 
-		public float length { get { return clip != null ? clip.length : 0f; } }
-
 		/// <summary>True while the state plays; setting it starts or halts it where it is.</summary>
-		public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
+		public bool enabled;
 
-		internal WrapMode EffectiveWrapMode {
-			get {
-				if (wrapMode != WrapMode.Default)
-					return wrapMode;
-				return m_Animation != null && m_Animation.wrapMode != WrapMode.Default ? m_Animation.wrapMode : WrapMode.Once;
-			}
-		}
+		public float length { get { return clip != null ? clip.length : 0f; } }
 
 		// Stopping a state rewinds it.
 		internal void Stop() {
-			m_Enabled = false;
+			enabled = false;
 			time = 0f;
 		}
 	}
@@ -257,14 +204,12 @@ namespace UnityEngine
 		/// <summary>Seconds; set by whoever supplies the clip.</summary>
 		public float length { get; set; }
 		public float frameRate = 60f;
-		public WrapMode wrapMode;
 
 		/// <summary>Adds a copy of the event; the clip is shared by everything that plays it.</summary>
 		public void AddEvent(AnimationEvent evt) {
 			AnimationEvent copy = new AnimationEvent();
 			copy.time = evt.time;
 			copy.functionName = evt.functionName;
-			copy.intParameter = evt.intParameter;
 			m_Events.Add(copy);
 		}
 

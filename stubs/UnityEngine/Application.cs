@@ -34,11 +34,10 @@ namespace UnityEngine
 
 		public static float GetStreamProgressForLevel(string levelName) { return Engine.SceneIndex(levelName) >= 0 ? 1f : 0f; }
 
-		/// <summary>Sets EngineHost.QuitRequested; OnApplicationQuit goes out at the end of the frame.</summary>
+		/// <summary>OnApplicationQuit goes out at the end of the frame.</summary>
 		public static void Quit()
 		{
 			Debug.Log("Application.Quit");
-			EngineHost.s_QuitRequested = true;
 			Engine.RequestQuit();
 		}
 
@@ -48,7 +47,7 @@ namespace UnityEngine
 			Debug.Log("OpenURL: " + url);
 		}
 
-		public static void CaptureScreenshot(string filename, int superSize = 0)
+		public static void CaptureScreenshot(string filename, int superSize)
 		{
 			Debug.Log("CaptureScreenshot: " + filename);
 		}

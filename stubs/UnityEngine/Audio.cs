@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine: AudioClip, AudioSource and AudioListener. Nothing is heard; a
-// source is "playing" for its clip's length (or until stopped, when it loops).
+// source is "playing" for its clip's length.
 namespace UnityEngine
 {
 	public class AudioClip : Object
@@ -16,7 +16,6 @@ namespace UnityEngine
 		float m_OneShotLeft;
 
 		public AudioClip clip;
-		public bool loop;
 
 		public bool isPlaying { get { return m_Playing || m_OneShotLeft > 0f; } }
 
@@ -53,7 +52,7 @@ namespace UnityEngine
 		internal override void EngineStep(float deltaTime) {
 			if (m_OneShotLeft > 0f)
 				m_OneShotLeft -= deltaTime;
-			if (m_Playing && !loop) {
+			if (m_Playing) {
 				m_Time += deltaTime;
 				if (clip == null || m_Time >= clip.length)
 					Stop();

@@ -13,7 +13,7 @@ namespace UnityEngine
 		public static Camera main {
 			get {
 				foreach (Camera camera in (Camera[])FindObjectsOfType(typeof(Camera))) {
-					if (camera.enabled && camera.gameObject.activeInHierarchy && camera.CompareTag("MainCamera"))
+					if (camera.enabled && camera.CompareTag("MainCamera"))
 						return camera;
 				}
 				return null;

@@ -30,7 +30,6 @@ namespace UnityEngine
 	{
 		internal MonoBehaviour m_Owner;
 		internal IEnumerator m_Routine;
-		internal string m_MethodName;
 		internal bool m_Finished;
 		internal Engine.Wait m_Wait;
 		internal int m_ReadyFrame;
@@ -68,7 +67,7 @@ namespace UnityEngine
 		static List<Coroutine> s_EndOfFrameSpare = new List<Coroutine>();
 
 		/// <summary>Runs the routine up to its first yield now, then schedules it.</summary>
-		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
 		{
 			if (routine == null) return null;
 			if (owner.m_Destroyed || owner.m_GameObject == null || !owner.m_GameObject.activeInHierarchy) {
@@ -78,7 +77,6 @@ namespace UnityEngine
 			Coroutine co = new Coroutine();
 			co.m_Owner = owner;
 			co.m_Routine = routine;
-			co.m_MethodName = methodName;
 			if (owner.m_Coroutines == null) owner.m_Coroutines = new List<Coroutine>();
 			owner.m_Coroutines.Add(co);
 			s_Coroutines.Add(co);
@@ -133,7 +131,7 @@ namespace UnityEngine
 				co.m_Wait = Wait.Done;
 				co.m_WaitObject = y;
 			} else if (y is Coroutine || y is IEnumerator) {
-				Coroutine child = y as Coroutine ?? StartCoroutine(co.m_Owner, (IEnumerator)y, null);
+				Coroutine child = y as Coroutine ?? StartCoroutine(co.m_Owner, (IEnumerator)y);
 				if (child == null || child.m_Finished) {
 					co.m_Wait = Wait.NextFrame;
 				} else {

@@ -7,16 +7,12 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) { EngineHost.Write(Text(message), false); }
-		public static void Log(object message, Object context) { Log(message); }
 
 		public static void LogWarning(object message) { EngineHost.Write(Text(message), false); }
-		public static void LogWarning(object message, Object context) { LogWarning(message); }
 
 		public static void LogError(object message) { EngineHost.Write(Text(message), true); }
-		public static void LogError(object message, Object context) { LogError(message); }
 
 		public static void LogException(Exception exception) { EngineHost.Write(exception.ToString(), true); }
-		public static void LogException(Exception exception, Object context) { LogException(exception); }
 
 		static string Text(object message)
 		{

@@ -111,12 +111,16 @@ namespace UnityEngine
 			}
 		}
 
+		static void SendOnDisable(MonoBehaviour mb)
+		{
+			if (!mb.m_OnEnableSent) return;
+			mb.m_OnEnableSent = false;
+			Call(mb, mb.EngineInfo.onDisable);
+		}
+
 		static void DeactivateBehaviour(MonoBehaviour mb)
 		{
-			if (mb.m_OnEnableSent) {
-				mb.m_OnEnableSent = false;
-				Call(mb, mb.EngineInfo.onDisable);
-			}
+			SendOnDisable(mb);
 			StopAllCoroutines(mb);
 		}
 
@@ -125,10 +129,7 @@ namespace UnityEngine
 		{
 			if (!mb.m_GameObject.m_Registered) return;
 			if (mb.m_Enabled) ActivateBehaviour(mb);
-			else if (mb.m_OnEnableSent) {
-				mb.m_OnEnableSent = false;
-				Call(mb, mb.EngineInfo.onDisable);
-			}
+			else SendOnDisable(mb);
 		}
 
 		static void CollectSubtree(Transform t, List<GameObject> nodes)
@@ -190,22 +191,6 @@ namespace UnityEngine
 
 		// ---- messages ----
 
-		static int Deliver(GameObject go, string name, object value, bool hasValue)
-		{
-			int received = 0;
-			List<Component> comps = go.m_Components;
-			int count = comps.Count;
-			for (int i = 0; i < count && i < comps.Count; i++) {
-				MonoBehaviour mb = comps[i] as MonoBehaviour;
-				if (mb == null || mb.m_Destroyed) continue;
-				MethodInfo m = mb.EngineInfo.Select(name, value, hasValue);
-				if (m == null) continue;
-				received++;
-				Invoke(mb, m, value, hasValue);
-			}
-			return received;
-		}
-
 		static void Invoke(MonoBehaviour mb, MethodInfo m, object value, bool hasValue)
 		{
 			ParameterInfo[] ps = m.GetParameters();
@@ -215,8 +200,7 @@ namespace UnityEngine
 					Debug.LogError("Failed to call function " + m.Name + " of class " + mb.GetType().Name + "\nCalling function " + m.Name + " with no parameters but the function requires 1.");
 					return;
 				}
-				Type pt = ps[0].ParameterType;
-				if (value == null ? pt.IsValueType && Nullable.GetUnderlyingType(pt) == null : !pt.IsInstanceOfType(value)) {
+				if (!ScriptInfo.Accepts(ps[0].ParameterType, value)) {
 					Debug.LogError("Failed to call function " + m.Name + " of class " + mb.GetType().Name + "\nCalling function " + m.Name + " with the wrong type of parameter.");
 					return;
 				}
@@ -230,34 +214,23 @@ namespace UnityEngine
 				return;
 			}
 			IEnumerator routine = result as IEnumerator;
-			if (routine != null && !mb.m_Destroyed) StartCoroutine(mb, routine, m.Name);
+			if (routine != null && !mb.m_Destroyed) StartCoroutine(mb, routine);
 		}
 
 		internal static void SendMessage(GameObject go, string name, object value, bool hasValue, SendMessageOptions options)
 		{
 			int received = 0;
-			if (!go.m_Destroyed && go.activeInHierarchy) received = Deliver(go, name, value, hasValue);
-			if (received == 0 && options == SendMessageOptions.RequireReceiver) Debug.LogError("SendMessage " + name + " has no receiver!");
-		}
-
-		internal static void BroadcastMessage(GameObject go, string name, object value, bool hasValue, SendMessageOptions options)
-		{
-			int received = 0;
 			if (!go.m_Destroyed && go.activeInHierarchy) {
-				List<GameObject> nodes = new List<GameObject>();
-				CollectSubtree(go.m_Transform, nodes);
-				for (int i = 0; i < nodes.Count; i++) {
-					if (!nodes[i].m_Destroyed && nodes[i].activeInHierarchy) received += Deliver(nodes[i], name, value, hasValue);
+				List<Component> comps = go.m_Components;
+				int count = comps.Count;
+				for (int i = 0; i < count && i < comps.Count; i++) {
+					MonoBehaviour mb = comps[i] as MonoBehaviour;
+					if (mb == null || mb.m_Destroyed) continue;
+					MethodInfo m = mb.EngineInfo.Select(name, value, hasValue);
+					if (m == null) continue;
+					received++;
+					Invoke(mb, m, value, hasValue);
 				}
-			}
-			if (received == 0 && options == SendMessageOptions.RequireReceiver) Debug.LogError("BroadcastMessage " + name + " has no receiver!");
-		}
-
-		internal static void SendMessageUpwards(GameObject go, string name, object value, bool hasValue, SendMessageOptions options)
-		{
-			int received = 0;
-			if (!go.m_Destroyed && go.activeInHierarchy) {
-				for (Transform t = go.m_Transform; t != null; t = t.m_Parent) received += Deliver(t.m_GameObject, name, value, hasValue);
 			}
 			if (received == 0 && options == SendMessageOptions.RequireReceiver) Debug.LogError("SendMessage " + name + " has no receiver!");
 		}
@@ -297,10 +270,7 @@ namespace UnityEngine
 						List<Component> comps = nodes[i].m_Components;
 						for (int j = 0; j < comps.Count; j++) {
 							MonoBehaviour mb = comps[j] as MonoBehaviour;
-							if (mb != null && !mb.m_Destroyed && mb.m_OnEnableSent) {
-								mb.m_OnEnableSent = false;
-								Call(mb, mb.EngineInfo.onDisable);
-							}
+							if (mb != null && !mb.m_Destroyed) SendOnDisable(mb);
 						}
 					}
 					for (int i = 0; i < nodes.Count; i++) {
@@ -334,10 +304,7 @@ namespace UnityEngine
 				}
 				MonoBehaviour mb = c as MonoBehaviour;
 				if (mb != null && callbacks) {
-					if (mb.m_OnEnableSent) {
-						mb.m_OnEnableSent = false;
-						Call(mb, mb.EngineInfo.onDisable);
-					}
+					SendOnDisable(mb);
 					if (mb.m_Awoken) Call(mb, mb.EngineInfo.onDestroy);
 				}
 				if (mb != null) StopAllCoroutines(mb);

@@ -10,7 +10,6 @@ namespace UnityEngine
 	{
 		static readonly string s_DefaultDataPath = Path.Combine(Path.GetTempPath(), "unity-standin", "persistent");
 		static string s_PersistentDataPath = s_DefaultDataPath;
-		internal static bool s_QuitRequested;
 
 		/// <summary>Every logged message (Debug.Log/LogWarning/LogError, exceptions as text), in order.</summary>
 		public static readonly List<string> Log = new List<string>();
@@ -20,9 +19,6 @@ namespace UnityEngine
 
 		/// <summary>Every address given to Application.OpenURL.</summary>
 		public static readonly List<string> OpenedUrls = new List<string>();
-
-		/// <summary>True once Application.Quit was called.</summary>
-		public static bool QuitRequested { get { return s_QuitRequested; } }
 
 		/// <summary>Application.persistentDataPath. Setting it makes PlayerPrefs read their file again on next use.</summary>
 		public static string PersistentDataPath
@@ -37,8 +33,8 @@ namespace UnityEngine
 		/// <summary>
 		/// Destroys every object at once without callbacks and forgets the registered scenes, pending
 		/// loads and destroys, coroutines, time (0, timeScale 1), input, queued GUI presses, the
-		/// PlayerPrefs in memory (unsaved values are lost), the logs, OpenedUrls, QuitRequested,
-		/// the screen size (1024x768) and the data path (back to the default temp folder).
+		/// PlayerPrefs in memory (unsaved values are lost), the logs, OpenedUrls, the screen size
+		/// (1024x768) and the data path (back to the default temp folder).
 		/// </summary>
 		public static void Reset()
 		{
@@ -53,7 +49,6 @@ namespace UnityEngine
 				Errors.Clear();
 			}
 			lock (OpenedUrls) OpenedUrls.Clear();
-			s_QuitRequested = false;
 			UnityEngine.Analytics.Analytics.CustomEvents.Clear();
 			UnityEngine.Advertisements.Advertisement.Shown.Clear();
 			AudioListener.volume = 1f;
@@ -107,10 +102,10 @@ namespace UnityEngine
 			Input.s_HostAxes[axisName] = value;
 		}
 
-		/// <summary>The touches of the next frames; none to end touching.</summary>
+		/// <summary>The touches on the screen from the next frame on (none: no arguments).</summary>
 		public static void SetTouches(params Touch[] touches)
 		{
-			Input.s_HostTouches = (Touch[])touches.Clone();
+			Input.s_HostTouches = touches;
 		}
 
 		// ---- immediate-mode GUI ----
@@ -119,12 +114,6 @@ namespace UnityEngine
 		public static void PressGuiButton(string text)
 		{
 			Engine.s_GuiPresses.Add(text);
-		}
-
-		/// <summary>For GUI.Button: true (once) when a press of a button with this text is queued.</summary>
-		public static bool TakeGuiPress(string text)
-		{
-			return Engine.s_GuiPresses.Remove(text);
 		}
 
 		internal static void Write(string text, bool error)

@@ -16,10 +16,10 @@ namespace UnityEngine
 		public static void EndGroup() { }
 
 		/// <summary>True when the host queued a press of the button with this text.</summary>
-		public static bool Button(Rect position, string text) { return EngineHost.TakeGuiPress(text); }
+		public static bool Button(Rect position, string text) { return Engine.s_GuiPresses.Remove(text); }
 
 		/// <summary>True when the host queued a press of the button named after this image.</summary>
-		public static bool Button(Rect position, Texture image, GUIStyle style) { return EngineHost.TakeGuiPress(image != null ? image.name : ""); }
+		public static bool Button(Rect position, Texture image, GUIStyle style) { return Engine.s_GuiPresses.Remove(image != null ? image.name : ""); }
 	}
 
 	public class GUIStyleState

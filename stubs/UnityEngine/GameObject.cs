@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine: UnityEngine.GameObject (components, tag, layer, active state,
-// Find by name or path, FindWithTag, messages).
+// Find by name or path, FindGameObjectWithTag, SendMessage).
 using System;
 using System.Collections.Generic;
 
@@ -13,8 +13,6 @@ namespace UnityEngine
 		internal bool m_DontDestroyOnLoad;
 		internal bool m_Registered;
 		string m_Tag = "Untagged";
-
-		public GameObject() : this("New Game Object") { }
 
 		public GameObject(string name)
 		{
@@ -131,26 +129,6 @@ namespace UnityEngine
 			return null;
 		}
 
-		public T[] GetComponents<T>()
-		{
-			List<T> list = new List<T>();
-			for (int i = 0; i < m_Components.Count; i++) {
-				Component c = m_Components[i];
-				if (c is T && !c.m_Destroyed) list.Add((T)(object)c);
-			}
-			return list.ToArray();
-		}
-
-		public Component[] GetComponents(Type type)
-		{
-			List<Component> list = new List<Component>();
-			for (int i = 0; i < m_Components.Count; i++) {
-				Component c = m_Components[i];
-				if (type.IsInstanceOfType(c) && !c.m_Destroyed) list.Add(c);
-			}
-			return list.ToArray();
-		}
-
 		/// <summary>Depth first over this object and its children; only active objects.</summary>
 		public T GetComponentInChildren<T>()
 		{
@@ -207,16 +185,6 @@ namespace UnityEngine
 		public void SendMessage(string methodName, SendMessageOptions options) { Engine.SendMessage(this, methodName, null, false, options); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options) { Engine.SendMessage(this, methodName, value, true, options); }
 
-		public void BroadcastMessage(string methodName) { Engine.BroadcastMessage(this, methodName, null, false, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string methodName, object parameter) { Engine.BroadcastMessage(this, methodName, parameter, true, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string methodName, SendMessageOptions options) { Engine.BroadcastMessage(this, methodName, null, false, options); }
-		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) { Engine.BroadcastMessage(this, methodName, parameter, true, options); }
-
-		public void SendMessageUpwards(string methodName) { Engine.SendMessageUpwards(this, methodName, null, false, SendMessageOptions.RequireReceiver); }
-		public void SendMessageUpwards(string methodName, object value) { Engine.SendMessageUpwards(this, methodName, value, true, SendMessageOptions.RequireReceiver); }
-		public void SendMessageUpwards(string methodName, SendMessageOptions options) { Engine.SendMessageUpwards(this, methodName, null, false, options); }
-		public void SendMessageUpwards(string methodName, object value, SendMessageOptions options) { Engine.SendMessageUpwards(this, methodName, value, true, options); }
-
 		// ---- finding ----
 
 		/// <summary>An active object by name, or by path "a/b/c" (a leading '/' means a root object).</summary>
@@ -246,8 +214,6 @@ namespace UnityEngine
 			return null;
 		}
 
-		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-
 		public static GameObject FindGameObjectWithTag(string tag)
 		{
 			List<GameObject> all = Engine.s_GameObjects;
@@ -256,17 +222,6 @@ namespace UnityEngine
 				if (!go.m_Destroyed && go.m_Tag == tag && go.activeInHierarchy) return go;
 			}
 			return null;
-		}
-
-		public static GameObject[] FindGameObjectsWithTag(string tag)
-		{
-			List<GameObject> found = new List<GameObject>();
-			List<GameObject> all = Engine.s_GameObjects;
-			for (int i = 0; i < all.Count; i++) {
-				GameObject go = all[i];
-				if (!go.m_Destroyed && go.m_Tag == tag && go.activeInHierarchy) found.Add(go);
-			}
-			return found.ToArray();
 		}
 	}
 }

@@ -1,6 +1,6 @@
-// Stand-in for the Unity engine: UnityEngine.Input, KeyCode, Touch and TouchPhase. Input reads
-// what the host set (EngineHost) as it stood at the start of this frame; the Down/Up edges
-// compare it with the previous frame.
+// Stand-in for the Unity engine: UnityEngine.Input, KeyCode and Touch. Input reads what the host
+// set (EngineHost) as it stood at the start of this frame; the Down/Up edges compare it with the
+// previous frame.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -23,11 +23,10 @@ namespace UnityEngine
 
 		public static bool GetKey(KeyCode key) { return s_Keys.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return s_Keys.Contains(key) && !s_PrevKeys.Contains(key); }
-		public static bool GetKeyUp(KeyCode key) { return !s_Keys.Contains(key) && s_PrevKeys.Contains(key); }
 
-		public static bool GetMouseButton(int button) { return button >= 0 && button < 3 && s_Mouse[button]; }
-		public static bool GetMouseButtonDown(int button) { return button >= 0 && button < 3 && s_Mouse[button] && !s_PrevMouse[button]; }
-		public static bool GetMouseButtonUp(int button) { return button >= 0 && button < 3 && !s_Mouse[button] && s_PrevMouse[button]; }
+		public static bool GetMouseButton(int button) { return s_Mouse[button]; }
+		public static bool GetMouseButtonDown(int button) { return s_Mouse[button] && !s_PrevMouse[button]; }
+		public static bool GetMouseButtonUp(int button) { return !s_Mouse[button] && s_PrevMouse[button]; }
 
 		public static Vector3 mousePosition { get { return s_MousePosition; } }
 
@@ -37,13 +36,9 @@ namespace UnityEngine
 			return s_Axes.TryGetValue(axisName, out v) ? v : 0f;
 		}
 
-		public static float GetAxisRaw(string axisName) { return GetAxis(axisName); }
-
 		public static Touch[] touches { get { return (Touch[])s_Touches.Clone(); } }
 
 		public static int touchCount { get { return s_Touches.Length; } }
-
-		public static Touch GetTouch(int index) { return s_Touches[index]; }
 
 		internal static void BeginFrame()
 		{
@@ -77,25 +72,12 @@ namespace UnityEngine
 
 	public struct Touch
 	{
-		public int fingerId { get; set; }
 		public Vector2 position { get; set; }
-		public Vector2 deltaPosition { get; set; }
-		public TouchPhase phase { get; set; }
-	}
-
-	public enum TouchPhase
-	{
-		Began = 0,
-		Moved = 1,
-		Stationary = 2,
-		Ended = 3,
-		Canceled = 4
 	}
 
 	/// <summary>The keys the code names, with Unity's values.</summary>
 	public enum KeyCode
 	{
-		None = 0,
 		Return = 13,
 		Alpha1 = 49,
 		Alpha2 = 50,
@@ -119,7 +101,6 @@ namespace UnityEngine
 		T = 116,
 		U = 117,
 		W = 119,
-		KeypadEnter = 271,
 		UpArrow = 273,
 		DownArrow = 274,
 		RightArrow = 275,

@@ -20,7 +20,6 @@ namespace UnityEngine
 				Object copy = (Object)original.EngineMemberwiseClone();
 				copy.EngineNewIdentity();
 				copy.name = original.name + "(Clone)";
-				cloner.CopyLooseFields(original, copy, typeof(Object));
 				return copy;
 			}
 
@@ -196,55 +195,40 @@ namespace UnityEngine
 
 			// ---- stand-in classes: every field, containers renewed ----
 
-			internal void CopyLooseFields(object src, object dst, Type stopAt)
-			{
-				for (Type t = src.GetType(); t != null && t != stopAt && t != typeof(object); t = t.BaseType) CopyLooseFieldsOf(t, src, dst);
-			}
-
 			void CopyLooseFieldsOf(Type t, object src, object dst)
 			{
 				foreach (FieldInfo f in t.GetFields(InstanceFields)) {
 					if (f.IsLiteral) continue;
-					f.SetValue(dst, CopyLoose(f.GetValue(src), 0));
+					f.SetValue(dst, CopyLoose(f.GetValue(src)));
 				}
 			}
 
-			object CopyLoose(object v, int depth)
+			object CopyLoose(object v)
 			{
 				if (v == null) return null;
 				Object o = v as Object;
 				if (o != null) return Remap(o);
 				Type t = v.GetType();
-				if (t.IsValueType || v is string || v is Delegate || v is Type || depth > 20) return v;
+				if (t.IsValueType || v is string) return v;
 				object done;
 				if (m_Map.TryGetValue(v, out done)) return done;
 				Array a = v as Array;
 				if (a != null) {
-					if (a.Rank != 1) return v;
 					Array na = Array.CreateInstance(t.GetElementType(), a.Length);
 					m_Map[v] = na;
-					for (int i = 0; i < a.Length; i++) na.SetValue(CopyLoose(a.GetValue(i), depth + 1), i);
+					for (int i = 0; i < a.Length; i++) na.SetValue(CopyLoose(a.GetValue(i)), i);
 					return na;
 				}
-				if (t.IsGenericType) {
-					Type def = t.GetGenericTypeDefinition();
-					if (def == typeof(List<>)) {
-						IList nl = (IList)Activator.CreateInstance(t);
-						m_Map[v] = nl;
-						foreach (object item in (IList)v) nl.Add(CopyLoose(item, depth + 1));
-						return nl;
-					}
-					if (def == typeof(Dictionary<,>)) {
-						IDictionary nd = (IDictionary)Activator.CreateInstance(t, ((IDictionary)v).GetType().GetProperty("Comparer").GetValue(v));
-						m_Map[v] = nd;
-						foreach (DictionaryEntry e in (IDictionary)v) nd[CopyLoose(e.Key, depth + 1)] = CopyLoose(e.Value, depth + 1);
-						return nd;
-					}
+				if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) {
+					IList nl = (IList)Activator.CreateInstance(t);
+					m_Map[v] = nl;
+					foreach (object item in (IList)v) nl.Add(CopyLoose(item));
+					return nl;
 				}
-				if (t.Assembly == s_StubAssembly && !t.IsDefined(typeof(CompilerGeneratedAttribute), false)) {
+				if (t.Assembly == s_StubAssembly) {
 					object copy = s_MemberwiseClone.Invoke(v, null);
 					m_Map[v] = copy;
-					CopyLooseFields(v, copy, typeof(object));
+					for (Type bt = t; bt != typeof(object); bt = bt.BaseType) CopyLooseFieldsOf(bt, v, copy);
 					return copy;
 				}
 				return v;

@@ -13,8 +13,6 @@ namespace UnityEngine
 
 		int m_Mask;
 
-		public int value { get { return m_Mask; } set { m_Mask = value; } }
-
 		public static implicit operator int(LayerMask mask) { return mask.m_Mask; }
 		public static implicit operator LayerMask(int intVal) { LayerMask mask; mask.m_Mask = intVal; return mask; }
 
@@ -22,8 +20,6 @@ namespace UnityEngine
 			lock (s_Layers) {
 				int layer;
 				if (!s_Layers.TryGetValue(layerName, out layer)) {
-					if (s_NextUserLayer > 31)
-						return -1;
 					layer = s_NextUserLayer++;
 					s_Layers.Add(layerName, layer);
 				}

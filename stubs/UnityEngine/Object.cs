@@ -33,7 +33,6 @@ namespace UnityEngine
 		internal void EngineNewIdentity()
 		{
 			m_InstanceID = System.Threading.Interlocked.Increment(ref s_NextInstanceID);
-			m_Destroyed = false;
 		}
 
 		internal object EngineMemberwiseClone() { return MemberwiseClone(); }

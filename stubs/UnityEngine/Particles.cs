@@ -12,10 +12,9 @@ namespace UnityEngine
 		/// <summary>Seconds each particle lives.</summary>
 		public float startLifetime = 5f;
 
-		public bool isPlaying { get; private set; }
 		public int particleCount { get { return m_Particles.Count; } }
 
-		public void Play() { isPlaying = true; }
+		public void Play() { }
 
 		public void Emit(int count) {
 			for (int i = 0; i < count; i++)

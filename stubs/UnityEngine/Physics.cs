@@ -23,7 +23,7 @@ namespace UnityEngine
 			hitInfo = new RaycastHit();
 			bool found = false;
 			foreach (Collider collider in (Collider[])Object.FindObjectsOfType(typeof(Collider))) {
-				if (!collider.enabled || !collider.gameObject.activeInHierarchy || (layerMask & (1 << collider.gameObject.layer)) == 0)
+				if (!collider.enabled || (layerMask & (1 << collider.gameObject.layer)) == 0)
 					continue;
 				float distance;
 				Vector3 normal;

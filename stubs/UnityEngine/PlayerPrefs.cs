@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: UnityEngine.PlayerPrefs (ints, floats and strings by key, kept in
+// Stand-in for the Unity engine: UnityEngine.PlayerPrefs (ints and strings by key, kept in
 // memory and written by Save to PlayerPrefs.json in Application.persistentDataPath).
 using System.Collections.Generic;
 using System.IO;
@@ -22,13 +22,8 @@ namespace UnityEngine
 				string path = FilePath;
 				if (!File.Exists(path)) return s_Prefs;
 				using (JsonDocument doc = JsonDocument.Parse(File.ReadAllText(path))) {
-					JsonElement section;
-					if (doc.RootElement.TryGetProperty("int", out section))
-						foreach (JsonProperty p in section.EnumerateObject()) s_Prefs[p.Name] = p.Value.GetInt32();
-					if (doc.RootElement.TryGetProperty("float", out section))
-						foreach (JsonProperty p in section.EnumerateObject()) s_Prefs[p.Name] = p.Value.GetSingle();
-					if (doc.RootElement.TryGetProperty("string", out section))
-						foreach (JsonProperty p in section.EnumerateObject()) s_Prefs[p.Name] = p.Value.GetString();
+					foreach (JsonProperty p in doc.RootElement.EnumerateObject())
+						s_Prefs[p.Name] = p.Value.ValueKind == JsonValueKind.Number ? (object)p.Value.GetInt32() : p.Value.GetString();
 				}
 				return s_Prefs;
 			}
@@ -51,47 +46,13 @@ namespace UnityEngine
 		public static int GetInt(string key, int defaultValue) { return Get(key, defaultValue); }
 		public static void SetInt(string key, int value) { Set(key, value); }
 
-		public static float GetFloat(string key) { return Get(key, 0f); }
-		public static float GetFloat(string key, float defaultValue) { return Get(key, defaultValue); }
-		public static void SetFloat(string key, float value) { Set(key, value); }
-
 		public static string GetString(string key) { return Get(key, ""); }
-		public static string GetString(string key, string defaultValue) { return Get(key, defaultValue); }
 		public static void SetString(string key, string value) { Set(key, value ?? ""); }
-
-		public static bool HasKey(string key)
-		{
-			lock (s_Lock) return Prefs.ContainsKey(key);
-		}
-
-		public static void DeleteKey(string key)
-		{
-			lock (s_Lock) Prefs.Remove(key);
-		}
-
-		public static void DeleteAll()
-		{
-			lock (s_Lock) Prefs.Clear();
-		}
 
 		/// <summary>Writes every value to the file.</summary>
 		public static void Save()
 		{
-			lock (s_Lock) {
-				Dictionary<string, int> ints = new Dictionary<string, int>();
-				Dictionary<string, float> floats = new Dictionary<string, float>();
-				Dictionary<string, string> strings = new Dictionary<string, string>();
-				foreach (KeyValuePair<string, object> p in Prefs) {
-					if (p.Value is int) ints[p.Key] = (int)p.Value;
-					else if (p.Value is float) floats[p.Key] = (float)p.Value;
-					else strings[p.Key] = (string)p.Value;
-				}
-				Dictionary<string, object> file = new Dictionary<string, object>();
-				file["int"] = ints;
-				file["float"] = floats;
-				file["string"] = strings;
-				File.WriteAllText(FilePath, JsonSerializer.Serialize(file));
-			}
+			lock (s_Lock) File.WriteAllText(FilePath, JsonSerializer.Serialize(Prefs));
 		}
 
 		/// <summary>Forgets the values in memory; the next use reads the file again.</summary>

@@ -12,7 +12,5 @@ namespace UnityEngine
 		public Vector3 direction { get { return m_Direction; } }
 
 		public Vector3 GetPoint(float distance) { return m_Origin + m_Direction * distance; }
-
-		public override string ToString() { return "Origin: " + m_Origin + ", Dir: " + m_Direction; }
 	}
 }

@@ -4,28 +4,24 @@ namespace UnityEngine
 {
 	public class Rigidbody : Component
 	{
-		Vector3 m_Velocity;
-		Vector3 m_AngularVelocity;
-		bool m_Sleeping;
-
 		public float mass = 1f;
 		public bool useGravity = true;
 		public bool isKinematic;
 
-		public Vector3 velocity { get { return m_Velocity; } set { m_Velocity = value; m_Sleeping = false; } }
-		public Vector3 angularVelocity { get { return m_AngularVelocity; } set { m_AngularVelocity = value; m_Sleeping = false; } }
+		public Vector3 velocity { get; set; }
+		public Vector3 angularVelocity { get; set; }
 
 		/// <summary>Changes the velocity as one physics step of the force would: by force / mass * Time.fixedDeltaTime.</summary>
 		public void AddForce(Vector3 force) {
 			if (!isKinematic)
-				velocity = m_Velocity + force * (Time.fixedDeltaTime / mass);
+				velocity = velocity + force * (Time.fixedDeltaTime / mass);
 		}
 		public void AddForce(float x, float y, float z) { AddForce(new Vector3(x, y, z)); }
 
 		/// <summary>Changes the angular velocity as one physics step of the torque would, the inertia taken as 1 about each axis.</summary>
 		public void AddTorque(Vector3 torque) {
 			if (!isKinematic)
-				angularVelocity = m_AngularVelocity + torque * Time.fixedDeltaTime;
+				angularVelocity = angularVelocity + torque * Time.fixedDeltaTime;
 		}
 		public void AddTorque(float x, float y, float z) { AddTorque(new Vector3(x, y, z)); }
 
@@ -34,11 +30,9 @@ namespace UnityEngine
 
 		/// <summary>A sleeping body is at rest until something wakes it.</summary>
 		public void Sleep() {
-			m_Velocity = Vector3.zero;
-			m_AngularVelocity = Vector3.zero;
-			m_Sleeping = true;
+			velocity = Vector3.zero;
+			angularVelocity = Vector3.zero;
 		}
-		public void WakeUp() { m_Sleeping = false; }
-		public bool IsSleeping() { return m_Sleeping; }
+		public void WakeUp() { }
 	}
 }

@@ -99,7 +99,7 @@ namespace UnityEngine
 			return none ?? one;
 		}
 
-		static bool Accepts(Type t, object value)
+		internal static bool Accepts(Type t, object value)
 		{
 			if (value == null) return !t.IsValueType || Nullable.GetUnderlyingType(t) != null;
 			return t.IsInstanceOfType(value);

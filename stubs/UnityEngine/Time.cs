@@ -1,15 +1,12 @@
 // Stand-in for the Unity engine: UnityEngine.Time (game time advanced by the host's frames,
 // scaled by timeScale).
-using System.Diagnostics;
-
 namespace UnityEngine
 {
 	public static class Time
 	{
-		static float s_Time, s_DeltaTime, s_UnscaledTime;
+		static float s_Time, s_DeltaTime;
 		static float s_TimeScale = 1f, s_FixedDeltaTime = 0.02f;
 		static int s_FrameCount;
-		static Stopwatch s_Clock = Stopwatch.StartNew();
 		internal static float s_FixedAccumulator;
 		internal static bool s_InFixedStep;
 
@@ -33,32 +30,21 @@ namespace UnityEngine
 
 		public static int frameCount { get { return s_FrameCount; } }
 
-		/// <summary>Real seconds since the start (or the last reset), never less than the unscaled time stepped.</summary>
-		public static float realtimeSinceStartup
-		{
-			get {
-				float real = (float)s_Clock.Elapsed.TotalSeconds;
-				return real > s_UnscaledTime ? real : s_UnscaledTime;
-			}
-		}
-
 		internal static void BeginFrame(float deltaTime)
 		{
 			s_FrameCount++;
-			s_UnscaledTime += deltaTime;
 			s_DeltaTime = deltaTime * s_TimeScale;
 			s_Time += s_DeltaTime;
 		}
 
 		internal static void Reset()
 		{
-			s_Time = s_DeltaTime = s_UnscaledTime = 0f;
+			s_Time = s_DeltaTime = 0f;
 			s_TimeScale = 1f;
 			s_FixedDeltaTime = 0.02f;
 			s_FrameCount = 0;
 			s_FixedAccumulator = 0f;
 			s_InFixedStep = false;
-			s_Clock = Stopwatch.StartNew();
 		}
 	}
 }

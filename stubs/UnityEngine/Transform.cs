@@ -1,16 +1,10 @@
 // Stand-in for the Unity engine: UnityEngine.Transform (parent and children; local and world
-// position, rotation and scale composed through the parents) and UnityEngine.Space.
+// position, rotation and scale composed through the parents).
 using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum Space
-	{
-		World = 0,
-		Self = 1
-	}
-
 	public class Transform : Component, IEnumerable
 	{
 		internal Transform m_Parent;
@@ -35,8 +29,6 @@ namespace UnityEngine
 			set { SetParent(value, true); }
 		}
 
-		public void SetParent(Transform parent) { SetParent(parent, true); }
-
 		public void SetParent(Transform parent, bool worldPositionStays)
 		{
 			if (parent == m_Parent) return;
@@ -57,22 +49,13 @@ namespace UnityEngine
 				position = wp;
 				rotation = wr;
 				Vector3 ps = parent != null ? parent.lossyScale : new Vector3(1f, 1f, 1f);
-				m_LocalScale = TransformMath.Divide(ws, ps);
+				m_LocalScale = Divide(ws, ps);
 			}
 		}
 
 		public int childCount { get { return m_Children.Count; } }
 
 		public Transform GetChild(int index) { return m_Children[index]; }
-
-		public Transform root
-		{
-			get {
-				Transform t = this;
-				while (t.m_Parent != null) t = t.m_Parent;
-				return t;
-			}
-		}
 
 		/// <summary>A child by name, or a descendant by path "a/b/c" (inactive ones too).</summary>
 		public Transform Find(string name)
@@ -141,18 +124,6 @@ namespace UnityEngine
 			get { return m_Parent == null ? m_LocalScale : Vector3.Scale(m_Parent.lossyScale, m_LocalScale); }
 		}
 
-		public Vector3 eulerAngles
-		{
-			get { return rotation.eulerAngles; }
-			set { rotation = Quaternion.Euler(value.x, value.y, value.z); }
-		}
-
-		public Vector3 localEulerAngles
-		{
-			get { return m_LocalRotation.eulerAngles; }
-			set { m_LocalRotation = Quaternion.Euler(value.x, value.y, value.z); }
-		}
-
 		public Vector3 forward
 		{
 			get { return (rotation * new Vector3(0f, 0f, 1f)); }
@@ -180,7 +151,12 @@ namespace UnityEngine
 		{
 			Vector3 p = m_Parent == null ? position : m_Parent.InverseTransformPoint(position);
 			p = (Quaternion.Inverse(m_LocalRotation) * (p - m_LocalPosition));
-			return TransformMath.Divide(p, m_LocalScale);
+			return Divide(p, m_LocalScale);
+		}
+
+		static Vector3 Divide(Vector3 a, Vector3 b)
+		{
+			return new Vector3(b.x == 0f ? 0f : a.x / b.x, b.y == 0f ? 0f : a.y / b.y, b.z == 0f ? 0f : a.z / b.z);
 		}
 
 		public Vector3 TransformDirection(Vector3 direction)
@@ -190,26 +166,17 @@ namespace UnityEngine
 
 		// ---- moving ----
 
-		public void Translate(Vector3 translation) { Translate(translation, Space.Self); }
-
-		public void Translate(Vector3 translation, Space relativeTo)
+		/// <summary>Moves along the object's own axes.</summary>
+		public void Translate(Vector3 translation)
 		{
-			if (relativeTo == Space.Self) translation = TransformDirection(translation);
-			position = (position + translation);
+			position = (position + TransformDirection(translation));
 		}
 
-		public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z), Space.Self); }
-
-		public void Rotate(Vector3 eulerAngles) { Rotate(eulerAngles, Space.Self); }
-
-		public void Rotate(Vector3 eulerAngles, Space relativeTo)
+		/// <summary>Turns by Euler angles in degrees about the object's own axes.</summary>
+		public void Rotate(float xAngle, float yAngle, float zAngle)
 		{
-			Quaternion q = Quaternion.Euler(eulerAngles.x, eulerAngles.y, eulerAngles.z);
-			if (relativeTo == Space.Self) m_LocalRotation = (m_LocalRotation * q);
-			else rotation = (q * rotation);
+			m_LocalRotation = (m_LocalRotation * Quaternion.Euler(xAngle, yAngle, zAngle));
 		}
-
-		public void Rotate(float xAngle, float yAngle, float zAngle) { Rotate(new Vector3(xAngle, yAngle, zAngle), Space.Self); }
 
 		/// <summary>Rotates by angle degrees around an axis given in local space.</summary>
 		public void Rotate(Vector3 axis, float angle)
@@ -238,15 +205,6 @@ namespace UnityEngine
 			Vector3 d = (worldPosition - position);
 			if (d.x == 0f && d.y == 0f && d.z == 0f) return;
 			rotation = Quaternion.LookRotation(d);
-		}
-	}
-
-	/// <summary>The quaternion and vector arithmetic the Transform needs, on the plain fields.</summary>
-	internal static class TransformMath
-	{
-		public static Vector3 Divide(Vector3 a, Vector3 b)
-		{
-			return new Vector3(b.x == 0f ? 0f : a.x / b.x, b.y == 0f ? 0f : a.y / b.y, b.z == 0f ? 0f : a.z / b.z);
 		}
 	}
 }

@@ -11,9 +11,6 @@ namespace UnityEngine
 {
 	public enum ThreadPriority
 	{
-		Low = 0,
-		BelowNormal = 1,
-		Normal = 2,
 		High = 4
 	}
 
@@ -33,7 +30,7 @@ namespace UnityEngine
 	}
 
 	/// <summary>A download started at construction; a coroutine that yields it resumes once it is done.</summary>
-	public sealed class WWW : IDisposable
+	public sealed class WWW
 	{
 		static readonly HttpClient s_Client = new HttpClient();
 
@@ -48,11 +45,8 @@ namespace UnityEngine
 		public WWW(string url, WWWForm form)
 		{
 			m_Url = url;
-			threadPriority = ThreadPriority.Normal;
 			Task.Run(() => Fetch(form));
 		}
-
-		public string url { get { return m_Url; } }
 
 		public ThreadPriority threadPriority { get; set; }
 
@@ -83,8 +77,6 @@ namespace UnityEngine
 				return new Texture2D(w, h);
 			}
 		}
-
-		public void Dispose() { }
 
 		async Task Fetch(WWWForm form)
 		{

@@ -26,11 +26,6 @@ public static class XmppServer
 		return client;
 	}
 
-	public static void Reset()
-	{
-		clients.Clear();
-	}
-
 	/// <summary>"node", "node@host" and "node@host/resource" all give "node".</summary>
 	private static string NodeOf(string address)
 	{

@@ -5,15 +5,9 @@ using System.Collections;
 using UnityEngine;
 
 public class iTween : MonoBehaviour {
-	public enum EaseType {
-		linear,
-		easeInQuad, easeOutQuad, easeInOutQuad,
-		easeInSine, easeOutSine, easeInOutSine,
-		easeInExpo, easeOutExpo, easeInOutExpo,
-		easeInBack, easeOutBack, easeInOutBack
-	}
+	public enum EaseType { linear, easeOutQuad, easeInSine, easeOutSine, easeOutExpo, easeOutBack }
 
-	public enum LoopType { none, loop, pingPong }
+	public enum LoopType { none, pingPong }
 
 	enum Kind { MoveTo, MoveBy, RotateTo, RotateFrom, ScaleTo, ShakeRotation, ValueTo }
 
@@ -47,7 +41,7 @@ public class iTween : MonoBehaviour {
 		return table;
 	}
 
-	/// <summary>Moves to "position", or along "path" (Transform[]) from where it is, at "speed" or over "time".</summary>
+	/// <summary>Moves to "position" over "time", or along "path" (Transform[]) from where it is at "speed".</summary>
 	public static void MoveTo(GameObject target, Hashtable args) { Launch(target, args, Kind.MoveTo); }
 
 	/// <summary>Moves by "x", "y", "z" along the object's own axes.</summary>
@@ -119,18 +113,13 @@ public class iTween : MonoBehaviour {
 		float percent = time > 0f ? Mathf.Clamp01(elapsed / time) : 1f;
 		float eased = Ease(backwards ? 1f - percent : percent);
 		Apply(eased);
-		if (kind == Kind.ValueTo) Send("onupdate", "onupdatetarget", fromValue + (toValue - fromValue) * eased, true);
-		else Send("onupdate", "onupdatetarget", null, false);
+		if (kind == Kind.ValueTo) Send("onupdate", "onupdatetarget", fromValue + (toValue - fromValue) * eased);
 		if (percent < 1f) return;
 
 		switch (loopType) {
 			case LoopType.none:
-				Send("oncomplete", "oncompletetarget", null, false);
+				Send("oncomplete", "oncompletetarget", null);
 				Finish();
-				break;
-			case LoopType.loop:
-				elapsed = 0f;
-				Apply(0f);
 				break;
 			case LoopType.pingPong:
 				elapsed = 0f;
@@ -151,31 +140,29 @@ public class iTween : MonoBehaviour {
 
 		switch (kind) {
 			case Kind.MoveTo:
-				start = isLocal ? transform.localPosition : transform.position;
 				if (args.Contains("path")) {
 					Transform[] points = (Transform[])args["path"];
 					path = new Vector3[points.Length + 1];
-					path[0] = start;
-					for (int i = 0; i < points.Length; i++) path[i + 1] = isLocal ? points[i].localPosition : points[i].position;
+					path[0] = transform.position;
+					for (int i = 0; i < points.Length; i++) path[i + 1] = points[i].position;
 					pathDistances = new float[path.Length];
 					for (int i = 1; i < path.Length; i++) pathDistances[i] = pathDistances[i - 1] + Vector3.Distance(path[i - 1], path[i]);
-					if (args.Contains("speed")) time = pathDistances[path.Length - 1] / Convert.ToSingle(args["speed"]);
+					time = pathDistances[path.Length - 1] / Convert.ToSingle(args["speed"]);
 				}
 				else {
+					start = isLocal ? transform.localPosition : transform.position;
 					end = (Vector3)args["position"];
-					if (args.Contains("speed")) time = Vector3.Distance(start, end) / Convert.ToSingle(args["speed"]);
 				}
 				break;
 			case Kind.MoveBy:
 				end = new Vector3(ReadFloat("x"), ReadFloat("y"), ReadFloat("z"));
-				if (args.Contains("speed")) time = end.magnitude / Convert.ToSingle(args["speed"]);
 				break;
 			case Kind.RotateTo:
-				start = CurrentEuler();
+				start = transform.rotation.eulerAngles;
 				end = (Vector3)args["rotation"];
 				break;
 			case Kind.RotateFrom:
-				end = CurrentEuler();
+				end = transform.rotation.eulerAngles;
 				start = (Vector3)args["rotation"];
 				break;
 			case Kind.ScaleTo:
@@ -197,16 +184,18 @@ public class iTween : MonoBehaviour {
 	void Apply(float t) {
 		switch (kind) {
 			case Kind.MoveTo:
-				Vector3 pos = path != null ? PointOnPath(Mathf.Clamp01(t)) : start + (end - start) * t;
-				if (isLocal) transform.localPosition = pos;
-				else transform.position = pos;
-				if (path != null && args.Contains("orienttopath") && (bool)args["orienttopath"]) {
+				if (path == null) {
+					Vector3 pos = start + (end - start) * t;
+					if (isLocal) transform.localPosition = pos;
+					else transform.position = pos;
+					break;
+				}
+				Vector3 at = PointOnPath(Mathf.Clamp01(t));
+				transform.position = at;
+				if (args.Contains("orienttopath") && (bool)args["orienttopath"]) {
 					// Faces along the path, toward a point a little further on.
 					Vector3 ahead = PointOnPath(Mathf.Clamp01(t + 0.01f));
-					if (ahead != pos) {
-						if (isLocal) transform.localRotation = Quaternion.LookRotation(ahead - pos);
-						else transform.rotation = Quaternion.LookRotation(ahead - pos);
-					}
+					if (ahead != at) transform.rotation = Quaternion.LookRotation(ahead - at);
 				}
 				break;
 			case Kind.MoveBy:
@@ -220,8 +209,7 @@ public class iTween : MonoBehaviour {
 					start.x + DeltaAngle(start.x, end.x) * t,
 					start.y + DeltaAngle(start.y, end.y) * t,
 					start.z + DeltaAngle(start.z, end.z) * t);
-				if (isLocal) transform.localRotation = Quaternion.Euler(euler);
-				else transform.rotation = Quaternion.Euler(euler);
+				transform.rotation = Quaternion.Euler(euler);
 				break;
 			case Kind.ScaleTo:
 				transform.localScale = start + (end - start) * t;
@@ -235,25 +223,21 @@ public class iTween : MonoBehaviour {
 					UnityEngine.Random.Range(-end.z, end.z) * left);
 				transform.localRotation = Quaternion.Euler(start + shake);
 				break;
-			case Kind.ValueTo:
-				break;
 		}
 	}
 
 	void Finish() {
 		enabled = false;
 		running = false;
-		loopType = LoopType.none;
 		Destroy(this);
 	}
 
-	/// <summary>Sends the message named by args[nameKey] to args[targetKey], or to this object when no target is given.</summary>
-	void Send(string nameKey, string targetKey, object value, bool withValue) {
+	/// <summary>Sends the message named by args[nameKey], with the value if there is one, to args[targetKey].</summary>
+	void Send(string nameKey, string targetKey, object value) {
 		string message = args[nameKey] as string;
 		if (message == null) return;
-		GameObject target = args[targetKey] as GameObject;
-		if (target == null) target = gameObject;
-		if (withValue) target.SendMessage(message, value, SendMessageOptions.DontRequireReceiver);
+		GameObject target = (GameObject)args[targetKey];
+		if (value != null) target.SendMessage(message, value, SendMessageOptions.DontRequireReceiver);
 		else target.SendMessage(message, SendMessageOptions.DontRequireReceiver);
 	}
 
@@ -263,10 +247,6 @@ public class iTween : MonoBehaviour {
 
 	float ReadFloat(string key) {
 		return args.Contains(key) ? Convert.ToSingle(args[key]) : 0f;
-	}
-
-	Vector3 CurrentEuler() {
-		return isLocal ? transform.localRotation.eulerAngles : transform.rotation.eulerAngles;
 	}
 
 	/// <summary>The shortest turn from angle a to angle b, in -180..180 degrees.</summary>
@@ -291,30 +271,17 @@ public class iTween : MonoBehaviour {
 		return path[path.Length - 1];
 	}
 
-	/// <summary>The eased fraction for the linear fraction t (easeOutBack and easeInBack overshoot 0..1).</summary>
+	/// <summary>The eased fraction for the linear fraction t (easeOutBack overshoots 1).</summary>
 	float Ease(float t) {
-		const float s = 1.70158f;
 		switch (easeType) {
-			case EaseType.easeInQuad: return t * t;
 			case EaseType.easeOutQuad: return t * (2f - t);
-			case EaseType.easeInOutQuad: return t < 0.5f ? 2f * t * t : -1f + (4f - 2f * t) * t;
 			case EaseType.easeInSine: return 1f - Mathf.Cos(t * Mathf.PI / 2f);
 			case EaseType.easeOutSine: return Mathf.Sin(t * Mathf.PI / 2f);
-			case EaseType.easeInOutSine: return (1f - Mathf.Cos(Mathf.PI * t)) / 2f;
-			case EaseType.easeInExpo: return t <= 0f ? 0f : Mathf.Pow(2f, 10f * (t - 1f));
 			case EaseType.easeOutExpo: return t >= 1f ? 1f : 1f - Mathf.Pow(2f, -10f * t);
-			case EaseType.easeInOutExpo:
-				if (t <= 0f || t >= 1f) return t;
-				return t < 0.5f ? Mathf.Pow(2f, 20f * t - 10f) / 2f : (2f - Mathf.Pow(2f, -20f * t + 10f)) / 2f;
-			case EaseType.easeInBack: return t * t * ((s + 1f) * t - s);
 			case EaseType.easeOutBack:
+				const float s = 1.70158f;
 				float u = t - 1f;
 				return u * u * ((s + 1f) * u + s) + 1f;
-			case EaseType.easeInOutBack:
-				const float s2 = s * 1.525f;
-				return t < 0.5f
-					? (2f * t) * (2f * t) * ((s2 + 1f) * 2f * t - s2) / 2f
-					: ((2f * t - 2f) * (2f * t - 2f) * ((s2 + 1f) * (2f * t - 2f) + s2) + 2f) / 2f;
 			default: return t;
 		}
 	}
