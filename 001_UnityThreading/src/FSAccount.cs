@@ -8,7 +8,4 @@ public class FSAccount {
 	public string pictureUrl;
 	public string xmppNode;
 	public FSAccount[] friends = new FSAccount[0];
-
-	public FSAccount(){
-	}
 }

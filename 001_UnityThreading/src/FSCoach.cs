@@ -7,9 +7,6 @@ public class FSCoach {
 	public int fans;
 	public int numPlayerSlots;
 
-	public FSCoach(){
-	}
-
 	public int GetCash(){
 		return cash;
 	}

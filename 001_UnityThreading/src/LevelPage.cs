@@ -10,14 +10,13 @@ public class LevelPage : MonoBehaviour {
 	public Text labelInfo;
 
 	/// <summary>
-	/// -1 picks the level last put into play, as does a level that does not exist or is locked.
+	/// -1 picks the level last put into play.
 	/// </summary>
 	public void SetLevelInfo(int level) {
-		LevelManager manager = LevelManager.instance;
-		if (level < 0 || level >= manager.levels.Length || !manager.IsLevelUnlocked(level)) {
+		if (level < 0) {
 			level = PlayerPrefs.GetInt("LastLevelNum", 0);
 		}
-		LevelManager.LevelInfo info = manager.levels[level];
+		LevelManager.LevelInfo info = LevelManager.instance.levels[level];
 
 		StandaloneGameManager.Instance.SetCurrentLevel(info, level);
 		ThreePointMinigameScript.instance.SetTimer(info.timeLimit);

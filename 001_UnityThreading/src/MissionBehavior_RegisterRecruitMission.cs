@@ -14,10 +14,11 @@ public class MissionBehavior_RegisterRecruitMission : MissionBehavior {
 	// the player on the card was acquired
 	public override void OnCallback() {
 		FSPlayer player = Manager_Game.instance.Picker.getCurrentPlayer();
+		FSPlayer saved = FSSave.GetPlayer(player.playerID);
 
 		// An already saved player is updated in place; an unsaved one is added as new.
-		if(FSSave.GetPlayer(player.playerID) != null) {
-			FSSave.GetPlayer(player.playerID).teamLevel = 0;
+		if(saved != null) {
+			saved.teamLevel = 0;
 		} else {
 			player.teamLevel = 0;
 			FSSave.NewPlayer(player);

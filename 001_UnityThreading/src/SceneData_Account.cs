@@ -14,6 +14,5 @@ public class SceneData_Account : Object {
 
 	public SceneData_Account(FSAccount a){
 		account = a;
-		account_static = a;
 	}
 }

@@ -1,6 +1,6 @@
 /// <summary>
 /// Player actions that stay locked until the missions teach them. Demolishing and the court menu
-/// start locked; Manager_Mission unlocks them from mission progress, and the tutorial as it goes.
+/// start locked; Manager_Mission unlocks them on Start from the saved mission progress.
 /// </summary>
 public static class UserActionLock {
 

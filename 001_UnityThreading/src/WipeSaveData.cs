@@ -16,7 +16,7 @@ public static class WipeSaveData {
 	/// </summary>
 	public static void CheckChosenOnes(){
 		FSAccount account = FSSave.Data.account;
-		if(account.facebookId == null || System.Array.IndexOf(theChosenOnes, account.facebookId) < 0){
+		if(System.Array.IndexOf(theChosenOnes, account.facebookId) < 0){
 			return;
 		}
 		Debug.Log("WipeSaveData: Wiping the save of " + account.facebookId);

@@ -9,12 +9,8 @@ public static class DictionaryExtensions
     public static int getInt(this Dictionary<string, object> dict, string key, bool strict)
     {
         object value;
-        if (!dict.TryGetValue(key, out value))
-        {
-            if (strict)
-                throw new KeyNotFoundException(key);
-            return 0;
-        }
+        if (!dict.TryGetValue(key, out value) && strict)
+            throw new KeyNotFoundException(key);
         return value.AsInt(strict);
     }
 }

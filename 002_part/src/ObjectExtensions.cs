@@ -10,12 +10,8 @@ public static class ObjectExtensions
     /// </summary>
     public static int AsInt(this object obj, bool strict)
     {
-        if (obj == null)
-        {
-            if (strict)
-                throw new ArgumentNullException("obj");
-            return 0;
-        }
+        if (obj == null && strict)
+            throw new ArgumentNullException("obj");
 
         try
         {
