@@ -485,9 +485,9 @@ public class CityTests : GameTest
 
 		assets = new GameObject("Prefabs");
 		assets.SetActive(false);
-		atlas = Node<UIAtlas>(assets, "Atlas");
+		atlas = Child<UIAtlas>(assets, "Atlas");
 		atlas.spriteList.Add("burgers");
-		GameObject sign = Node(assets, "Construction");
+		GameObject sign = Obj(assets, "Construction");
 		sign.AddComponent<Animation>();
 		sign.AddComponent<Construction>();
 
@@ -507,7 +507,7 @@ public class CityTests : GameTest
 			Prefab("ZOO", Building.BuildingType.ZOO, Building.BuildingCategory.PARKS_REC, 500, Building.Currency.COINS, false),
 		};
 		builder.constructionPrefab = sign;
-		builder.coinCollectPrefab = Node(assets, "CoinBurst");
+		builder.coinCollectPrefab = Obj(assets, "CoinBurst");
 		builder.availablePlacements = new int[0];
 		Manager_Game.builder = builder;
 
@@ -550,7 +550,7 @@ public class CityTests : GameTest
 
 	GameObject Prefab(string name, Building.BuildingType type, Building.BuildingCategory category, int cost, int currency, bool unlocked)
 	{
-		GameObject go = Node(assets, name);
+		GameObject go = Obj(assets, name);
 		go.AddComponent<BoxCollider>();
 		Building b = go.AddComponent<Building>();
 		Fill(b, name, type, category);
@@ -584,15 +584,15 @@ public class CityTests : GameTest
 	/// <summary>The close-up camera, the lot's glow and the coin that a building model carries.</summary>
 	static void AddParts(Building b)
 	{
-		GameObject view = Node(b.gameObject, "EditorCam");
+		GameObject view = Obj(b.gameObject, "EditorCam");
 		view.AddComponent<Camera>();
 		view.AddComponent<EditorCam>().blendPointID = 1;
 		view.transform.localPosition = new Vector3(0f, 15f, -15f);
-		Node<MeshRenderer>(b.gameObject, "Model");
-		GameObject glow = Node(b.gameObject, "Glow");
+		Child<MeshRenderer>(b.gameObject, "Model");
+		GameObject glow = Obj(b.gameObject, "Glow");
 		glow.AddComponent<MeshRenderer>().material = new Material(Shader.Find("Diffuse"));
 		glow.AddComponent<LotHighlightColorShift>();
-		b.coin = Node(b.gameObject, "Coin");
+		b.coin = Obj(b.gameObject, "Coin");
 	}
 
 	/// <summary>The GUI scene's elements this job touches, filled in while inactive (their Awake reads the fields).</summary>
@@ -601,11 +601,11 @@ public class CityTests : GameTest
 		GameObject gui = new GameObject("GUI");
 		gui.SetActive(false);
 
-		world = Node<MenuWorld>(gui, "MenuWorld");
+		world = Child<MenuWorld>(gui, "MenuWorld");
 		GameObject w = world.gameObject;
-		world.buttonPanel = Node(w, "Buttons");
-		world.extendPosition = Node(w, "Extended").transform;
-		world.hidePosition = Node(w, "Hidden").transform;
+		world.buttonPanel = Obj(w, "Buttons");
+		world.extendPosition = Obj(w, "Extended").transform;
+		world.hidePosition = Obj(w, "Hidden").transform;
 		world.buildButton = Button(world.buttonPanel, "Build");
 		world.rosterButton = Button(world.buttonPanel, "Roster");
 		world.missionsButton = Button(world.buttonPanel, "Missions");
@@ -615,28 +615,28 @@ public class CityTests : GameTest
 		world.messagesButton = Button(world.buttonPanel, "Messages");
 		world.exitCourtButton = Button(world.buttonPanel, "ExitCourt");
 		world.buildLabel = LabelOf(world.buildButton);
-		world.buildMenuBackgroud = Node<UISprite>(w, "BuildBackground");
+		world.buildMenuBackgroud = Child<UISprite>(w, "BuildBackground");
 		world.buildMenuColors = new Color[] { Color.white, Color.white };
-		world.buildingPopup = Node(w, "BuildingPopup");
-		world.messageNotifier = Node(w, "MessageNotifier");
-		world.messageNumberIndicator = Node(w, "MissionBadge");
-		world.messageNumberLabel = Node<UILabel>(world.messageNumberIndicator, "Count");
-		world.clickArrow = Node(w, "ClickArrow");
+		world.buildingPopup = Obj(w, "BuildingPopup");
+		world.messageNotifier = Obj(w, "MessageNotifier");
+		world.messageNumberIndicator = Obj(w, "MissionBadge");
+		world.messageNumberLabel = Child<UILabel>(world.messageNumberIndicator, "Count");
+		world.clickArrow = Obj(w, "ClickArrow");
 		world.stateColors = new UIStateColors[0];
-		world.worldCamslider = Node<UISlider>(w, "CameraSlider");
+		world.worldCamslider = Child<UISlider>(w, "CameraSlider");
 		world.worldCamslider.eventReceiver = w;
 
-		strip = Node<StatStrip>(gui, "StatStrip");
-		strip.playerName = Node<UILabel>(strip.gameObject, "Name");
-		strip.values = new GameObject[] { Node(strip.gameObject, "Fans"), Node(strip.gameObject, "Coins"), Node(strip.gameObject, "Cash") };
+		strip = Child<StatStrip>(gui, "StatStrip");
+		strip.playerName = Child<UILabel>(strip.gameObject, "Name");
+		strip.values = new GameObject[] { Obj(strip.gameObject, "Fans"), Obj(strip.gameObject, "Coins"), Obj(strip.gameObject, "Cash") };
 		foreach (GameObject v in strip.values) v.AddComponent<UILabel>();
-		Node<MissionComplete>(gui, "MissionComplete");
+		Child<MissionComplete>(gui, "MissionComplete");
 
-		dialog = Node<DialogBox>(gui, "Dialog");
-		dialog.titleLabel = Node<UILabel>(dialog.gameObject, "Title");
-		dialog.textLabel = Node<UILabel>(dialog.gameObject, "Text");
-		dialog.actorSprite = Node<UISprite>(dialog.gameObject, "Actor");
-		dialog.iconSprite = Node<UISprite>(dialog.gameObject, "Icon");
+		dialog = Child<DialogBox>(gui, "Dialog");
+		dialog.titleLabel = Child<UILabel>(dialog.gameObject, "Title");
+		dialog.textLabel = Child<UILabel>(dialog.gameObject, "Text");
+		dialog.actorSprite = Child<UISprite>(dialog.gameObject, "Actor");
+		dialog.iconSprite = Child<UISprite>(dialog.gameObject, "Icon");
 		dialog.buttons = new GameObject[5];
 		dialog.buttonLabels = new UILabel[5];
 		for (int i = 0; i < 5; i++) {
@@ -645,78 +645,78 @@ public class CityTests : GameTest
 			dialog.buttonLabels[i] = LabelOf(dialog.buttons[i]);
 		}
 
-		info = Node<BuildingInfo>(gui, "BuildingInfo");
+		info = Child<BuildingInfo>(gui, "BuildingInfo");
 		GameObject n = info.gameObject;
-		info.title = Node<UILabel>(n, "Title");
-		info.counterTitle = Node<UILabel>(n, "CounterTitle");
-		info.counterHours = Node<UILabel>(n, "Hours");
-		info.counterMinutes = Node<UILabel>(n, "Minutes");
-		info.counterSeconds = Node<UILabel>(n, "Seconds");
+		info.title = Child<UILabel>(n, "Title");
+		info.counterTitle = Child<UILabel>(n, "CounterTitle");
+		info.counterHours = Child<UILabel>(n, "Hours");
+		info.counterMinutes = Child<UILabel>(n, "Minutes");
+		info.counterSeconds = Child<UILabel>(n, "Seconds");
 		info.rushButton = Button(n, "Rush");
 		info.rushButton.AddComponent<UIGrowOnHover>();
-		info.rushTitle = Node<UILabel>(n, "RushTitle");
-		info.rushCostValue = Node<UILabel>(n, "RushCost");
-		info.notifierPanel = Node(n, "Notifier");
-		info.notifierLabel = Node<UILabel>(info.notifierPanel, "Text");
-		info.payoutLabel = Node<UILabel>(n, "Payout");
-		info.courtLoadControls = Node(n, "CourtControls");
-		info.standardBuildingControls = new GameObject[] { Node(n, "Controls") };
-		info.rotationButtons = Node(n, "Rotation");
+		info.rushTitle = Child<UILabel>(n, "RushTitle");
+		info.rushCostValue = Child<UILabel>(n, "RushCost");
+		info.notifierPanel = Obj(n, "Notifier");
+		info.notifierLabel = Child<UILabel>(info.notifierPanel, "Text");
+		info.payoutLabel = Child<UILabel>(n, "Payout");
+		info.courtLoadControls = Obj(n, "CourtControls");
+		info.standardBuildingControls = new GameObject[] { Obj(n, "Controls") };
+		info.rotationButtons = Obj(n, "Rotation");
 		info.repairButton = Button(n, "Repair");
 		info.destroyButton = Button(n, "Destroy");
-		info.clickArrow = Node(n, "ClickArrow");
+		info.clickArrow = Obj(n, "ClickArrow");
 		info.clickArrow.AddComponent<WorldToScreenSpace>();
 
-		popup = Node<BuildingPopup>(gui, "BuildingPopup");
-		popup.title = Node<UILabel>(popup.gameObject, "Title");
-		popup.counterTitle = Node<UILabel>(popup.gameObject, "CounterTitle");
-		popup.counter = Node<UILabel>(popup.gameObject, "Counter");
+		popup = Child<BuildingPopup>(gui, "BuildingPopup");
+		popup.title = Child<UILabel>(popup.gameObject, "Title");
+		popup.counterTitle = Child<UILabel>(popup.gameObject, "CounterTitle");
+		popup.counter = Child<UILabel>(popup.gameObject, "Counter");
 		popup.rushButton = Button(popup.gameObject, "Rush");
 
-		upgrade = Node<BuildingUpgrade>(gui, "BuildingUpgrade");
+		upgrade = Child<BuildingUpgrade>(gui, "BuildingUpgrade");
 		GameObject u = upgrade.gameObject;
-		upgrade.menuTitle = Node<UILabel>(u, "Title");
-		upgrade.upgradeCost = Node<UILabel>(u, "Cost");
+		upgrade.menuTitle = Child<UILabel>(u, "Title");
+		upgrade.upgradeCost = Child<UILabel>(u, "Cost");
 		upgrade.currentSprite = Sprite(u, "CurrentSprite");
-		upgrade.currentPayout = Node<UILabel>(u, "CurrentPayout");
-		upgrade.currentHours = Node<UILabel>(u, "CurrentHours");
-		upgrade.currentMinutes = Node<UILabel>(u, "CurrentMinutes");
-		upgrade.currentSeconds = Node<UILabel>(u, "CurrentSeconds");
+		upgrade.currentPayout = Child<UILabel>(u, "CurrentPayout");
+		upgrade.currentHours = Child<UILabel>(u, "CurrentHours");
+		upgrade.currentMinutes = Child<UILabel>(u, "CurrentMinutes");
+		upgrade.currentSeconds = Child<UILabel>(u, "CurrentSeconds");
 		upgrade.newSprite = Sprite(u, "NewSprite");
-		upgrade.newPayout = Node<UILabel>(u, "NewPayout");
-		upgrade.newHours = Node<UILabel>(u, "NewHours");
-		upgrade.newMinutes = Node<UILabel>(u, "NewMinutes");
-		upgrade.newSeconds = Node<UILabel>(u, "NewSeconds");
+		upgrade.newPayout = Child<UILabel>(u, "NewPayout");
+		upgrade.newHours = Child<UILabel>(u, "NewHours");
+		upgrade.newMinutes = Child<UILabel>(u, "NewMinutes");
+		upgrade.newSeconds = Child<UILabel>(u, "NewSeconds");
 
-		menu = Node<MenuBuilder>(gui, "MenuBuilder");
+		menu = Child<MenuBuilder>(gui, "MenuBuilder");
 		GameObject m = menu.gameObject;
 		menu.tCam = ListCamera(m);
-		menu.grid = Node<GridInstantiater>(m, "Grid");
-		menu.grid.parentTrans = Node(m, "Panels").transform;
+		menu.grid = Child<GridInstantiater>(m, "Grid");
+		menu.grid.parentTrans = Obj(m, "Panels").transform;
 		menu.grid.normalOffset = new Vector3(200f, 0f, 0f);
 		menu.grid.prefab = ButtonPrefab();
-		menu.subMenuTitle = Node<UILabel>(m, "Title");
-		menu.introMenu = Node(m, "Intro");
-		menu.partMenu = Node(m, "Parts");
-		menu.leftArrow = Node(m, "Left");
-		menu.rightArrow = Node(m, "Right");
-		menu.clickArrow = Node(m, "ClickArrow");
+		menu.subMenuTitle = Child<UILabel>(m, "Title");
+		menu.introMenu = Obj(m, "Intro");
+		menu.partMenu = Obj(m, "Parts");
+		menu.leftArrow = Obj(m, "Left");
+		menu.rightArrow = Obj(m, "Right");
+		menu.clickArrow = Obj(m, "ClickArrow");
 		menu.lockTypes = new Building.BuildingType[0];
-		menu.confirmationMenu = Node(m, "Confirm");
+		menu.confirmationMenu = Obj(m, "Confirm");
 		CourtPartConfirm confirm = menu.confirmationMenu.AddComponent<CourtPartConfirm>();
-		confirm.confirmLabel = Node<UILabel>(menu.confirmationMenu, "Question");
-		confirm.priceLabel = Node<UILabel>(menu.confirmationMenu, "Price");
-		confirm.hoursLabel = Node<UILabel>(menu.confirmationMenu, "Hours");
-		confirm.minutesLabel = Node<UILabel>(menu.confirmationMenu, "Minutes");
-		confirm.secondsLabel = Node<UILabel>(menu.confirmationMenu, "Seconds");
-		menu.categoryTabs = Node(m, "Categories");
+		confirm.confirmLabel = Child<UILabel>(menu.confirmationMenu, "Question");
+		confirm.priceLabel = Child<UILabel>(menu.confirmationMenu, "Price");
+		confirm.hoursLabel = Child<UILabel>(menu.confirmationMenu, "Hours");
+		confirm.minutesLabel = Child<UILabel>(menu.confirmationMenu, "Minutes");
+		confirm.secondsLabel = Child<UILabel>(menu.confirmationMenu, "Seconds");
+		menu.categoryTabs = Obj(m, "Categories");
 		foreach (Building.BuildingCategory category in Enum.GetValues(typeof(Building.BuildingCategory))) {
-			StoreCategory tab = Node<StoreCategory>(menu.categoryTabs, category.ToString());
+			StoreCategory tab = Child<StoreCategory>(menu.categoryTabs, category.ToString());
 			tab.gameObject.AddComponent<BoxCollider>();
 			tab.category = category;
 			tab.isLocked = category == Building.BuildingCategory.PARKS_REC;
-			tab.lockSprite = Node<UISprite>(tab.gameObject, "Lock");
-			tab.newTag = Node(tab.gameObject, "New");
+			tab.lockSprite = Child<UISprite>(tab.gameObject, "Lock");
+			tab.newTag = Obj(tab.gameObject, "New");
 			tab.newTag.SetActive(false);
 			UISendIntMessageOnClick press = tab.gameObject.AddComponent<UISendIntMessageOnClick>();
 			press.target = m;
@@ -725,42 +725,42 @@ public class CityTests : GameTest
 			tabs[category] = tab;
 		}
 
-		MenuFriends friends = Node<MenuFriends>(gui, "MenuFriends");
+		MenuFriends friends = Child<MenuFriends>(gui, "MenuFriends");
 		friends.tCam = ListCamera(friends.gameObject);
-		friends.grid = Node<GridInstantiater>(friends.gameObject, "Grid");
-		friends.grid.parentTrans = Node(friends.gameObject, "Panels").transform;
+		friends.grid = Child<GridInstantiater>(friends.gameObject, "Grid");
+		friends.grid.parentTrans = Obj(friends.gameObject, "Panels").transform;
 		friends.minDisplayed = 0;
-		friends.staticFriendButton = Node<FriendButton>(friends.gameObject, "AddFriend");
-		friends.staticFriendButton.friendName = Node<UILabel>(friends.staticFriendButton.gameObject, "Name");
-		friends.staticFriendButton.friendPicture = Node<UITexture>(friends.staticFriendButton.gameObject, "Picture");
-		friends.chatChallengePopup = Node(friends.gameObject, "ChatChallenge");
-		friends.addFriendTag = Node(friends.gameObject, "AddFriendTag");
-		friends.leftArrow = Node(friends.gameObject, "Left");
-		friends.rightArrow = Node(friends.gameObject, "Right");
+		friends.staticFriendButton = Child<FriendButton>(friends.gameObject, "AddFriend");
+		friends.staticFriendButton.friendName = Child<UILabel>(friends.staticFriendButton.gameObject, "Name");
+		friends.staticFriendButton.friendPicture = Child<UITexture>(friends.staticFriendButton.gameObject, "Picture");
+		friends.chatChallengePopup = Obj(friends.gameObject, "ChatChallenge");
+		friends.addFriendTag = Obj(friends.gameObject, "AddFriendTag");
+		friends.leftArrow = Obj(friends.gameObject, "Left");
+		friends.rightArrow = Obj(friends.gameObject, "Right");
 
-		MenuMinigames minigames = Node<MenuMinigames>(gui, "MenuMinigames");
+		MenuMinigames minigames = Child<MenuMinigames>(gui, "MenuMinigames");
 		minigames.tCam = ListCamera(minigames.gameObject);
-		minigames.grid = Node<GridInstantiater>(minigames.gameObject, "Grid");
+		minigames.grid = Child<GridInstantiater>(minigames.gameObject, "Grid");
 
 		// Last, so it is still shown when the hiding of the others looks up its collider.
-		BackgroundPanel background = Node<BackgroundPanel>(gui, "Background");
-		Node<BoxCollider>(background.gameObject, "Collider");
+		BackgroundPanel background = Child<BackgroundPanel>(gui, "Background");
+		Child<BoxCollider>(background.gameObject, "Collider");
 		gui.SetActive(true);
 	}
 
 	GameObject ButtonPrefab()
 	{
-		GameObject go = Node(assets, "BuildingButton");
+		GameObject go = Obj(assets, "BuildingButton");
 		BuildingButton b = go.AddComponent<BuildingButton>();
 		b.partIcon = Sprite(go, "Icon");
-		b.partLabel = Node<UILabel>(go, "Name");
-		b.costLabel = Node<UILabel>(go, "Cost");
-		b.coinSprite = Node<UISprite>(go, "Coin");
-		b.cashSprite = Node<UISprite>(go, "Cash");
-		b.lockedOverlay = Node<UISprite>(go, "Locked");
-		b.lockedIcon = Node<UISprite>(go, "LockedIcon");
-		b.payoutAmountLabel = Node<UILabel>(go, "Payout");
-		b.payoutTimeLabel = Node<UILabel>(go, "PayoutTime");
+		b.partLabel = Child<UILabel>(go, "Name");
+		b.costLabel = Child<UILabel>(go, "Cost");
+		b.coinSprite = Child<UISprite>(go, "Coin");
+		b.cashSprite = Child<UISprite>(go, "Cash");
+		b.lockedOverlay = Child<UISprite>(go, "Locked");
+		b.lockedIcon = Child<UISprite>(go, "LockedIcon");
+		b.payoutAmountLabel = Child<UILabel>(go, "Payout");
+		b.payoutTimeLabel = Child<UILabel>(go, "PayoutTime");
 		b.button = Button(go, "Button");
 		b.button.AddComponent<UISendIntMessageOnClick>().functionName = "PressedPanelButton";
 		return go;
@@ -768,44 +768,32 @@ public class CityTests : GameTest
 
 	UISprite Sprite(GameObject parent, string name)
 	{
-		UISprite s = Node<UISprite>(parent, name);
+		UISprite s = Child<UISprite>(parent, name);
 		s.atlas = atlas;
 		return s;
 	}
 
 	static Camera ListCamera(GameObject parent)
 	{
-		Camera c = Node<Camera>(parent, "ListCamera");
+		Camera c = Child<Camera>(parent, "ListCamera");
 		UIViewport view = c.gameObject.AddComponent<UIViewport>();
-		view.topLeft = Node(c.gameObject, "TopLeft").transform;
-		view.bottomRight = Node(c.gameObject, "BottomRight").transform;
+		view.topLeft = Obj(c.gameObject, "TopLeft").transform;
+		view.bottomRight = Obj(c.gameObject, "BottomRight").transform;
 		view.bottomRight.localPosition = new Vector3(600f, -200f, 0f);
 		return c;
 	}
 
 	static GameObject Button(GameObject parent, string name)
 	{
-		GameObject go = Node(parent, name);
+		GameObject go = Obj(parent, name);
 		go.AddComponent<BoxCollider>();
-		Node<UILabel>(go, "Label");
+		Child<UILabel>(go, "Label");
 		return go;
 	}
 
 	static UILabel LabelOf(GameObject button)
 	{
 		return button.transform.Find("Label").GetComponent<UILabel>();
-	}
-
-	static GameObject Node(GameObject parent, string name)
-	{
-		GameObject go = new GameObject(name);
-		go.transform.parent = parent.transform;
-		return go;
-	}
-
-	static T Node<T>(GameObject parent, string name) where T : Component
-	{
-		return Node(parent, name).AddComponent<T>();
 	}
 
 	// ---------------------------------------------------------------- reading the city

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using UnityEngine;
+using Xunit;
 
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
 
@@ -36,18 +37,43 @@ public abstract class GameTest : IDisposable
 		return new GameObject(name).AddComponent<T>();
 	}
 
-	/// <summary>A new GameObject under a parent, with one component.</summary>
-	protected static T Child<T>(Component parent, string name) where T : Component
+	/// <summary>A new GameObject under a parent.</summary>
+	protected static GameObject Obj(GameObject parent, string name)
 	{
 		GameObject go = new GameObject(name);
 		go.transform.parent = parent.transform;
-		return go.AddComponent<T>();
+		return go;
+	}
+
+	protected static GameObject Obj(Component parent, string name)
+	{
+		return Obj(parent.gameObject, name);
+	}
+
+	/// <summary>A new GameObject under a parent, with one component.</summary>
+	protected static T Child<T>(GameObject parent, string name) where T : Component
+	{
+		return Obj(parent, name).AddComponent<T>();
+	}
+
+	protected static T Child<T>(Component parent, string name) where T : Component
+	{
+		return Obj(parent, name).AddComponent<T>();
 	}
 
 	protected static void Frames(int count)
 	{
 		for (int i = 0; i < count; i++)
 			EngineHost.Step();
+	}
+
+	/// <summary>Steps frames until the condition holds; fails the test after the given seconds.</summary>
+	protected static void Until(Func<bool> condition, float seconds)
+	{
+		for (float t = 0; !condition(); t += 1f / 60f) {
+			Assert.True(t < seconds, "timed out; errors: " + string.Join("\n", EngineHost.Errors));
+			EngineHost.Step();
+		}
 	}
 
 	/// <summary>The save file as FSSave.Load reads it; the live save data stays in place.</summary>
@@ -67,6 +93,11 @@ public abstract class GameTest : IDisposable
 			target.gameObject.SendMessage(message, SendMessageOptions.DontRequireReceiver);
 		else
 			target.gameObject.SendMessage(message, value, SendMessageOptions.DontRequireReceiver);
+	}
+
+	protected static void Click(Component button)
+	{
+		Send(button, "OnClick");
 	}
 
 	/// <summary>

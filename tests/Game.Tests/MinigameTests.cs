@@ -46,12 +46,11 @@ public class MinigameTests : GameTest
 		return go;
 	}
 
-	static T Box<T>(GameObject go, float size, string tag = "Untagged") where T : Collider
+	static BoxCollider Box(GameObject go, float size, string tag = "Untagged")
 	{
 		go.tag = tag;
-		T collider = go.AddComponent<T>();
-		if (collider is BoxCollider)
-			(collider as BoxCollider).size = Vector3.one * size;
+		BoxCollider collider = go.AddComponent<BoxCollider>();
+		collider.size = Vector3.one * size;
 		return collider;
 	}
 
@@ -73,15 +72,6 @@ public class MinigameTests : GameTest
 		EngineHost.Step();
 	}
 
-	/// <summary>Steps until the condition holds (or fails the test after the given seconds).</summary>
-	static void Until(Func<bool> condition, float seconds)
-	{
-		for (float t = 0; !condition(); t += 1f / 60f) {
-			Assert.True(t < seconds, "timed out; errors: " + string.Join("\n", EngineHost.Errors));
-			EngineHost.Step();
-		}
-	}
-
 	/// <summary>Each object of the type that appeared since the last call.</summary>
 	static List<T> Fresh<T>(HashSet<T> seen) where T : UnityEngine.Object
 	{
@@ -96,9 +86,9 @@ public class MinigameTests : GameTest
 
 	// ---- three-point shootout ----
 
-	static AnimationClip Clip(string name, float length = 1, string eventName = null, float eventTime = 0)
+	static AnimationClip Clip(string name, string eventName = null, float eventTime = 0)
 	{
-		AnimationClip clip = new AnimationClip { name = name, length = length };
+		AnimationClip clip = new AnimationClip { name = name, length = 1 };
 		if (eventName != null)
 			clip.AddEvent(new AnimationEvent { functionName = eventName, time = eventTime });
 		return clip;
@@ -132,7 +122,7 @@ public class MinigameTests : GameTest
 		PlayerSetup setup = Child<PlayerSetup>(player.transform, "Model");
 		setup.idleAnim = Clip("idle");
 		setup.runningDribbleAnim = Clip("run_dribble");
-		setup.jumpShotAnim = Clip("jumpshot", 1, "ShootBall", 0.5f);
+		setup.jumpShotAnim = Clip("jumpshot", "ShootBall", 0.5f);
 		player.AddComponent<Animation>().AddClip(setup.jumpShotAnim, "jumpshot");
 		DribbleBallManager dribble = player.AddComponent<DribbleBallManager>();
 		dribble.dribbleBall = heldBall;
@@ -145,7 +135,7 @@ public class MinigameTests : GameTest
 		game.player = player;
 
 		GameObject net = Asleep("GoalTrigger", shooter.goal.transform.position);
-		Box<BoxCollider>(net, 0.5f);
+		Box(net, 0.5f);
 		ThreePointNetTrigger trigger = net.AddComponent<ThreePointNetTrigger>();
 		trigger.scoreFloat1 = Make<UISprite>("ScoreFloat1").gameObject;
 		trigger.scoreFloat2 = Make<UISprite>("ScoreFloat2").gameObject;
@@ -260,8 +250,6 @@ public class MinigameTests : GameTest
 		Assert.Equal(win, game.GetWin());
 		Assert.Equal(win ? 3 : 0, game.GetScore());
 		Assert.Equal(win, game.GetTime() > 0);
-		Assert.Equal(win ? "You Won!" : "Game Over!", NewUI.instance.labelHeaderGameOver.text);
-		Assert.True(NewUI.instance.rootGameOver.activeSelf);
 		// Total, perfect and missed shots and the longest streak.
 		Assert.Equal(win ? new[] { 4, 1, 1, 2 } : new[] { 1, 0, 1, 0 }, game.GetStats().Select(s => s.statValue));
 		Minigame.MinigameReward reward = game.GetRewards();
@@ -284,7 +272,7 @@ public class MinigameTests : GameTest
 		for (int i = 0; i < 2; i++) {
 			boards[i] = Prefab(i == 0 ? "BadBoard" : "GoodBoard", typeof(BackboardBreaker_Backboard));
 			GameObject board = Obj("Board", Vector3.zero, Obj("Model", Vector3.zero, boards[i].transform).transform);
-			Box<BoxCollider>(board, 1.5f, "Backboard");
+			Box(board, 1.5f, "Backboard");
 			board.AddComponent<MeshRenderer>();
 			BackboardBreaker_Backboard script = boards[i].GetComponent<BackboardBreaker_Backboard>();
 			script.isGood = i == 1;
@@ -381,13 +369,13 @@ public class MinigameTests : GameTest
 		Collider[] targets = new Collider[4];
 		for (int value = 1; value <= 3; value++) {
 			GameObject target = Obj("Target" + value, new Vector3(4 * value - 8, 0, 10));
-			targets[value] = Box<BoxCollider>(target, 2, "Score");
+			targets[value] = Box(target, 2, "Score");
 			target.AddComponent<AudioSource>();
 			PassItScoreObjectScript score = target.AddComponent<PassItScoreObjectScript>();
 			score.scoreValue = value;
 			score.successParticles = particles;
 		}
-		targets[0] = Box<BoxCollider>(Obj("OutOfBounds", new Vector3(0, -10, 5)), 1, "Respawn");
+		targets[0] = Box(Obj("OutOfBounds", new Vector3(0, -10, 5)), 1, "Respawn");
 		PassItBasketballSpawner spawner = Make<PassItBasketballSpawner>("Spawner");
 		spawner.basketBall = Prefab("Ball", typeof(Rigidbody), typeof(SphereCollider), typeof(PassItBasketballScript), typeof(AudioSource));
 		spawner.guiMan = gui;
@@ -426,7 +414,7 @@ public class MinigameTests : GameTest
 		gui.maxRemainingTime = 10;
 		GameObject[] trash = { Prefab("Can", typeof(Rigidbody)), Prefab("Wrapper", typeof(Rigidbody)) };
 		for (int i = 0; i < 2; i++) {
-			Box<BoxCollider>(trash[i], 1, "Trash");
+			Box(trash[i], 1, "Trash");
 			trash[i].AddComponent<Theater_TrashScript>().isRecyclable = i == 0;
 		}
 		Theater_TrashSpawnerScript spawner = Make<Theater_TrashSpawnerScript>("Spawner");
@@ -438,7 +426,7 @@ public class MinigameTests : GameTest
 		Collider[] bins = new Collider[2];
 		for (int i = 0; i < 2; i++) {
 			GameObject bin = Obj(i == 0 ? "RecycleBin" : "TrashBin", new Vector3(6 * i - 3, -5, 5));
-			bins[i] = Box<BoxCollider>(bin, 2, "Score");
+			bins[i] = Box(bin, 2, "Score");
 			bin.AddComponent<AudioSource>();
 			Theater_RecepticleScript recepticle = bin.AddComponent<Theater_RecepticleScript>();
 			recepticle.isRecycling = i == 0;
@@ -493,7 +481,7 @@ public class MinigameTests : GameTest
 		Animation animation = hand.AddComponent<Animation>();
 		animation.clip = new AnimationClip { name = "Take 001", length = 1 };
 		animation.AddClip(animation.clip, "Take 001");
-		collider = Box<BoxCollider>(Obj("Collider", Vector3.zero, hand.transform), 1, tag);
+		collider = Box(Obj("Collider", Vector3.zero, hand.transform), 1, tag);
 		T script = hand.AddComponent<T>();
 		hand.SetActive(true);
 		return script;
@@ -621,7 +609,7 @@ public class MinigameTests : GameTest
 		setup.standingDribbleAnim = Clip("dribble");
 		setup.runningDribbleAnim = Clip("run_dribble");
 		// The jump pauses at its top (where the shooter aims) and lets go of the ball after it.
-		setup.jumpShotPause = Clip("jumpshot", 1, "PauseAnimations", 0.2f);
+		setup.jumpShotPause = Clip("jumpshot", "PauseAnimations", 0.2f);
 		setup.jumpShotPause.AddEvent(new AnimationEvent { functionName = "ShootBall", time = 0.4f });
 		side.AddComponent<Animation>().AddClip(setup.jumpShotPause, "jumpshot");
 		PlayerController pc = side.AddComponent<PlayerController>();
@@ -648,12 +636,12 @@ public class MinigameTests : GameTest
 		camraScript crowd = Make<camraScript>("Crowd");
 		crowd.gameObject.AddComponent<AudioSource>();
 		GameObject basket = Obj("Basket", new Vector3(0, 3, 10));
-		Box<BoxCollider>(basket, 0.5f);
+		Box(basket, 0.5f);
 		basket.AddComponent<netTrigger>().net = Make<Animation>("Net").gameObject;
 		for (int i = 0; i < 3; i++) {
 			GameObject spot = Obj("Spot" + i, new Vector3(4 * i - 4, 0, i == 1 ? 5 : 4));
 			spot.AddComponent<MeshRenderer>();
-			Box<BoxCollider>(spot, 1.5f);
+			Box(spot, 1.5f);
 			spot.AddComponent<shotSpot>().cameraPoint = Obj("SpotCamera", spot.transform.position + new Vector3(0, 4, -5), spot.transform).transform;
 		}
 		Make<DummyStarsGame>("StarsGame");

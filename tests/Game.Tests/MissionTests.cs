@@ -38,13 +38,6 @@ public class MissionTests : GameTest
 		return c;
 	}
 
-	static GameObject Obj(string name, Transform parent)
-	{
-		GameObject go = new GameObject(name);
-		go.transform.parent = parent;
-		return go;
-	}
-
 	static UILabel Label(string name, Transform parent)
 	{
 		return Build<UILabel>(name, parent);
@@ -91,10 +84,10 @@ public class MissionTests : GameTest
 	{
 		GameObject root = new GameObject("GUI");
 		world = Build<MenuWorld>("MenuWorld", root.transform, delegate (MenuWorld w) {
-			w.exitCourtButton = Obj("ExitCourt", w.transform);
-			w.buildingPopup = Obj("BuildingPopup", w.transform);
-			w.messageNotifier = Obj("MessageNotifier", w.transform);
-			w.messageNumberIndicator = Obj("MissionNumber", w.transform);
+			w.exitCourtButton = Obj(w.transform, "ExitCourt");
+			w.buildingPopup = Obj(w.transform, "BuildingPopup");
+			w.messageNotifier = Obj(w.transform, "MessageNotifier");
+			w.messageNumberIndicator = Obj(w.transform, "MissionNumber");
 			w.messageNumberLabel = Label("MissionNumberLabel", w.messageNumberIndicator.transform);
 		});
 		strip = Build<StatStrip>("StatStrip", root.transform, delegate (StatStrip s) {
@@ -528,16 +521,16 @@ public class MissionTests : GameTest
 		menu = Build<MenuMissions>("MenuMissions", root.transform, delegate (MenuMissions m) {
 			m.cam = Build<Camera>("Cam", m.transform);
 			m.tCam = Build<Camera>("ListCam", m.transform);
-			m.missionsPanel = Obj("Panel", m.transform);
-			m.missionTabParent = Obj("TabParent", m.transform);
-			m.missionTabs = Enum.GetNames(typeof(Mission.MissionType)).Select(n => Obj(n, m.missionsPanel.transform)).ToArray();
-			m.categoryTabs = Obj("Categories", m.missionsPanel.transform);
-			m.clickTag = Obj("ClickTag", m.transform);
+			m.missionsPanel = Obj(m.transform, "Panel");
+			m.missionTabParent = Obj(m.transform, "TabParent");
+			m.missionTabs = Enum.GetNames(typeof(Mission.MissionType)).Select(n => Obj(m.missionsPanel.transform, n)).ToArray();
+			m.categoryTabs = Obj(m.missionsPanel.transform, "Categories");
+			m.clickTag = Obj(m.transform, "ClickTag");
 			m.scrollIndicator = Build<ScrollIndicator>("Scroll", m.transform);
-			m.backButton = Obj("Back", m.transform);
+			m.backButton = Obj(m.transform, "Back");
 			m.subMenuTitle = Label("Title", m.transform);
-			m.hideTransform = Obj("Hide", m.transform).transform;
-			m.showTransform = Obj("Show", m.transform).transform;
+			m.hideTransform = Obj(m.transform, "Hide").transform;
+			m.showTransform = Obj(m.transform, "Show").transform;
 			m.missionPrefab = prefab;
 			m.missionHeight = 100;
 			Number(m, "City", Mission.MissionType.CITY_BUILD, Mission.MissionType.HARVEST);

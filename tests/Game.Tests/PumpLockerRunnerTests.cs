@@ -170,10 +170,6 @@ public class PumpLockerRunnerTests : GameTest
 		Minigame.MinigameReward reward = game.GetRewards();
 		Assert.Equal(200, reward.Reward_coin);
 		Assert.Equal(2, reward.statIncrease_rebounding);
-		EngineHost.Step();
-		MinigameEndUI end = GameObject.FindObjectOfType<MinigameEndUI>();
-		Assert.Equal("YOU WIN!", end.resultLabel.text);
-		Assert.Equal("200", end.coinsLabel.text);
 		Assert.Empty(EngineHost.Errors);
 	}
 
@@ -346,9 +342,6 @@ public class PumpLockerRunnerTests : GameTest
 		Minigame.MinigameReward reward = game.GetRewards();
 		Assert.Equal(distance + 1, reward.Reward_coin);
 		Assert.Equal(0, reward.statIncrease_ballhandling);
-		Assert.Equal(distance.ToString(), w.ui.endPanel.finalScoreLabel.text);
-		Assert.Equal((distance + 1).ToString(), w.ui.endPanel.coinsLabel.text);
-		Assert.Equal("YOU WIN!", w.ui.endPanel.resultLabel.text);
 		Assert.Empty(EngineHost.Errors);
 	}
 

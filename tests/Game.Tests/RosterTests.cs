@@ -37,18 +37,7 @@ public class RosterTests : GameTest
 
 	// ---------------------------------------------------------------- scene
 
-	static GameObject Obj(Component parent, string name)
-	{
-		GameObject go = new GameObject(name);
-		go.transform.parent = parent.transform;
-		return go;
-	}
-
 	static UILabel L(Component parent, string name = "label") { return Child<UILabel>(parent, name); }
-
-	static void Click(Component c) { Send(c, "OnClick"); }
-
-	static void NoErrors() { Assert.True(EngineHost.Errors.Count == 0, string.Join("\n", EngineHost.Errors)); }
 
 	static void ClickButton(GameObject button) { Click(button.GetComponent<UISendMessageOnClick>()); }
 
@@ -215,7 +204,7 @@ public class RosterTests : GameTest
 		if (extra != null) extra();
 		Make<Manager_UI>("UI");
 		Frames(1);
-		NoErrors();
+		Assert.Empty(EngineHost.Errors);
 
 		FSUtility.curLevel = (int)Manager_Game.currentEnvironment;
 		Manager_Game.gameCamera = gameCam;
@@ -349,7 +338,7 @@ public class RosterTests : GameTest
 		Assert.Equal(0, Saved(missionRecruit).teamLevel);
 		Assert.Equal(2, (int)recruits.MyData.progress[0]);
 		Assert.True(game.Picker.enabled);
-		NoErrors();
+		Assert.Empty(EngineHost.Errors);
 	}
 
 	[Fact]
@@ -425,7 +414,7 @@ public class RosterTests : GameTest
 		EngineHost.Run(3.5f, 0.05f);
 		Assert.True(thrown == null);
 		Assert.NotEqual(Vector3.zero, ai.transform.position);
-		NoErrors();
+		Assert.Empty(EngineHost.Errors);
 	}
 
 	// ---------------------------------------------------------------- 4-9: the roster
@@ -465,7 +454,7 @@ public class RosterTests : GameTest
 		Frames(2);
 		ViewStats(Parts()[0]);
 		Assert.False(roster.statTooltip.activeSelf);
-		NoErrors();
+		Assert.Empty(EngineHost.Errors);
 	}
 
 	[Fact]
@@ -499,7 +488,7 @@ public class RosterTests : GameTest
 		Assert.Equal(p.GetName() + " has completed practicing! And leveled up SHOOTING by 5", dialog.textLabel.text);
 		Assert.Equal("PRACTICE", Part(p).practiceButtonLabel.text);
 		Assert.Equal(1, (int)counted.MyData.progress[0]);
-		NoErrors();
+		Assert.Empty(EngineHost.Errors);
 	}
 
 	[Fact]
@@ -525,7 +514,7 @@ public class RosterTests : GameTest
 		Assert.Equal(10, Saved(a).blocking);
 		Assert.Equal((int)FSPlayer.playerStates.TEAM_PRACTICE, Saved(b).playerState);
 		Assert.Equal("PRACTICE", Part(a).practiceButtonLabel.text);
-		NoErrors();
+		Assert.Empty(EngineHost.Errors);
 	}
 
 	[Fact]
@@ -553,7 +542,7 @@ public class RosterTests : GameTest
 		Assert.Equal(p.GetName() + " has recovered from his injury and is ready to get back on the court", dialog.textLabel.text);
 		Assert.Equal("PRACTICE", Part(p).practiceButtonLabel.text);
 		Assert.True(Part(p).practiceButton.GetComponent<Collider>().enabled);
-		NoErrors();
+		Assert.Empty(EngineHost.Errors);
 	}
 
 	[Fact]
@@ -573,7 +562,7 @@ public class RosterTests : GameTest
 		Assert.Equal("HIGH SCHOOL", Part(p).rankLabel.text);
 		Assert.False(roster.statTooltip.activeSelf);
 		Assert.Equal(1, (int)transfers.MyData.progress[0]);
-		NoErrors();
+		Assert.Empty(EngineHost.Errors);
 	}
 
 	[Fact]
@@ -598,7 +587,7 @@ public class RosterTests : GameTest
 		Assert.Equal("UNLOCK THE NEXT LEVEL TO TRANSFER", tip(top));
 		for (int i = 0; i < (int)MenuRoster.GetMaxForLevel(1) - 1; i++) NewPlayer(1, 10);
 		Assert.Equal("THE ROSTER FOR THE NEXT LEVEL IS FULL", tip(oneShort));
-		NoErrors();
+		Assert.Empty(EngineHost.Errors);
 	}
 
 	[Fact]
@@ -617,7 +606,7 @@ public class RosterTests : GameTest
 		Assert.Equal(10000, saved.coach.coins);
 		EngineHost.Run(2.2f, 0.05f);
 		Assert.Equal("10000", strip.values[1].GetComponent<UILabel>().text);
-		NoErrors();
+		Assert.Empty(EngineHost.Errors);
 	}
 
 	// ---------------------------------------------------------------- 10-12: the sim game
@@ -754,7 +743,7 @@ public class RosterTests : GameTest
 		Assert.True(roster.teamPracticeButton.activeSelf);
 		Assert.Equal("BEGIN GAME", roster.teamPracticeButton.GetComponentInChildren<UILabel>().text);
 		Assert.Equal(team.Select(p => p.playerID).OrderBy(i => i), court.GetMiniGamePlayers().Select(p => p.playerID).OrderBy(i => i));
-		NoErrors();
+		Assert.Empty(EngineHost.Errors);
 	}
 
 	[Fact]
@@ -820,7 +809,7 @@ public class RosterTests : GameTest
 		Assert.All(ours, ai => Assert.False(ai.gameObject.activeSelf));
 		Assert.True(court.gameObject.activeSelf);
 		Assert.True(game.Picker.enabled);
-		NoErrors();
+		Assert.Empty(EngineHost.Errors);
 	}
 
 	[Fact]
@@ -850,7 +839,7 @@ public class RosterTests : GameTest
 		Assert.False(Item(simMenu.gridDefense, 1).buttonPlay.owned);
 		Assert.True(Item(simMenu.gridDefense, 1).lockObject.activeSelf);
 		Assert.True(Item(simMenu.gridDefense, 1).coins.enabled);
-		NoErrors();
+		Assert.Empty(EngineHost.Errors);
 	}
 
 	// ---------------------------------------------------------------- 13: the court editor
@@ -960,7 +949,7 @@ public class RosterTests : GameTest
 		Assert.Equal("court_c", saved.streetBank["COURT"]);
 		Assert.True(Shown(editor, "court_c"));
 		Assert.False(Shown(editor, "court_b"));
-		NoErrors();
+		Assert.Empty(EngineHost.Errors);
 
 		FSSave.Load();
 		CourtEditor loaded = Editor();
@@ -983,6 +972,6 @@ public class RosterTests : GameTest
 		Assert.Equal(100, FSSave.GetCoach().cash);
 		Assert.False(FSSave.DoesOwnPart("court_d"));
 		Assert.Equal("court_a", FSSave.GetPartBank(0)["COURT"]);
-		NoErrors();
+		Assert.Empty(EngineHost.Errors);
 	}
 }

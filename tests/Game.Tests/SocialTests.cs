@@ -107,8 +107,6 @@ public class SocialTests : GameTest
 		}
 	}
 
-	static void Click(Component c) { Send(c, "OnClick"); }
-
 	static GameObject Node(string name, Transform parent, bool active = true)
 	{
 		GameObject go = new GameObject(name);

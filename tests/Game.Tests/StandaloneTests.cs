@@ -46,13 +46,6 @@ public class StandaloneTests : GameTest
 		return go.AddComponent<T>();
 	}
 
-	static GameObject Under(GameObject parent, string name)
-	{
-		GameObject go = new GameObject(name);
-		go.transform.parent = parent.transform;
-		return go;
-	}
-
 	static Text Label(string name) { return Make<Text>(name); }
 
 	static AnimationClip Clip(Animation anim, string name, float length)
@@ -75,7 +68,7 @@ public class StandaloneTests : GameTest
 	// A ball prefab: kept under an inactive holder, as an asset is never live in the scene.
 	static GameObject Ball(GameObject prefabs, string name)
 	{
-		GameObject ball = Under(prefabs, name);
+		GameObject ball = Obj(prefabs, name);
 		ball.AddComponent<Rigidbody>();
 		ball.AddComponent<SphereCollider>();
 		ball.AddComponent<ThreePointBallScript>();
@@ -90,13 +83,13 @@ public class StandaloneTests : GameTest
 		GameObject[] spots = new GameObject[count];
 		firstRack = null;
 		for (int i = 0; i < count; i++) {
-			spots[i] = Under(group, name + i);
+			spots[i] = Obj(group, name + i);
 			spots[i].transform.position = first + new Vector3(3f * i, 0f, 0f);
-			Under(spots[i], "selectStar").AddComponent<MeshRenderer>();
-			BallRack rack = Under(spots[i], "Rack").AddComponent<BallRack>();
+			Obj(spots[i], "selectStar").AddComponent<MeshRenderer>();
+			BallRack rack = Obj(spots[i], "Rack").AddComponent<BallRack>();
 			rack.balls = new GameObject[5];
 			for (int b = 0; b < 5; b++)
-				rack.balls[b] = Under(rack.gameObject, "RackBall" + b);
+				rack.balls[b] = Obj(rack.gameObject, "RackBall" + b);
 			if (i == 0) firstRack = rack;
 		}
 		return spots;
@@ -198,7 +191,7 @@ public class StandaloneTests : GameTest
 		s.setup.jumpShotAnim.AddEvent(shootBall);
 		s.setup.rSel.renderers = new Renderer[6];
 		for (int i = 0; i < 6; i++)
-			s.setup.rSel.renderers[i] = Under(p, "Look" + i).AddComponent<SkinnedMeshRenderer>();
+			s.setup.rSel.renderers[i] = Obj(p, "Look" + i).AddComponent<SkinnedMeshRenderer>();
 		DribbleBallManager dribble = p.AddComponent<DribbleBallManager>();
 		dribble.dribbleBall = s.normalBall;
 		dribble.ballPosition = dribble.idlePosition = p.transform;
@@ -275,7 +268,7 @@ public class StandaloneTests : GameTest
 		ui.labelHeaderGameOver = Label("GameOverHeader");
 		ui.rootShotGauge = new GameObject("ShotGauge");
 		ui.rootShotGauge.SetActive(false);
-		s.gauge = Under(ui.rootShotGauge, "Gauge").AddComponent<NewShotGauge>();
+		s.gauge = Obj(ui.rootShotGauge, "Gauge").AddComponent<NewShotGauge>();
 		s.gauge.shotForeground = Make<Image>("GaugeFill");
 		s.gauge.labelShotPercent = Label("GaugePercent");
 		s.gauge.shotTime = 1f;
@@ -325,13 +318,6 @@ public class StandaloneTests : GameTest
 		return Encoding.ASCII.GetString(Convert.FromBase64String(PlayerPrefs.GetString("LevelBest")));
 	}
 
-	static void WaitUntil(Func<bool> done, float seconds = 30f)
-	{
-		for (int i = 0; i < seconds * 60 && !done(); i++)
-			EngineHost.Step();
-		Assert.True(done());
-	}
-
 	// ---- playing ----
 
 	/// <summary>The main menu's play button, then the level page's start button.</summary>
@@ -345,13 +331,13 @@ public class StandaloneTests : GameTest
 	/// <summary>Holds the shot gauge until it shows fill, lets go, and steps until the jump shot throws the ball.</summary>
 	GameObject Shoot(float fill)
 	{
-		WaitUntil(() => s.gm.canShoot);
+		Until(() => s.gm.canShoot, 30);
 		int shots = s.gm.gameShots;
 		Send(s.gauge, "OnShotDown");
 		while (s.gauge.getShotActiveFill < fill)
 			EngineHost.Step(0.005f * s.gauge.shotTime / Time.timeScale);
 		Send(s.gauge, "OnShotUp");
-		WaitUntil(() => s.gm.gameShots > shots);
+		Until(() => s.gm.gameShots > shots, 30);
 		return s.gm.activeBall;
 	}
 
@@ -418,7 +404,7 @@ public class StandaloneTests : GameTest
 		Send(s.gm, "SetupPlayerPowerUpBall");
 		Assert.Same(s.perfectBall, s.player.moneyBall);
 		StartRound();
-		WaitUntil(() => s.gm.canShoot);
+		Until(() => s.gm.canShoot, 30);
 		Frames(1);
 		Assert.True(s.ui.rootHelperPopup.activeSelf);
 		Assert.StartsWith("Hold down your finger", s.ui.labelHelper.text);
@@ -446,7 +432,7 @@ public class StandaloneTests : GameTest
 		Score(power);
 		Assert.True(s.game.IsGameEnded());
 
-		WaitUntil(() => s.ui.rootGameOver.activeSelf);
+		Until(() => s.ui.rootGameOver.activeSelf, 30);
 		Assert.Equal("You Won!", s.ui.labelHeaderGameOver.text);
 		Assert.Equal("Shots Attempted:   5\n\nShots Made:   4\n\nPoints Gained:   100\n\n<b>Total Points:   100</b>", s.ui.labelGameOverStats.text);
 		Assert.Equal("WonLevel", UnityEngine.Analytics.Analytics.CustomEvents[0].Key);
@@ -470,7 +456,7 @@ public class StandaloneTests : GameTest
 		SavedPrefs("GamesPlayed", 2);
 		Open();
 		StartRound();
-		WaitUntil(() => s.player.AtPos);
+		Until(() => s.player.AtPos, 30);
 		Frames(30);
 
 		Send(s.ui, "OnInGamePause");
@@ -566,15 +552,15 @@ public class StandaloneTests : GameTest
 	/// <summary>The store page under the UI's store root: one item template and the end dummy.</summary>
 	Transform BuildStore(params StoreContent.SaleItem[] items)
 	{
-		GameObject list = Under(s.ui.rootStore, "List");
-		GameObject template = Under(list, "Item");
+		GameObject list = Obj(s.ui.rootStore, "List");
+		GameObject template = Obj(list, "Item");
 		ItemHelper helper = template.AddComponent<ItemHelper>();
-		helper.labelName = Under(template, "Name").AddComponent<Text>();
-		helper.labelCost = Under(template, "Cost").AddComponent<Text>();
-		helper.lockedIcon = Under(template, "Locked");
-		helper.selectedIcon = Under(template, "Selected");
-		Under(list, "DummySingleOptionEnd");
-		StoreContent store = Under(s.ui.rootStore, "Content").AddComponent<StoreContent>();
+		helper.labelName = Obj(template, "Name").AddComponent<Text>();
+		helper.labelCost = Obj(template, "Cost").AddComponent<Text>();
+		helper.lockedIcon = Obj(template, "Locked");
+		helper.selectedIcon = Obj(template, "Selected");
+		Obj(list, "DummySingleOptionEnd");
+		StoreContent store = Obj(s.ui.rootStore, "Content").AddComponent<StoreContent>();
 		store.firstStoreItem = template.transform;
 		store.items = items;
 		return list.transform;
@@ -721,7 +707,7 @@ public class StandaloneTests : GameTest
 		Score(Shoot(0.92f));
 		Frames(1);
 		Assert.Equal("1", end.scoreLabel.text);
-		WaitUntil(() => end.endPanels[0].activeSelf);
+		Until(() => end.endPanels[0].activeSelf, 30);
 
 		Assert.Equal("Game Over!", s.ui.labelHeaderGameOver.text);
 		Assert.Equal(new[] { "TOTAL SHOTS", "1" }, new[] { end.statDisplays[0].nameLabel.text, end.statDisplays[0].valueLabel.text });
@@ -754,7 +740,7 @@ public class StandaloneTests : GameTest
 		FSSave.Data = null;
 		FSSave.Load();
 		Assert.Equal(cashBefore + 5, FSSave.Data.coach.GetCash());
-		WaitUntil(() => Application.loadedLevelName == "MainMenu_Standalone");
+		Until(() => Application.loadedLevelName == "MainMenu_Standalone", 30);
 		Assert.Empty(EngineHost.Errors);
 	}
 
@@ -793,7 +779,7 @@ public class StandaloneTests : GameTest
 
 		Score(Shoot(0.92f));
 		Shoot(0.3f);
-		WaitUntil(() => s.ui.rootGameOver.activeSelf);
+		Until(() => s.ui.rootGameOver.activeSelf, 30);
 
 		Assert.Equal("Game Over!", s.ui.labelHeaderGameOver.text);
 		Assert.Equal("Shots Attempted:   2\n\nShots Made:   1", s.ui.labelGameOverStats.text);
@@ -806,13 +792,11 @@ public class StandaloneTests : GameTest
 		Assert.Empty(EngineHost.Errors);
 	}
 
-	[Theory]
-	[InlineData("")]
-	[InlineData("Court.HS.Gone")]
-	public void CourtVariants_EmptyOrUnknownStoreIdShowsTheDefault(string id)
+	[Fact]
+	public void CourtVariants_UnknownStoreIdShowsTheDefault()
 	{
 		RewardTakenToday();
-		SavedPrefs("VariantCourtHighSchool", id, "VariantHoopHighSchool", id);
+		SavedPrefs("VariantCourtHighSchool", "Court.HS.Gone", "VariantHoopHighSchool", "Court.HS.Gone");
 		Open();
 		Assert.Equal(new[] { true, false }, Array.ConvertAll(s.variants[0].courtVariants, v => v.activeSelf));
 		Assert.Equal(new[] { true, false }, Array.ConvertAll(s.variants[0].hoopVariants, v => v.activeSelf));

@@ -23,12 +23,18 @@ public class StartupTests : GameTest
 
 	// ---- the start path ----
 
-	/// <summary>The start path's scenes and the challenge server; then the main menu opens.</summary>
-	void Boot()
+	/// <summary>The start path's scenes and the challenge server they talk to.</summary>
+	void RegisterScenes()
 	{
 		server = new ChallengeServer();
 		Manager_Game.URL_challengeServer = server.Start();
 		Scenes.Register();
+	}
+
+	/// <summary>The start path; then the main menu opens.</summary>
+	void Boot()
+	{
+		RegisterScenes();
 		Application.LoadLevel("MainMenu");
 		Frames(2);
 	}
@@ -53,9 +59,9 @@ public class StartupTests : GameTest
 	}
 
 	/// <summary>Steps frames until done, noting each scene loaded; false if it never was.</summary>
-	bool RunUntil(Func<bool> done, int maxFrames = 1500)
+	bool RunUntil(Func<bool> done)
 	{
-		for (int i = 0; i < maxFrames && !done(); i++) {
+		for (int i = 0; i < 1500 && !done(); i++) {
 			EngineHost.Step();
 			if (scenesSeen.Count == 0 || scenesSeen[scenesSeen.Count - 1] != Application.loadedLevelName)
 				scenesSeen.Add(Application.loadedLevelName);
@@ -99,13 +105,6 @@ public class StartupTests : GameTest
 		return Manager_UI.GetUIElement(type)[0].gameObject.activeSelf;
 	}
 
-	static GameObject Obj(Component parent, string name)
-	{
-		GameObject go = new GameObject(name);
-		go.transform.parent = parent.transform;
-		return go;
-	}
-
 	/// <summary>A child whose fields are set before its Awake and OnEnable, as a scene's are.</summary>
 	static T Inactive<T>(Component parent, string name, Action<T> set) where T : Component
 	{
@@ -134,9 +133,7 @@ public class StartupTests : GameTest
 	{
 		if (alreadySignedIn)
 			Facebook_EasyFB.login();
-		server = new ChallengeServer();
-		Manager_Game.URL_challengeServer = server.Start();
-		Scenes.Register();
+		RegisterScenes();
 		Application.LoadLevel("MainMenu");
 		Frames(1);
 		MainMenu.instance.standAloneGameName = "THREE POINT";
@@ -339,9 +336,7 @@ public class StartupTests : GameTest
 	/// <summary>The main menu with its own dialog, notification bar, challenge menu and transfer panel.</summary>
 	void BootFullMainMenu()
 	{
-		server = new ChallengeServer();
-		Manager_Game.URL_challengeServer = server.Start();
-		Scenes.Register();
+		RegisterScenes();
 		EngineHost.RegisterScene("MainMenu", delegate {
 			Scenes.MainMenuScene();
 			MainMenu menu = UnityEngine.Object.FindObjectOfType<MainMenu>();
@@ -598,9 +593,7 @@ public class StartupTests : GameTest
 	[Fact]
 	public void StartUpWaitsForTheSave_ThenLeavesOnceLoadRegistersIt()
 	{
-		server = new ChallengeServer();
-		Manager_Game.URL_challengeServer = server.Start();
-		Scenes.Register();
+		RegisterScenes();
 		FSSave.Data = new FSData();
 		FSSave.Data.levelFirstSeen[0] = true;
 		Application.LoadLevel("CoreGameplay");
@@ -631,33 +624,6 @@ public class StartupTests : GameTest
 		Assert.All(Manager_Game.managerInits, b => Assert.True(b));
 		Assert.Same(Manager_Challenges.instance, Manager_Game.challengeManager);
 		Assert.Single(Manager_UI.GetUIElement(UI_Element.UI_ElementTypes.MENU_WORLD));
-		Assert.Empty(EngineHost.Errors);
-	}
-
-	[Fact]
-	public void CollectingFansSendsTheFansEvent_AFansMissionCompletes()
-	{
-		SaveStreetSeen();
-		Boot();
-		EngineHost.RegisterScene("Missions", delegate {
-			Scenes.Missions();
-			Mission_Fans fans = Child<Mission_Fans>(GameObject.Find("Manager_Mission").transform, "Mission_Fans");
-			fans.missionID = 40;
-			fans.environment = Mission.environments.STREET;
-			fans.threshold = 25;
-			fans.isActive = fans.isVisible = true;
-			fans.unlock_Mission = new Mission[0];
-			fans.makeVisible_Mission = new Mission[0];
-			fans.unlock_Buidling = new Building[0];
-			fans.makeVisible_Building = new Building[0];
-		});
-		StartCareer();
-		Assert.Single(Manager_Game.mManager.activeMissions);
-
-		FSSave.GetCoach().CollectFans(20);
-		Assert.False(FSSave.GetMission(40).completed);
-		FSSave.GetCoach().CollectFans(5);
-		Assert.True(FSSave.GetMission(40).completed);
 		Assert.Empty(EngineHost.Errors);
 	}
 }

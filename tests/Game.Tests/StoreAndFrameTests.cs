@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
-using LitJson;
 using UnityEngine;
 using Xunit;
 
@@ -12,11 +10,6 @@ using Xunit;
 public class StoreAndFrameTests : GameTest
 {
 	static readonly Minigame.MinigameType LockerGame = Minigame.MinigameType.LOCKER_MATCHUP;
-
-	FSData Saved()
-	{
-		return FSData.ConvertFromCrap(JsonMapper.ToObject<FSCrap>(File.ReadAllText(Path.Combine(dataPath, "savefile.json"))));
-	}
 
 	static FSPlayer FreePlayer()
 	{
@@ -60,7 +53,7 @@ public class StoreAndFrameTests : GameTest
 		Assert.Equal(155, FSSave.Data.coach.cash);
 		Assert.Equal("6100", w.strip.values[1].GetComponent<UILabel>().text);
 		Assert.Equal(2, Progress(w.purchaseMission));
-		FSData saved = Saved();
+		FSData saved = SavedData();
 		Assert.Equal(6100, saved.coach.coins);
 		Assert.Equal(155, saved.coach.cash);
 		Assert.Empty(EngineHost.Errors);
@@ -77,8 +70,9 @@ public class StoreAndFrameTests : GameTest
 		FrameWorld.Click(w, "PressedEarnCoins");
 		Billing.EarnNext(true, 300);
 		FrameWorld.Click(w, "PressedEarnCoins");
-		Assert.Equal(25, Saved().coach.cash);
-		Assert.Equal(300, Saved().coach.coins);
+		FSData saved = SavedData();
+		Assert.Equal(25, saved.coach.cash);
+		Assert.Equal(300, saved.coach.coins);
 
 		BuyCashButton buy = Make<BuyCashButton>("BuyCash");
 		Screen.SetResolution(800, 600, false);
@@ -182,7 +176,7 @@ public class StoreAndFrameTests : GameTest
 		FrameWorld.Click(w.dialog.buttons[0]);
 		Assert.Equal(20, FSSave.Data.coach.cash);
 		Assert.Equal("20", w.strip.values[2].GetComponent<UILabel>().text);
-		FSData saved = Saved();
+		FSData saved = SavedData();
 		Assert.Equal(20, saved.coach.cash);
 		Assert.True(saved.miniGamesAvailable[(int)LockerGame]);
 		Assert.Empty(EngineHost.Errors);
@@ -272,7 +266,7 @@ public class StoreAndFrameTests : GameTest
 		Assert.Equal(300, FSSave.Data.coach.coins);
 		Assert.Equal(12, player.rebounding);
 		Assert.Equal(1, Progress(w.minigameMission));
-		FSData saved = Saved();
+		FSData saved = SavedData();
 		Assert.Equal(300, saved.coach.coins);
 		Assert.Equal(12, ((FSPlayer)saved.players[0]).rebounding);
 		EngineHost.Run(0.1f);
@@ -293,8 +287,9 @@ public class StoreAndFrameTests : GameTest
 		FrameWorld.WinLockers(game);
 
 		FrameWorld.Click(w.endAgain);
-		Assert.Equal(200, Saved().coach.coins);
-		Assert.Equal(12, ((FSPlayer)Saved().players[0]).rebounding);
+		FSData saved = SavedData();
+		Assert.Equal(200, saved.coach.coins);
+		Assert.Equal(12, ((FSPlayer)saved.players[0]).rebounding);
 		Assert.Equal(1, Progress(w.minigameMission));
 		w.WaitForStartButton();
 		Assert.Equal("LockerMatchup", Application.loadedLevelName);
