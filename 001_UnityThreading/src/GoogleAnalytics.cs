@@ -1,3 +1,4 @@
+// Stand-in for the analytics service: the game's events are written to the log, nothing is sent.
 using UnityEngine;
 
 /// <summary>

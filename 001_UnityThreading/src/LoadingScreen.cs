@@ -80,7 +80,7 @@ public class LoadingScreen : MonoBehaviour
 					Application.CanStreamedLevelBeLoaded("Missions")	)
 				{
 					isAwaitingLoad = false;
-					FSUtility.LoadLevel("CoreGameplay");
+					FSUtility.LoadLevel("CoreGamePlay");
 					
 				}
 				

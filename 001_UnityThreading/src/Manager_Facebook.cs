@@ -48,7 +48,7 @@ public class Manager_Facebook : MonoBehaviour
 	public void LoginFacebook(Recieves_Callback caller)
 	{
 		Facebook_EasyFB.login();
-		isFacebookInit = true;
+		isFacebookInit = Facebook_EasyFB.isLoggedIn;
 		caller.SendMessage("OnFacebookLogin", SendMessageOptions.DontRequireReceiver);
 		StartCoroutine(MainMenu_PullPlayerDataFromServer());
 	}
