@@ -33,9 +33,6 @@ public class ChallengeServer : IDisposable
 	private HttpListener listener;
 	private Thread thread;
 
-	/// <summary>The base address, http://127.0.0.1:{port}/challenge/, once started.</summary>
-	public string Url { get; private set; }
-
 	/// <summary>Starts listening on a free port of 127.0.0.1 and returns the base address.</summary>
 	public string Start()
 	{
@@ -44,13 +41,13 @@ public class ChallengeServer : IDisposable
 		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
 		probe.Stop();
 
-		Url = "http://127.0.0.1:" + port + "/challenge/";
+		string url = "http://127.0.0.1:" + port + "/challenge/";
 		listener = new HttpListener();
-		listener.Prefixes.Add(Url);
+		listener.Prefixes.Add(url);
 		listener.Start();
 		thread = new Thread(Serve) { IsBackground = true, Name = "ChallengeServer" };
 		thread.Start();
-		return Url;
+		return url;
 	}
 
 	public void Stop()

@@ -4,17 +4,16 @@ namespace UnityEngine
 {
 	public class Rigidbody : Component
 	{
-		public float mass = 1f;
 		public bool useGravity = true;
 		public bool isKinematic;
 
 		public Vector3 velocity { get; set; }
-		public Vector3 angularVelocity { get; set; }
+		Vector3 angularVelocity;
 
-		/// <summary>Changes the velocity as one physics step of the force would: by force / mass * Time.fixedDeltaTime.</summary>
+		/// <summary>Changes the velocity as one physics step of the force would: by force * Time.fixedDeltaTime, the mass taken as 1.</summary>
 		public void AddForce(Vector3 force) {
 			if (!isKinematic)
-				velocity = velocity + force * (Time.fixedDeltaTime / mass);
+				velocity = velocity + force * Time.fixedDeltaTime;
 		}
 		public void AddForce(float x, float y, float z) { AddForce(new Vector3(x, y, z)); }
 

@@ -49,7 +49,7 @@ public static class XmppServer
 
 public class XmppClient
 {
-	public readonly string jid;
+	private readonly string jid;
 	internal readonly Queue<XmppMessage> inbox = new Queue<XmppMessage>();
 
 	internal XmppClient(string jid)

@@ -20,6 +20,9 @@ public abstract class GameTest : IDisposable
 	{
 		EngineHost.Reset();
 		Statics.Reset();
+		// No test reaches the address written in the game: a closed port of this machine unless
+		// a test starts the challenge server stand-in.
+		Manager_Game.URL_challengeServer = "http://127.0.0.1:9/challenge/";
 		dataPath = Path.Combine(Path.GetTempPath(), "gametest-" + Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(dataPath);
 		EngineHost.PersistentDataPath = dataPath;

@@ -87,7 +87,7 @@ public class SocialTests : GameTest
 		List<KeyValuePair<string, string>> form = new List<KeyValuePair<string, string>>();
 		for (int i = 0; i < fields.Length; i += 2) form.Add(new KeyValuePair<string, string>(fields[i], fields[i + 1]));
 		using (HttpClient client = new HttpClient())
-			return client.PostAsync(server.Url, new FormUrlEncodedContent(form)).Result.Content.ReadAsStringAsync().Result;
+			return client.PostAsync(Manager_Game.URL_challengeServer, new FormUrlEncodedContent(form)).Result.Content.ReadAsStringAsync().Result;
 	}
 
 	string SendOnServer(string from, string to, string game, int score)
