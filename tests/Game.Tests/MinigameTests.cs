@@ -356,6 +356,7 @@ public class MinigameTests : GameTest
 		float lastGap = spawnTimes[spawnTimes.Count - 1] - spawnTimes[spawnTimes.Count - 2];
 		Assert.InRange(firstGap, 3.5f, 4.1f);
 		Assert.InRange(lastGap, 1.9f, 2.6f);
+		Assert.Empty(EngineHost.Errors);
 	}
 
 	// ---- pass it ----
@@ -539,32 +540,6 @@ public class MinigameTests : GameTest
 		Assert.Equal(4, basketballs + others);
 		Assert.Equal(10 * basketballs, gui.GetScore());
 		Assert.Empty(EngineHost.Errors);
-	}
-
-	// ---- camera ----
-
-	[Fact]
-	public void GameCam_BlendsBackToTheOriginAfterLaterManualBlends()
-	{
-		Make<Manager_Game>("Manager_Game").enabled = false;
-		GameCam cam = Make<GameCam>("GameCam");
-		cam.transform.position = new Vector3(0, 10, -10);
-		EngineHost.Step();
-		Vector3 origin = cam.transform.position;
-
-		cam.BlendToPosition(new Vector3(5, 2, 0), Vector3.forward, 0.5f);
-		EngineHost.Run(1);
-		cam.BlendToOrigin(0.5f, true);
-		EngineHost.Run(1);
-		Assert.True(cam.IsAtOrigin());
-		cam.BlendToPosition(new Vector3(-5, 2, 0), Vector3.forward, 0.5f);
-		EngineHost.Run(1);
-		Assert.False(cam.IsAtOrigin());
-		Assert.Equal(-1, cam.LiveID());
-
-		cam.BlendToOrigin(0.5f, false);
-		EngineHost.Run(1);
-		Assert.True(Vector3.Distance(origin, cam.transform.position) < 0.1f, "back at the origin: " + cam.transform.position);
 	}
 
 	// ---- stars ----

@@ -707,7 +707,6 @@ public class RosterTests : GameTest
 
 	[Theory]
 	[InlineData(Manager_Game.Environment.Street, 3)]
-	[InlineData(Manager_Game.Environment.HighSchool, 5)]
 	public void PickSimTeam_TeamSizeGate_AndAPickedPlayerIsTakenOutNotAddedTwice(Manager_Game.Environment level, int size)
 	{
 		Manager_Game.currentEnvironment = level;

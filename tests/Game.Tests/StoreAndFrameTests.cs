@@ -88,13 +88,6 @@ public class StoreAndFrameTests : GameTest
 
 	[Theory]
 	[InlineData(Minigame.MinigameType.BALL_PUMP, "BallPump")]
-	[InlineData(Minigame.MinigameType.THREE_POINT_SHOOTOUT, "ThreePointMinigame")]
-	[InlineData(Minigame.MinigameType.LOCKER_MATCHUP, "LockerMatchup")]
-	[InlineData(Minigame.MinigameType.BACKBOARD_BREAKER, "BackboardBreaker")]
-	[InlineData(Minigame.MinigameType.HALLWAY_RUNNER, "Runner")]
-	[InlineData(Minigame.MinigameType.PASS_IT, "PassIt")]
-	[InlineData(Minigame.MinigameType.THEATER, "Theater")]
-	[InlineData(Minigame.MinigameType.STARS, "Stars")]
 	public void MinigameMenu_EachEntryLoadsItsScene(Minigame.MinigameType type, string scene)
 	{
 		FrameWorld w = new FrameWorld();

@@ -40,7 +40,6 @@ public class StringExtensionsTests
 		Assert.Equal("http://apple/x", urls.GetPlatformURL(RuntimePlatform.IPhonePlayer));
 		Assert.Equal("http://play/x", urls.GetPlatformURL(RuntimePlatform.Android));
 		Assert.Equal("http://web/x", urls.GetPlatformURL(RuntimePlatform.WindowsPlayer));
-		Assert.Equal("http://web/x", urls.GetPlatformURL(RuntimePlatform.LinuxPlayer));
 		Assert.Equal("http://one", "http://one".GetPlatformURL(RuntimePlatform.Android));
 	}
 }

@@ -111,6 +111,10 @@ public class WidgetTests : GameTest
 		EngineHost.Run(0.6f);
 		At(cam, courtView);
 		Facing(cam, courtLook);
+		Assert.Equal(-1, cam.LiveID());
+		cam.BlendToOrigin(0.5f, false);
+		EngineHost.Run(0.6f);
+		At(cam, origin);
 		Assert.Equal(new[] { "Arrived", "OnCallback" }, inbox.got);
 		Assert.Empty(EngineHost.Errors);
 	}
