@@ -5,7 +5,8 @@ public class FSCoach {
 	public int cash;
 	public int coins;
 	public int fans;
-	public int numPlayerSlots;
+	//A new career starts with a Street sim team's slots (SimManager.NumPlayersForLevel)
+	public int numPlayerSlots = 3;
 
 	public int GetCash(){
 		return cash;

@@ -346,7 +346,6 @@ public class RosterTests : GameTest
 	{
 		FSPlayer owned = NewPlayer(0, 20);
 		FSPlayer college = NewPlayer(2, 60);
-		FSSave.GetCoach().numPlayerSlots = 3;
 		CourtPlayerManager cpm = null;
 		Court(() => {
 			cpm = Make<CourtPlayerManager>("CourtPlayers");
