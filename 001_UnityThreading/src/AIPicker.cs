@@ -169,6 +169,7 @@ public class AIPicker : MonoBehaviour
 
 		//Reset camera and AI
 		Deselect();
+		Manager_UI.EnableUIElement(UI_Element.UI_ElementTypes.MENU_COURT);
 		cam.BlendTo("court");
 		// Re-enabled here after Deselect so picking resumes only once the card is closed and the
 		// camera is heading back.

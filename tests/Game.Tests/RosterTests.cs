@@ -329,6 +329,7 @@ public class RosterTests : GameTest
 		Assert.True(card.acquireButton.gameObject.activeSelf);
 		Click(card.acquireButton);
 		Assert.False(card.gameObject.activeSelf);
+		Assert.True(court.gameObject.activeSelf);
 		Assert.Equal(0, Saved(walkOn).teamLevel);
 		Assert.Equal(1, (int)recruits.MyData.progress[0]);
 
