@@ -67,8 +67,7 @@ public class Manager_Players : Recieves_Callback {
     }
 
     /// <summary>
-    /// Refreshes activePlayers itself, so callers need not refresh first; BuildInjuredList does
-    /// not, and relies on a prior refresh.
+    /// Refreshes activePlayers itself, so callers need not refresh first.
     /// </summary>
     void BuildPracticelist() {
 
@@ -89,10 +88,12 @@ public class Manager_Players : Recieves_Callback {
     }
 
     /// <summary>
-    /// Reads activePlayers as last loaded without refreshing, so a newly injured player only
-    /// appears if UpdatePlayerList ran earlier.
+    /// Refreshes activePlayers itself, so a player recruited since the environment's load is
+    /// found too.
     /// </summary>
     void BuildInjuredList() {
+
+        UpdatePlayerList();
 
         System.Collections.Generic.List<FSPlayer> tempList = new System.Collections.Generic.List<FSPlayer>();
 

@@ -520,9 +520,10 @@ public class RosterTests : GameTest
 	[Fact]
 	public void InjuryFromTheCheat_BlocksPractice_AndThePlayerRecovers()
 	{
-		FSPlayer p = NewPlayer(0, 10);
 		FSSave.Data.account.facebookId = "tester";
 		Court(() => Make<CHEATER>("Cheater").theChosenOnes = new[] { "tester" });
+		// Recruited this session: saved after the environment's load, as Acquire saves him.
+		FSPlayer p = NewPlayer(0, 10);
 		KeyCode[] chord = { KeyCode.I, KeyCode.N, KeyCode.J, KeyCode.U };
 		foreach (KeyCode k in chord) EngineHost.SetKey(k, true);
 		Frames(1);
