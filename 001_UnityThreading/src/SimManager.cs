@@ -197,6 +197,9 @@ public class SimManager : Recieves_Callback {
 
 		LeaveCourt(TeamA);
 		LeaveCourt(TeamB);
+
+		// Ends as a minigame does without reloading, so the player stays at the court.
+		Manager_Game.instance.OnMinigameRestart((Minigame)FindObjectOfType(typeof(DummySimGame)));
 	}
 
 	/// <summary>

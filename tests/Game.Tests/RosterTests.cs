@@ -626,12 +626,14 @@ public class RosterTests : GameTest
 
 	/// <summary>
 	/// The court's sim: its manager with three court players a side (off the court until a game,
-	/// each with a tip-off spot and a path up the court), the playbook, and the sim menu.
+	/// each with a tip-off spot and a path up the court), the playbook, the sim menu, and the
+	/// sim's minigame that a finished game hands to Manager_Game.
 	/// </summary>
 	void SimScene()
 	{
 		CourtPlayerManager cpm = Make<CourtPlayerManager>("CourtPlayers");
 		sim = Make<SimManager>("SimManager");
+		Make<DummySimGame>("SimGame");
 		foreach (SimManager.SimTeam side in new[] { sim.TeamA, sim.TeamB }) {
 			side.courtPlayers = Enumerable.Range(0, 3).Select(i => CourtPlayer(new FSPlayer())).ToArray();
 			side.tipSpots = Enumerable.Range(0, 3).Select(i => At(i, 1)).ToArray();
@@ -751,7 +753,21 @@ public class RosterTests : GameTest
 	public void PlaySimGame_FourQuarters_OutcomesResultsAndStatGrowth_ThenBackToTheCourt()
 	{
 		FSPlayer[] team = { NewPlayer(0, 20), NewPlayer(0, 20), NewPlayer(0, 20) };
-		Court(SimScene);
+		// Played as a challenge to a friend (the challenge server stand-in on 127.0.0.1), with a
+		// mission that counts sim games.
+		using ChallengeServer server = new ChallengeServer();
+		Manager_Game.URL_challengeServer = server.Start();
+		FSAccount ann = new FSAccount { facebookId = "200001", xmppNode = "200001", name = "Ann Lee" };
+		FSSave.Data.account.xmppNode = "100001";
+		FSSave.Data.account.friends = new[] { ann };
+		Mission_Minigame_Play sims = null;
+		Court(() => {
+			SimScene();
+			Make<Manager_Challenges>("Challenges");
+			sims = AddMission<Mission_Minigame_Play>("sim games", 8, m => { m.minigameTypes = new[] { Minigame.MinigameType.SIMULATION_GAME }; m.minigamePlayThresholds = new[] { 2 }; });
+		});
+		game.minigameMode = Manager_Game.MinigameMode.SENDING_CHALLENGE;
+		game.ChallengeID = ann;
 		StartSim(team);
 		Assert.True(simMenu.gameObject.activeSelf);
 		Assert.True(sim.runningSim);
@@ -810,6 +826,10 @@ public class RosterTests : GameTest
 		Assert.All(ours, ai => Assert.False(ai.gameObject.activeSelf));
 		Assert.True(court.gameObject.activeSelf);
 		Assert.True(game.Picker.enabled);
+		Assert.Equal("CHALLENGE SENT", dialog.titleLabel.text);
+		Assert.Equal(1, (int)sims.MyData.progress[0]);
+		Until(() => { System.Threading.Thread.Sleep(5); return Manager_Challenges.challenges_sent.Count > 0; }, 10f);
+		Assert.Equal("SIMULATION_GAME", Manager_Challenges.challenges_sent.Values.Single().challenge_Name);
 		Assert.Empty(EngineHost.Errors);
 	}
 
