@@ -5,7 +5,7 @@ public class FSCoach {
 	public int cash;
 	public int coins;
 	public int fans;
-	//A new career starts with a Street sim team's slots (SimManager.NumPlayersForLevel)
+	// A new career starts with a Street sim team's slots (SimManager.NumPlayersForLevel)
 	public int numPlayerSlots = 3;
 
 	public int GetCash(){
