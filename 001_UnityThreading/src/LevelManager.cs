@@ -56,7 +56,7 @@ public class LevelManager : MonoBehaviour {
 	}
 
 	public bool IsLevelUnlocked(int levelNum) {
-		return (levelNum == 0 || (levelNum < levels.Length - 1 && levels[levelNum].levelComplete) || (levelNum < levels.Length - 1 && levels[levelNum - 1].levelComplete));
+		return (levelNum == 0 || (levelNum < levels.Length && levels[levelNum].levelComplete) || (levelNum < levels.Length && levels[levelNum - 1].levelComplete));
 	}
 
 	public int GetHighestLevelUnlocked(int maxIndex) {

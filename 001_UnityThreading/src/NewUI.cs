@@ -165,7 +165,7 @@ public class NewUI : MonoBehaviour {
 			
 			// Put the next level into play
 			int levelNum = PlayerPrefs.GetInt("LastLevelNum") + 1;
-			if (levelNum < LevelManager.instance.levels.Length - 1) {
+			if (levelNum < LevelManager.instance.levels.Length) {
 				PlayerPrefs.SetInt("LastLevelNum", levelNum);
 			}
 		} else {

@@ -446,6 +446,19 @@ public class StandaloneTests : GameTest
 		Assert.Equal(1, s.gm.currentLevelNum);
 		Assert.Equal(Environment.College, s.gm.GetCurrentCourt());
 		Assert.Equal("LEVEL 2", s.ui.levelPage.labelLevel.text);
+
+		// Winning the second-to-last level puts the last one into play and unlocks it.
+		Send(s.ui, "OnRestartGame");
+		Frames(2);
+		StartRound();
+		for (int i = 0; i < 3; i++)
+			Score(Shoot(0.92f));
+		Until(() => s.ui.rootGameOver.activeSelf, 30);
+		Assert.Equal("You Won!", s.ui.labelHeaderGameOver.text);
+		Assert.Equal(2, PlayerPrefs.GetInt("LastLevelNum"));
+		Assert.True(s.levels.IsLevelUnlocked(2));
+		Send(s.ui, "ShowLevelPage");
+		Assert.Equal("LEVEL 3", s.ui.levelPage.labelLevel.text);
 		Assert.Empty(EngineHost.Errors);
 	}
 
