@@ -501,8 +501,9 @@ public class StandaloneMinigameUI : MonoBehaviour
 
         if (rewards != null)
         {
-            // Adds bonus cash to the reward object itself, so each call raises it again.
-            rewards.Reward_cash += bonusCash;
+            // Adds bonus cash to the reward object itself, once; showing the same reward again keeps it.
+            if (endReward != rewards)
+                rewards.Reward_cash += bonusCash;
 
             cashLabel.text = rewards.Reward_cash.ToString();
             coinLabel.text = rewards.Reward_coin.ToString();

@@ -728,6 +728,9 @@ public class StandaloneTests : GameTest
 		Assert.Equal("5", end.cashLabel.text);
 		Assert.Equal("0", end.coinLabel.text);
 		Assert.Equal("5", end.totalCashLabels[0].text);
+		Send(end, "OnOkayPressed");
+		Send(end, "OnOkayPressed");
+		Assert.Equal("5", end.cashLabel.text);
 		Assert.Equal(new[] { 5, 1 }, new[] { transfer.TotalCash, transfer.GamesCounter });
 		CurrencyTransfer saved = Make<CurrencyTransfer>("Saved");
 		saved.saveFileName = "transfer.dat";
