@@ -982,6 +982,7 @@ public class Manager_Challenges : MonoBehaviour
                 foreach (string key in challenges_sent.Keys)
                 {
                     FSSave.RemoveChallenge(key);
+                    challenge_by_Recipient[challenges_sent[key].challengee_ID].Remove(challenges_sent[key]);
                 }
             }
 
@@ -1123,7 +1124,8 @@ public class Manager_Challenges : MonoBehaviour
     /// </summary>
     private void OnDownload_CompletedChallengeSeen()
     {
-        Save_RemoveChallenge(challenges_CompletedPendingSeen[0]);
+        // The stored challenge, not the parsed copy that was queued, is what the indexes hold.
+        Save_RemoveChallenge(FindChallengeByID_Sent(challenges_CompletedPendingSeen[0].ID) ?? challenges_CompletedPendingSeen[0]);
         challenges_CompletedPendingSeen.RemoveAt(0);
     }
 

@@ -773,11 +773,17 @@ public class SocialTests : GameTest
 	[Fact]
 	public void StandaloneChallengeMenu_SendsToAFriend_AfterTheGame()
 	{
-		WriteSave();
+		// Ann met an earlier challenge of ours; it is marked seen, so she can be challenged again.
+		string earlier = SendOnServer(Me, Ann, "THREE_POINT_SHOOTOUT", 20);
+		Assert.Equal("1", Ask("request", "completed", "id", earlier, "completedScore", "25"));
+		WriteSave(data => data.challenges.Add(new FSChallenge(earlier, Me, Ann, "THREE_POINT_SHOOTOUT", 20, DateTime.UtcNow)));
 		StartStandaloneMenu();
+		Until(() => Ask("request", "pollcompletedme", "challengerId", Me) == "0", "the seen mark");
 		Assert.False(mainMenu.activeSelf);
 		FriendButton annRow = standaloneMenu.sendChallengePanels[0];
 		Assert.Equal("ANN", annRow.friendName.text);
+		Assert.True(annRow.button_SendChallenge.activeSelf);
+		Assert.False(annRow.button_BlockChallenge.activeSelf);
 		Assert.True(standaloneMenu.emptyChallenges.activeSelf);
 
 		gameScore = 30;
