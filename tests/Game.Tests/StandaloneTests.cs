@@ -582,18 +582,21 @@ public class StandaloneTests : GameTest
 	static ItemHelper Entry(Transform list, string id) { return list.Find(id).GetComponent<ItemHelper>(); }
 
 	[Fact]
-	public void Store_ShowsOwnedCountsLevelLocksAndSelections_SkinAndCourtVariantsApplied()
+	public void Store_ShowsOwnedCountsLevelLocksAndSelections_ItemsBoughtAndSkinAndCourtVariantsChosenByTheirButtons()
 	{
 		RewardTakenToday();
-		SavedPrefs("ItemsOwned", "{\"Balls.BonusTime\":2,\"Court.HS.Wood\":1}", "Skin", 1,
-			"VariantCourtHighSchool", "Court.HS.Wood", "VariantHoopHighSchool", "Hoop.HS.Glass");
+		SavedPrefs("ItemsOwned", "{\"Balls.BonusTime\":2,\"Court.HS.Wood\":1}", "Skin", 1, "CredPoints", 300,
+			"VariantCourtHighSchool", "Court.HS.Wood", "VariantHoopHighSchool", "Hoop.HS.Gone", "LevelBest", LevelBest("[null,2]"));
 		Assert.Equal(3, StoreContent.AddItemOwnedCount("Balls.BonusTime"));
 		Open();
+		Assert.Equal(new[] { 0, 2, 0 }, Array.ConvertAll(s.levels.levels, l => l.shotsMade));
 		Transform list = BuildStore(
 			Item("Balls.BonusTime", "Bonus Time", 50, consumable: true),
 			Item("Court.HS.Wood", "Wood Floor", 200, lockedAtStart: true),
 			Item("Court.College.Wood", "College Wood", 300, lockedUntilLevel: 1),
-			Item("Player.Option2", "Player Two", 100, lockedAtStart: true));
+			Item("Player.Option2", "Player Two", 100, lockedAtStart: true),
+			Item("Player.Option3", "Player Three", 100),
+			Item("Court.Pro.Wood", "Pro Wood", 150));
 
 		Send(s.gm, "StoreButtonPressed");
 		Assert.True(s.ui.rootStore.activeSelf);
@@ -601,32 +604,57 @@ public class StandaloneTests : GameTest
 		string[] order = new string[list.childCount];
 		for (int i = 0; i < order.Length; i++)
 			order[i] = list.GetChild(i).name;
-		Assert.Equal(new[] { "Balls.BonusTime", "Court.HS.Wood", "Court.College.Wood", "Player.Option2", "DummySingleOptionEnd" }, order);
+		Assert.Equal(new[] { "Balls.BonusTime", "Court.HS.Wood", "Court.College.Wood", "Player.Option2", "Player.Option3", "Court.Pro.Wood", "DummySingleOptionEnd" }, order);
 
-		ItemHelper balls = Entry(list, "Balls.BonusTime"), floor = Entry(list, "Court.HS.Wood");
-		ItemHelper college = Entry(list, "Court.College.Wood"), skin = Entry(list, "Player.Option2");
+		ItemHelper balls = Entry(list, "Balls.BonusTime"), floor = Entry(list, "Court.HS.Wood"), college = Entry(list, "Court.College.Wood");
+		ItemHelper skin = Entry(list, "Player.Option2"), skin3 = Entry(list, "Player.Option3"), pro = Entry(list, "Court.Pro.Wood");
+		ItemHelper[] entries = { balls, floor, college, skin, skin3, pro };
 		Assert.Equal("Bonus Time", balls.labelName.text);
 		Assert.Equal("50  (x3)", balls.labelCost.text);
 		Assert.Equal("OWNED", floor.labelCost.text);
 		Assert.Equal("300", college.labelCost.text);
-		Assert.Equal(new[] { false, false, true, true }, Array.ConvertAll(new[] { balls, floor, college, skin }, h => h.lockedIcon.activeSelf));
-		Assert.Equal(new[] { false, true, false, true }, Array.ConvertAll(new[] { balls, floor, college, skin }, h => h.selectedIcon.activeSelf));
+		Assert.Equal("100", skin3.labelCost.text);
+		Assert.Equal(new[] { false, false, true, true, false, false }, Array.ConvertAll(entries, h => h.lockedIcon.activeSelf));
+		Assert.Equal(new[] { false, true, false, true, false, false }, Array.ConvertAll(entries, h => h.selectedIcon.activeSelf));
 
+		// The saved court variant shows; an unknown hoop id shows the default hoop.
 		Assert.Equal(new[] { false, true }, Array.ConvertAll(s.variants[0].courtVariants, v => v.activeSelf));
-		Assert.Equal(new[] { false, true }, Array.ConvertAll(s.variants[0].hoopVariants, v => v.activeSelf));
+		Assert.Equal(new[] { true, false }, Array.ConvertAll(s.variants[0].hoopVariants, v => v.activeSelf));
 		Assert.Equal(1, Array.FindIndex(s.setup.rSel.renderers, r => r.enabled));
 		Assert.Single(Array.FindAll(s.setup.rSel.renderers, r => r.enabled));
 
-		s.gm.SetCurrentCourtTease(Environment.College, "Court.College.Wood");
-		Assert.Equal(new[] { false, true, false }, Array.ConvertAll(s.roots, r => r.activeSelf));
-		Assert.Equal(new[] { false, true }, Array.ConvertAll(s.variants[1].courtVariants, v => v.activeSelf));
-		Assert.Equal(s.gm.cameraOffsetCollege, s.gm.simpleRPGCamera.targetOffset);
-		Assert.Equal((int)Environment.HighSchool, PlayerPrefs.GetInt("CurrentCourt"));
+		// A level-locked item is refused.
+		Send(college, "ItemPressed");
+		Assert.Equal(300, s.gm.streetCredPoints);
+		Assert.Equal("300", college.labelCost.text);
+		Assert.Equal("", PlayerPrefs.GetString("VariantCourtCollege"));
 
-		s.game.SetPlayerSkin(2);
+		// A consumable is bought on each press; a skin and a court variant are bought and chosen.
+		Send(balls, "ItemPressed");
+		Assert.Equal("50  (x4)", balls.labelCost.text);
+		Send(skin3, "ItemPressed");
+		Assert.Equal("OWNED", skin3.labelCost.text);
 		Assert.Equal(2, PlayerPrefs.GetInt("Skin"));
 		Assert.True(s.setup.rSel.renderers[2].enabled);
 		Assert.False(s.setup.rSel.renderers[1].enabled);
+		Send(pro, "ItemPressed");
+		Assert.Equal(0, s.gm.streetCredPoints);
+		Assert.Equal(0, PlayerPrefs.GetInt("CredPoints"));
+		Assert.Equal("Court.Pro.Wood", PlayerPrefs.GetString("VariantCourtPro"));
+		Assert.Equal(new[] { false, false, true }, Array.ConvertAll(s.roots, r => r.activeSelf));
+		Assert.Equal(new[] { false, true }, Array.ConvertAll(s.variants[2].courtVariants, v => v.activeSelf));
+		Assert.Equal(s.gm.cameraOffsetProfessional, s.gm.simpleRPGCamera.targetOffset);
+		Assert.Equal((int)Environment.HighSchool, PlayerPrefs.GetInt("CurrentCourt"));
+		Assert.Equal(new[] { false, true, false, false, true, true }, Array.ConvertAll(entries, h => h.selectedIcon.activeSelf));
+
+		// Too few points: nothing is bought. An owned court variant is chosen again for free.
+		Send(balls, "ItemPressed");
+		Assert.Equal("50  (x4)", balls.labelCost.text);
+		Send(floor, "ItemPressed");
+		Assert.Equal(0, s.gm.streetCredPoints);
+		Assert.Equal(new[] { true, false, false }, Array.ConvertAll(s.roots, r => r.activeSelf));
+		Assert.Equal(new[] { false, true }, Array.ConvertAll(s.variants[0].courtVariants, v => v.activeSelf));
+		Assert.Equal("{\"Balls.BonusTime\":4,\"Court.HS.Wood\":1,\"Player.Option3\":1,\"Court.Pro.Wood\":1}", PlayerPrefs.GetString("ItemsOwned"));
 		Assert.Empty(EngineHost.Errors);
 	}
 
@@ -805,31 +833,6 @@ public class StandaloneTests : GameTest
 		Assert.Equal("[4,1,0]", SavedLevelBest());
 		Assert.Equal(1, PlayerPrefs.GetInt("LastLevelNum"));
 		Assert.Equal(0, PlayerPrefs.GetInt("CredPoints"));
-		Assert.Empty(EngineHost.Errors);
-	}
-
-	[Fact]
-	public void CourtVariants_UnknownStoreIdShowsTheDefault()
-	{
-		RewardTakenToday();
-		SavedPrefs("VariantCourtHighSchool", "Court.HS.Gone", "VariantHoopHighSchool", "Court.HS.Gone");
-		Open();
-		Assert.Equal(new[] { true, false }, Array.ConvertAll(s.variants[0].courtVariants, v => v.activeSelf));
-		Assert.Equal(new[] { true, false }, Array.ConvertAll(s.variants[0].hoopVariants, v => v.activeSelf));
-		Assert.Empty(EngineHost.Errors);
-	}
-
-	[Fact]
-	public void MissingOwnedCountsAndLevelBestsReadAsZero()
-	{
-		RewardTakenToday();
-		SavedPrefs("ItemsOwned", "{\"Court.HS.Wood\":1}", "LevelBest", LevelBest("[null,2]"));
-		Open();
-		Assert.Equal(new[] { 0, 2, 0 }, Array.ConvertAll(s.levels.levels, l => l.shotsMade));
-		Transform list = BuildStore(Item("Balls.BonusTime", "Bonus Time", 50, consumable: true), Item("Player.Option3", "Player Three", 100));
-		Send(s.ui, "ShowStore");
-		Assert.Equal("50  (x0)", Entry(list, "Balls.BonusTime").labelCost.text);
-		Assert.Equal("100", Entry(list, "Player.Option3").labelCost.text);
 		Assert.Empty(EngineHost.Errors);
 	}
 }
