@@ -468,8 +468,8 @@ public abstract class Mission : Recieves_Callback {
 		
 		if(repeatable)
 		{
-			// Uses expiredAt from before this completion, since it is updated to now only below.
-			willActivateAt = FSUtility.ConvertToLocalTime(myData.expiredAt).AddHours(this.reactivateTime + Random.Range(-repeatTimeVarience,repeatTimeVarience));
+			// Counted from now, the completion time that expiredAt is set to below.
+			willActivateAt = System.DateTime.Now.AddHours(this.reactivateTime + Random.Range(-repeatTimeVarience,repeatTimeVarience));
 			Debug.Log("Mission: setting reactive Time for mission " + missionID + "- " + willActivateAt.ToString());
 		}
 		if(FSSave.GetMission(missionID) == null)
@@ -549,7 +549,7 @@ public abstract class Mission : Recieves_Callback {
 		myData.expired = true;
 		if(repeatable)
 		{
-			willActivateAt = FSUtility.ConvertToLocalTime(myData.expiredAt).AddHours(this.reactivateTime + Random.Range(-repeatTimeVarience,repeatTimeVarience));
+			willActivateAt = System.DateTime.Now.AddHours(this.reactivateTime + Random.Range(-repeatTimeVarience,repeatTimeVarience));
 		}
 		// Clearing completed leaves an expired mission open to repeat rather than counted as done.
 		myData.completed = false; // in order to repeat mission

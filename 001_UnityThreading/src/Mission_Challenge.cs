@@ -101,6 +101,7 @@ public class Mission_Challenge : Mission {
 			progressList.Add(0);
 			myData.progress = progressList.ToArray();
 			FSSave.AddMission(MyData);
+			SetData(myData); // the timers as for a saved record
 		}
 	}
 	

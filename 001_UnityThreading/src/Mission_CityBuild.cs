@@ -197,6 +197,7 @@ public class Mission_CityBuild : Mission
             myData.progress = p.ToArray();
 
             FSSave.AddMission(myData);
+            SetData(myData); // the timers as for a saved record
         }
     }
     

@@ -105,6 +105,7 @@ public class Mission_CourtBuild : Mission
             myData.progress = p.ToArray();
 
             FSSave.AddMission(myData);
+            SetData(myData); // the timers as for a saved record
         }
     }
 

@@ -110,6 +110,7 @@ public class Mission_Demolish : Mission{
             myData.progress = p.ToArray();
 
             FSSave.AddMission(myData);
+            SetData(myData); // the timers as for a saved record
         }
     }
 

@@ -106,6 +106,7 @@ public class Mission_Harvest : Mission{
             myData.progress[0] = 0;
 
             FSSave.AddMission(myData);
+            SetData(myData); // the timers as for a saved record
         }
     }
     

@@ -155,6 +155,7 @@ public class Mission_LocationBuild : Mission{
             myData.progress = p.ToArray();
 
             FSSave.AddMission(myData);
+            SetData(myData); // the timers as for a saved record
         }
     }
 	

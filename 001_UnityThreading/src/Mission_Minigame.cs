@@ -110,6 +110,7 @@ public class Mission_Minigame : Mission{
             myData.progress[0] = 0;
 
             FSSave.AddMission(myData);
+            SetData(myData); // the timers as for a saved record
         }
     }
 
@@ -254,6 +255,7 @@ public class Mission_Minigame_Play : Mission{
             myData.progress = p.ToArray();
 
             FSSave.AddMission(myData);
+            SetData(myData); // the timers as for a saved record
         }
     }
 	

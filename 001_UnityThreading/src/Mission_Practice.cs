@@ -101,6 +101,7 @@ public class Mission_Practice : Mission {
 			myData.progress[0] = (int)0;
 			
 			FSSave.AddMission(myData);
+			SetData(myData); // the timers as for a saved record
 		}
 	}
 	

@@ -195,6 +195,7 @@ public class Mission_Repair : Mission {
 			myData.progress = tempProg.ToArray();
 			
 			FSSave.AddMission(myData);
+			SetData(myData); // the timers as for a saved record
 		}
 	}
 	

@@ -85,6 +85,7 @@ public class Mission_Social : Mission {
 			myData.progress[0] = (int)0;
 			
 			FSSave.AddMission(myData);
+			SetData(myData); // the timers as for a saved record
 		}
 	}
 	

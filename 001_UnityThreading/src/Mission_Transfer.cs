@@ -74,6 +74,7 @@ public class Mission_Transfer : Mission {
 			myData.progress[0] = (int)0;
 			
 			FSSave.AddMission(myData);
+			SetData(myData); // the timers as for a saved record
 		}
 	}
 	

@@ -69,6 +69,7 @@ public class Mission_Upgrade : Mission {
 			myData.progress = tempProg.ToArray();
 			
 			FSSave.AddMission(myData);
+			SetData(myData); // the timers as for a saved record
 		}
 	}
 	

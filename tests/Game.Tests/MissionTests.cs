@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -287,7 +288,8 @@ public class MissionTests : GameTest
 			break;
 		}
 		Mission mission = null;
-		Boot(delegate { mission = AddMission(type, 10, m => { m.isActive = true; setup(m); }); });
+		// timed, with an hour to run from this first load
+		Boot(delegate { mission = AddMission(type, 10, m => { m.isActive = true; m.expirable = true; m.timeLimitHours = 1; setup(m); }); });
 		if (payload != null)
 			fire = i => manager.SendMissionEvent(evt, payload(i));
 		else
@@ -318,6 +320,7 @@ public class MissionTests : GameTest
 	{
 		Action<int> fire;
 		Mission mission = EventMission(type, out fire);
+		Frames(1);
 		Assert.Contains(mission, manager.activeMissions);
 
 		// a building only starting construction counts for no mission (it sends CITY_BUILD again when done)
@@ -468,6 +471,7 @@ public class MissionTests : GameTest
 		FSSave.Load();
 		Record(30, true, false, 2); // started two hours ago
 		Mission_Fans timed = null;
+		Mission_Harvest fresh = null;
 		Boot(delegate {
 			timed = AddMission<Mission_Fans>(30, delegate (Mission_Fans m) {
 				m.threshold = 1000;
@@ -476,15 +480,31 @@ public class MissionTests : GameTest
 				m.repeatable = true;
 				m.reactivateTime = 24;
 			});
+			// no saved record yet: its two seconds run from this first load
+			fresh = AddMission<Mission_Harvest>(31, delegate (Mission_Harvest m) {
+				m.isActive = true;
+				m.threshold = 100;
+				m.expirable = true;
+				m.timeLimitHours = 2f / 3600;
+				m.repeatable = true;
+				m.reactivateTime = 24;
+			});
 		});
 		Frames(5);
+		Assert.False(timed.isActive);
+		Assert.True(fresh.isActive);
+		for (DateTime until = DateTime.Now.AddSeconds(10); fresh.isActive && DateTime.Now < until; Thread.Sleep(10))
+			EngineHost.Step();
+		// it comes back a day after this expiry
+		Assert.InRange((fresh.willActivateAt - FSUtility.ConvertToLocalTime(FSSave.GetMission(31).expiredAt)).TotalHours, 23.9999, 24.0001);
 		// expired once: inactive, out of the active list, saved; it no longer expires every frame
 		Assert.Single(EngineHost.Log, line => line.Contains("Mission Expired - ID 30"));
-		Assert.False(timed.isActive);
 		Assert.Empty(manager.activeMissions);
 		Assert.False(world.messageNumberIndicator.activeSelf);
 		FSMission saved = Saved(SavedData(), 30);
 		Assert.True(saved.expired && !saved.active);
+		saved = Saved(SavedData(), 31);
+		Assert.InRange((saved.expiredAt - saved.startedAt).TotalSeconds, 2, 3);
 
 		// a day later (the saved expiry moved back) the next environment load brings it back
 		FSSave.GetMission(30).expiredAt = DateTime.UtcNow.AddHours(-25);
@@ -499,7 +519,13 @@ public class MissionTests : GameTest
 		// the reset replaced the saved record, so it stays active after a reload
 		saved = Saved(SavedData(), 30);
 		Assert.True(saved.active && !saved.expired && !saved.completed);
-		Assert.Single(FSSave.Data.missions);
+		Assert.Equal(2, FSSave.Data.missions.Count);
+
+		// completed five hours after its record's last stamp, it comes back a day after the completion
+		FSSave.GetMission(30).expiredAt = DateTime.UtcNow.AddHours(-5);
+		FSSave.GetCoach().CollectFans(1000);
+		Assert.True(timed.isComplete);
+		Assert.InRange((timed.willActivateAt - DateTime.Now).TotalHours, 23.9, 24);
 		Assert.Empty(EngineHost.Errors);
 	}
 
