@@ -178,6 +178,12 @@ public static class FSSave {
 		return Data.seenBuildings.Contains(hash);
 	}
 
+	public static void AddSeenBuilding(int hash){
+		if(!Data.seenBuildings.Contains(hash)){
+			Data.seenBuildings.Add(hash);
+		}
+	}
+
 	#endregion
 
 	#region Court parts
@@ -200,6 +206,12 @@ public static class FSSave {
 			}
 		}
 		return false;
+	}
+
+	public static void AddSeenPart(string partName){
+		if(!Data.seenParts.Contains(partName)){
+			Data.seenParts.Add(partName);
+		}
 	}
 
 	/// <summary>

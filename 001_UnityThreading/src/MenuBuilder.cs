@@ -229,7 +229,9 @@ public class MenuBuilder : MenuBase
 		for(int i = 0; i < displayedParts.Count; i++)
 		{
 			grid.GridInstances[i].GetComponent<BuildingButton>().Setup(this.gameObject, (Building)displayedParts[i]);
+			FSSave.AddSeenBuilding(((Building)displayedParts[i]).buildingName.StableHashCode());
 		}
+		FSSave.Save();
 		
 		foreach(UIStateColors colors in (UIStateColors[])FindObjectsOfType(typeof(UIStateColors)))
 		{

@@ -442,7 +442,10 @@ public class MenuCourtEditor : MenuBase
 						
 			eItem = grid.GridInstances[i].GetComponent<EditorItem>();
 			eItem.Setup(this.gameObject, i, full, ePart, partName);
+			// Keyed as EditorCategory reads it, with the court name for balls too.
+			FSSave.AddSeenPart(editor.GetBaseName()+editor.courtName+ePart.partName);
 		}
+		FSSave.Save();
 	}
 	
 	public IEnumerator TipTimeout()

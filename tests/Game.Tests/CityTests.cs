@@ -336,6 +336,12 @@ public class CityTests : GameTest
 		Assert.True(tabs[Building.BuildingCategory.FOOD_DRINK].newTag.activeSelf);	// BURGERS not seen yet
 		Assert.False(tabs[Building.BuildingCategory.ENTERTAINMENT].newTag.activeSelf);	// ARCADE seen
 		Assert.False(tabs[Building.BuildingCategory.PARKS_REC].newTag.activeSelf);	// locked category
+
+		// listing a category's buildings marks them seen and saves it: back at the categories its tag is off
+		Send(tabs[Building.BuildingCategory.FOOD_DRINK], "OnClick");
+		Send(menu, "PressedBack");
+		Assert.False(tabs[Building.BuildingCategory.FOOD_DRINK].newTag.activeSelf);
+		Assert.True(SavedData().seenBuildings.Contains(Burgers));
 		Assert.Empty(EngineHost.Errors);
 	}
 

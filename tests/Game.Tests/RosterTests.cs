@@ -932,6 +932,8 @@ public class RosterTests : GameTest
 		ClickCourtsTag();
 		Assert.Equal("COURT UPGRADE: COURTS", editMenu.subMenuLabel.text);
 		Assert.Equal(new[] { "OWNED", "40", "30", "60" }, Items().Select(i => i.costLabel.text));
+		// the category's parts are seen now, under the names its "new" tag reads, and saved
+		Assert.Equal(new[] { "courtstreetA", "courtstreetB", "courtstreetC", "courtstreetD" }, SavedData().seenParts.Cast<string>());
 
 		ChoosePart(1);
 		Assert.Equal("DO YOU WANT TO BUY B COURT?", confirm.confirmLabel.text);
