@@ -331,6 +331,9 @@ public class MainMenu : Recieves_Callback {
 		if(playIntroButton)
 			playIntroButton.SetActiveRecursively(true);
 		
+		// Shown again after a logout hid it.
+		StartGameButton(true);
+
 		WipeSaveData.CheckChosenOnes();
 		
 		// && binds tighter than ||, so standalone builds enable start even when none of the four

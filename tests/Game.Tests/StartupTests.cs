@@ -391,6 +391,13 @@ public class StartupTests : GameTest
 		Assert.True(MainMenu.instance.facebook_login.activeSelf);
 		Assert.False(MainMenu.instance.facebook_logout.activeSelf);
 		Assert.Equal("", MainMenu.instance.facebookInfo_Name.text);
+
+		// signed in again, START shows and starts the career
+		Press(MainMenu.instance.facebook_login);
+		Frames(1);
+		Assert.True(MainMenu.instance.startbutton.activeSelf);
+		Press(MainMenu.instance.startbutton);
+		Assert.True(RunUntil(() => InEnvironment("HighSchool")), "Street was not reached: " + string.Join(", ", scenesSeen));
 		Assert.Empty(EngineHost.Errors);
 	}
 
