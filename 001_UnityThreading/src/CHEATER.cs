@@ -62,6 +62,8 @@ public class CHEATER : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		
+		// Checked each frame too, as the account signed in may change without a level load.
+		cheatCheck();
 		if(cheatEnabled){
 		
 			//WIN A GAME

@@ -577,21 +577,38 @@ public class StartupTests : GameTest
 	[InlineData("556", 0)]
 	public void Job15_CheatsOnlyForAWhitelistedAccount(string account, int cashGiven)
 	{
-		FSSave.Data = new FSData();
-		FSSave.Data.account.facebookId = account;
+		BootFullMainMenu();
 		StatStrip strip = Make<StatStrip>("StatStrip");
 		strip.values = new[] { Child<UILabel>(strip, "Fans").gameObject, Child<UILabel>(strip, "Coins").gameObject, Child<UILabel>(strip, "Cash").gameObject };
 		CHEATER cheater = Make<CHEATER>("Cheater");
 		cheater.theChosenOnes = new[] { "555" };
+		Facebook_EasyFB.PlayerId = account;
+		Press(MainMenu.instance.facebook_login);
 		Frames(1);
 
-		foreach (KeyCode key in new[] { KeyCode.C, KeyCode.A, KeyCode.S, KeyCode.H })
-			EngineHost.SetKey(key, true);
+		void Chord(bool held) {
+			foreach (KeyCode key in new[] { KeyCode.C, KeyCode.A, KeyCode.S, KeyCode.H })
+				EngineHost.SetKey(key, held);
+		}
+		Chord(true);
 		Frames(1);
+		Chord(false);
 
 		Assert.Equal(cashGiven, FSSave.Data.coach.cash);
 		Assert.Equal(cashGiven, SavedData().coach.cash);
 		Assert.Equal(cashGiven > 0 ? cashGiven.ToString() : "", strip.values[2].GetComponent<UILabel>().text);
+
+		// logged out, the other account signs in on the same main menu: the chord follows it
+		Press(MainMenu.instance.facebook_logout);
+		Press(DialogBox_MainMenu.instance.buttons[0]);
+		Facebook_EasyFB.PlayerId = account == "555" ? "556" : "555";
+		Press(MainMenu.instance.facebook_login);
+		Frames(1);
+		Chord(true);
+		Frames(1);
+
+		Assert.Equal(10 - cashGiven, FSSave.Data.coach.cash);
+		Assert.Equal(10 - cashGiven, SavedData().coach.cash);
 		Assert.Empty(EngineHost.Errors);
 	}
 
