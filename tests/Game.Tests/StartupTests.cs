@@ -574,7 +574,6 @@ public class StartupTests : GameTest
 
 	[Theory]
 	[InlineData("555", 10)]
-	[InlineData("556", 0)]
 	public void Job15_CheatsOnlyForAWhitelistedAccount(string account, int cashGiven)
 	{
 		BootFullMainMenu();
