@@ -150,21 +150,7 @@ public class AIPicker : MonoBehaviour
 		}
 		else
 		{
-			// An already saved player is updated in place; an unsaved one is added as new, both
-			// ending at team level 0.
-			if(FSSave.GetPlayer(scouting.GetPlayer().playerID) != null)
-			{
-				FSSave.GetPlayer(scouting.GetPlayer().playerID).teamLevel = 0;
-			}
-			else
-			{
-				scouting.GetPlayer().teamLevel = 0;
-				FSSave.NewPlayer(scouting.GetPlayer());
-			}
-			FSSave.Save();
-
-			Manager_Game.mManager.SendMissionEvent(Mission.MissionType.ROSTER, scouting.GetPlayer());
-			Manager_Game.mManager.SendMissionEvent(Mission.MissionType.RECRUIT, scouting.GetPlayer());
+			AddCurrentPlayerToRoster();
 		}
 
 		//Reset camera and AI
@@ -174,5 +160,27 @@ public class AIPicker : MonoBehaviour
 		// Re-enabled here after Deselect so picking resumes only once the card is closed and the
 		// camera is heading back.
 		this.enabled = true;
+	}
+
+	/// <summary>
+	/// Puts the player on the card on the roster, saves and sends the roster and recruit events.
+	/// </summary>
+	public void AddCurrentPlayerToRoster()
+	{
+		// An already saved player is updated in place; an unsaved one is added as new, both
+		// ending at team level 0.
+		if(FSSave.GetPlayer(scouting.GetPlayer().playerID) != null)
+		{
+			FSSave.GetPlayer(scouting.GetPlayer().playerID).teamLevel = 0;
+		}
+		else
+		{
+			scouting.GetPlayer().teamLevel = 0;
+			FSSave.NewPlayer(scouting.GetPlayer());
+		}
+		FSSave.Save();
+
+		Manager_Game.mManager.SendMissionEvent(Mission.MissionType.ROSTER, scouting.GetPlayer());
+		Manager_Game.mManager.SendMissionEvent(Mission.MissionType.RECRUIT, scouting.GetPlayer());
 	}
 }
