@@ -29,7 +29,7 @@ public class Card : UI_Element {
 	public override void DisplayUIElement(bool active, UI_Element m)
 	{
 		master = m;
-		gameObject.SetActiveRecursively(active);
+		base.DisplayUIElement(active, m);
 
 		// Activating the card turns on all its children, so the player's parts are set again
 		// after it.
@@ -50,9 +50,11 @@ public class Card : UI_Element {
 		}
 	}
 
+	/// <summary>
+	/// Stored only here; it takes effect the next time the card is displayed.
+	/// </summary>
 	public void SetShowing(FSPlayer p){
 		showing = p;
-		ShowPlayer();
 	}
 
 	public void SetAcquireTarget(GameObject t){
@@ -92,28 +94,8 @@ public class Card : UI_Element {
 	void ShowPlayer(){
 		nameLabel.text = showing.GetName();
 
-		// Portraits are named as in PlayerPart: "player/" plus the level's set plus the race.
-		playerPortrait.spriteName = "player/";
-		switch(showing.teamLevel){
-		case (int)TeamData.Levels.HIGH_SCHOOL:
-			rankLabel.text = "HIGH SCHOOL";
-			playerPortrait.spriteName += "highschool";
-			break;
-		case (int)TeamData.Levels.COLLEGE:
-			rankLabel.text = "COLLEGE";
-			playerPortrait.spriteName += "college";
-			break;
-		case (int)TeamData.Levels.PROFESSIONAL:
-			rankLabel.text = "PROFESSIONAL";
-			playerPortrait.spriteName += "pro";
-			break;
-		// Street players and recruits (who join the street team) reuse the high school set.
-		default:
-			rankLabel.text = "STREET";
-			playerPortrait.spriteName += "highschool";
-			break;
-		}
-		playerPortrait.spriteName += showing.race.ToString();
+		// Street players and recruits (who join the street team) show at the street level.
+		PlayerPart.ShowLevel(Mathf.Max(showing.teamLevel, (int)TeamData.Levels.STREET), showing.race, rankLabel, playerPortrait);
 
 		PlayerStatBar[] bars = GetComponentsInChildren<PlayerStatBar>();
 		for(int i = 0; i < bars.Length; i++){

@@ -42,30 +42,7 @@ public class PlayerPart : MonoBehaviour{
 		this.nameLabel.text = data.GetName();
 		this.displayStat = displayStat;
 
-		// The portrait sprite name is built as "player/" plus a level folder plus the race, e.g.
-		// "player/college" followed by the race name.
-		playerPortrait.spriteName = "player/";
-		switch(data.teamLevel)
-		{
-		// Street players reuse the high school portrait set.
-		case (int)TeamData.Levels.STREET:
-			rankLabel.text = "STREET";
-			playerPortrait.spriteName += "highschool";
-			break;
-		case (int)TeamData.Levels.HIGH_SCHOOL:
-			rankLabel.text = "HIGH SCHOOL";
-			playerPortrait.spriteName += "highschool";
-			break;
-		case (int)TeamData.Levels.COLLEGE:
-			rankLabel.text = "COLLEGE";
-			playerPortrait.spriteName += "college";
-			break;
-		case (int)TeamData.Levels.PROFESSIONAL:
-			rankLabel.text = "PROFESSIONAL";
-			playerPortrait.spriteName += "pro";
-			break;
-		}
-		playerPortrait.spriteName += player.race.ToString();
+		ShowLevel(data.teamLevel, data.race, rankLabel, playerPortrait);
 
 		DisplayStatBar();
 
@@ -93,6 +70,37 @@ public class PlayerPart : MonoBehaviour{
 		} else {
 			practiceButtonLabel.text = "PRACTICE";
 		}
+	}
+
+	/// <summary>
+	/// The rank label and portrait of a player of the given team level and race.
+	/// </summary>
+	public static void ShowLevel(int teamLevel, int race, UILabel rankLabel, UISprite playerPortrait)
+	{
+		// The portrait sprite name is built as "player/" plus a level folder plus the race, e.g.
+		// "player/college" followed by the race name.
+		playerPortrait.spriteName = "player/";
+		switch(teamLevel)
+		{
+		// Street players reuse the high school portrait set.
+		case (int)TeamData.Levels.STREET:
+			rankLabel.text = "STREET";
+			playerPortrait.spriteName += "highschool";
+			break;
+		case (int)TeamData.Levels.HIGH_SCHOOL:
+			rankLabel.text = "HIGH SCHOOL";
+			playerPortrait.spriteName += "highschool";
+			break;
+		case (int)TeamData.Levels.COLLEGE:
+			rankLabel.text = "COLLEGE";
+			playerPortrait.spriteName += "college";
+			break;
+		case (int)TeamData.Levels.PROFESSIONAL:
+			rankLabel.text = "PROFESSIONAL";
+			playerPortrait.spriteName += "pro";
+			break;
+		}
+		playerPortrait.spriteName += race.ToString();
 	}
 
 	//Used for roster using sim
