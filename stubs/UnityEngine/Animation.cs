@@ -113,6 +113,7 @@ namespace UnityEngine
 		public IEnumerator GetEnumerator() { return new List<AnimationState>(m_States).GetEnumerator(); }
 
 		internal override void EngineStep(float deltaTime) {
+			if (m_Queue.Count == 0 && !isPlaying) return;
 			List<AnimationState> playing = new List<AnimationState>();
 			foreach (AnimationState state in m_States) {
 				if (state.enabled)
@@ -211,10 +212,12 @@ namespace UnityEngine
 			copy.time = evt.time;
 			copy.functionName = evt.functionName;
 			m_Events.Add(copy);
+			m_Sorted = null;
 		}
+		AnimationEvent[] m_Sorted;
 
 		// In time order; events of the same time stay in the order they were added.
-		internal List<AnimationEvent> SortedEvents() { return m_Events.OrderBy(e => e.time).ToList(); }
+		internal AnimationEvent[] SortedEvents() { return m_Sorted ?? (m_Sorted = m_Events.OrderBy(e => e.time).ToArray()); }
 	}
 
 	public class AnimationEvent
