@@ -132,6 +132,16 @@ namespace UnityEngine
 			else SendOnDisable(mb);
 		}
 
+		internal static void ActivateScripts(GameObject go)
+		{
+			List<Component> comps = go.m_Components;
+			int count = comps.Count;
+			for (int j = 0; j < count && j < comps.Count; j++) {
+				MonoBehaviour mb = comps[j] as MonoBehaviour;
+				if (mb != null && !mb.m_Destroyed && go.activeInHierarchy) ActivateBehaviour(mb);
+			}
+		}
+
 		static void CollectSubtree(Transform t, List<GameObject> nodes)
 		{
 			nodes.Add(t.m_GameObject);
@@ -159,14 +169,14 @@ namespace UnityEngine
 				if (go.m_Destroyed) continue;
 				bool after = go.activeInHierarchy;
 				if (after == before[i]) continue;
-				List<Component> comps = go.m_Components;
-				int count = comps.Count;
-				for (int j = 0; j < count && j < comps.Count; j++) {
-					MonoBehaviour mb = comps[j] as MonoBehaviour;
-					if (mb == null || mb.m_Destroyed) continue;
-					if (after) {
-						if (go.activeInHierarchy) ActivateBehaviour(mb);
-					} else DeactivateBehaviour(mb);
+				if (after) ActivateScripts(go);
+				else {
+					List<Component> comps = go.m_Components;
+					int count = comps.Count;
+					for (int j = 0; j < count && j < comps.Count; j++) {
+						MonoBehaviour mb = comps[j] as MonoBehaviour;
+						if (mb != null && !mb.m_Destroyed) DeactivateBehaviour(mb);
+					}
 				}
 			}
 		}

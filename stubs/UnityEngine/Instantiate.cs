@@ -43,13 +43,7 @@ namespace UnityEngine
 			for (int i = 0; i < nodes.Count; i++) RegisterGameObject(nodes[i]);
 			for (int i = 0; i < nodes.Count; i++) {
 				GameObject go = nodes[i];
-				if (!go.activeInHierarchy) continue;
-				List<Component> comps = go.m_Components;
-				int count = comps.Count;
-				for (int j = 0; j < count && j < comps.Count; j++) {
-					MonoBehaviour mb = comps[j] as MonoBehaviour;
-					if (mb != null && !mb.m_Destroyed && go.activeInHierarchy) ActivateBehaviour(mb);
-				}
+				if (go.activeInHierarchy) ActivateScripts(go);
 			}
 			return original is GameObject ? root : cloner.Remap(original);
 		}
