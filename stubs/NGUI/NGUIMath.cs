@@ -24,20 +24,11 @@ public static class NGUIMath {
 		foreach (UIWidget w in widgets) {
 			for (int corner = 0; corner < 4; corner++) {
 				Vector3 p = new Vector3((corner & 1) == 0 ? -0.5f : 0.5f, (corner & 2) == 0 ? -0.5f : 0.5f, 0f);
-				p = IntoSpace(w.transform, space, p);
+				p = w.transform.TransformPoint(p, space);
 				min = new Vector3(Mathf.Min(min.x, p.x), Mathf.Min(min.y, p.y), Mathf.Min(min.z, p.z));
 				max = new Vector3(Mathf.Max(max.x, p.x), Mathf.Max(max.y, p.y), Mathf.Max(max.z, p.z));
 			}
 		}
 		return new Bounds((min + max) * 0.5f, max - min);
-	}
-
-	/// <summary>Carries a point in t's local space up through the parents into space's local space.</summary>
-	static Vector3 IntoSpace(Transform t, Transform space, Vector3 p) {
-		while (t != null && t != space) {
-			p = t.localRotation * Vector3.Scale(t.localScale, p) + t.localPosition;
-			t = t.parent;
-		}
-		return p;
 	}
 }

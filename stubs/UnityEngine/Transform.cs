@@ -141,10 +141,14 @@ namespace UnityEngine
 			set { rotation = Quaternion.FromToRotation(new Vector3(0f, 1f, 0f), value); }
 		}
 
-		public Vector3 TransformPoint(Vector3 position)
+		public Vector3 TransformPoint(Vector3 position) { return TransformPoint(position, null); }
+
+		/// <summary>Carries a point in this transform's local space up through the parents into space's local space (world space when space is null).</summary>
+		internal Vector3 TransformPoint(Vector3 position, Transform space)
 		{
-			Vector3 p = (m_LocalPosition + (m_LocalRotation * Vector3.Scale(m_LocalScale, position)));
-			return m_Parent == null ? p : m_Parent.TransformPoint(p);
+			for (Transform t = this; t != null && t != space; t = t.m_Parent)
+				position = (t.m_LocalPosition + (t.m_LocalRotation * Vector3.Scale(t.m_LocalScale, position)));
+			return position;
 		}
 
 		public Vector3 InverseTransformPoint(Vector3 position)
