@@ -64,6 +64,28 @@ public abstract class GameTest : IDisposable
 		return Obj(parent, name).AddComponent<T>();
 	}
 
+	/// <summary>
+	/// A new GameObject, under parent when one is given, whose component's fields are set before its
+	/// Awake and OnEnable, as a scene's are.
+	/// </summary>
+	protected static Component Inactive(Type type, Component parent, string name, Action<Component> set)
+	{
+		GameObject go = new GameObject(name);
+		go.SetActive(false);
+		if (parent != null)
+			go.transform.parent = parent.transform;
+		Component c = go.AddComponent(type);
+		if (set != null)
+			set(c);
+		go.SetActive(true);
+		return c;
+	}
+
+	protected static T Inactive<T>(Component parent, string name, Action<T> set) where T : Component
+	{
+		return (T)Inactive(typeof(T), parent, name, c => { if (set != null) set((T)c); });
+	}
+
 	protected static void Frames(int count)
 	{
 		for (int i = 0; i < count; i++)
@@ -77,6 +99,15 @@ public abstract class GameTest : IDisposable
 			Assert.True(t < seconds, "timed out; errors: " + string.Join("\n", EngineHost.Errors));
 			EngineHost.Step();
 		}
+	}
+
+	/// <summary>Writes the save file as an earlier session left it: a new save, filled; no save is loaded.</summary>
+	protected static void WriteSaveFile(Action<FSData> fill)
+	{
+		FSSave.Data = new FSData();
+		fill(FSSave.Data);
+		FSSave.Save();
+		FSSave.Data = null;
 	}
 
 	/// <summary>The save file as FSSave.Load reads it; the live save data stays in place.</summary>

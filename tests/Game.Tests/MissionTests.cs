@@ -22,21 +22,10 @@ public class MissionTests : GameTest
 
 	// ---- scene building ----
 
-	/// <summary>An object set up while inactive and then activated, as a scene object is loaded.</summary>
+	/// <summary>GameTest.Inactive, with the name first.</summary>
 	static T Build<T>(string name, Transform parent, Action<T> init = null) where T : Component
 	{
-		return (T)Build(typeof(T), name, parent, c => { if (init != null) init((T)c); });
-	}
-
-	static Component Build(Type type, string name, Transform parent, Action<Component> init)
-	{
-		GameObject go = new GameObject(name);
-		go.SetActive(false);
-		go.transform.parent = parent;
-		Component c = go.AddComponent(type);
-		init(c);
-		go.SetActive(true);
-		return c;
+		return Inactive(parent, name, init);
 	}
 
 	static UILabel Label(string name, Transform parent)
@@ -62,7 +51,7 @@ public class MissionTests : GameTest
 
 	Mission AddMission(Type type, int id, Action<Mission> init, Mission.environments env = Mission.environments.STREET)
 	{
-		return (Mission)Build(type, "Mission " + id, missionRoot, delegate (Component c) {
+		return (Mission)Inactive(type, missionRoot, "Mission " + id, delegate (Component c) {
 			Mission m = (Mission)c;
 			m.missionID = id;
 			m.missionTitle = "MISSION " + id;

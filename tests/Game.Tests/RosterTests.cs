@@ -60,13 +60,7 @@ public class RosterTests : GameTest
 	/// <summary>A scene object, wired before its Awake.</summary>
 	static T Built<T>(string name, Action<T> set = null) where T : Component
 	{
-		GameObject go = new GameObject(name);
-		go.SetActive(false);
-		T c = go.AddComponent<T>();
-		if (set != null) set(c);
-		Wire(c);
-		go.SetActive(true);
-		return c;
+		return Inactive<T>(null, name, c => { if (set != null) set(c); Wire(c); });
 	}
 
 	static UISendMessageOnClick Button(Component parent, string name, Component target, string function)

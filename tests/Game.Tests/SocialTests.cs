@@ -71,14 +71,13 @@ public class SocialTests : GameTest
 	/// <summary>The player's save: the account, two friends, the street seen, level 2 reached.</summary>
 	static void WriteSave(Action<FSData> change = null)
 	{
-		FSSave.Data = new FSData();
-		FSSave.Data.account = Account(Me, "Local Player");
-		FSSave.Data.account.friends = new FSAccount[] { Account(Ann, "Ann Lee"), Account(Bob, "Bob Ray") };
-		FSSave.Data.levelFirstSeen[0] = true;
-		FSSave.Data.levelReached = 2;
-		if (change != null) change(FSSave.Data);
-		FSSave.Save();
-		FSSave.Data = null;
+		WriteSaveFile(data => {
+			data.account = Account(Me, "Local Player");
+			data.account.friends = new FSAccount[] { Account(Ann, "Ann Lee"), Account(Bob, "Bob Ray") };
+			data.levelFirstSeen[0] = true;
+			data.levelReached = 2;
+			if (change != null) change(data);
+		});
 	}
 
 	/// <summary>A request of a friend's device (or of an earlier session) to the challenge server.</summary>

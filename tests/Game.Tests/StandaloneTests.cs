@@ -661,11 +661,10 @@ public class StandaloneTests : GameTest
 	[Fact]
 	public void DailyReward_NextDaySessionExtendsStreakAndPaysOncePerDay()
 	{
-		FSSave.Data = new FSData();
-		FSSave.Data.LastSession = FSSave.Data.LastRewardSession = DateTime.Now.AddDays(-1);
-		FSSave.Data.playStreak = 2;
-		FSSave.Save();
-		FSSave.Data = null;
+		WriteSaveFile(data => {
+			data.LastSession = data.LastRewardSession = DateTime.Now.AddDays(-1);
+			data.playStreak = 2;
+		});
 		SavedPrefs("CredPoints", 40);
 		Open();
 

@@ -52,10 +52,7 @@ public class StartupTests : GameTest
 	/// <summary>A save whose Street environment was seen, so a start goes straight to Street.</summary>
 	static void SaveStreetSeen()
 	{
-		FSSave.Data = new FSData();
-		FSSave.Data.levelFirstSeen[0] = true;
-		FSSave.Save();
-		FSSave.Data = null;
+		WriteSaveFile(data => data.levelFirstSeen[0] = true);
 	}
 
 	/// <summary>Steps frames until done, noting each scene loaded; false if it never was.</summary>
@@ -105,17 +102,6 @@ public class StartupTests : GameTest
 		return Manager_UI.GetUIElement(type)[0].gameObject.activeSelf;
 	}
 
-	/// <summary>A child whose fields are set before its Awake and OnEnable, as a scene's are.</summary>
-	static T Inactive<T>(Component parent, string name, Action<T> set) where T : Component
-	{
-		GameObject go = Obj(parent, name);
-		go.SetActive(false);
-		T c = go.AddComponent<T>();
-		set(c);
-		go.SetActive(true);
-		return c;
-	}
-
 	/// <summary>A sender of dialogs, keeping the buttons it was told of.</summary>
 	class Sender : Recieves_Callback
 	{
@@ -153,10 +139,7 @@ public class StartupTests : GameTest
 	[InlineData(true)]
 	public void Job02_LogInFillsTheAccountKeepsTheSaveAndEnablesStart_ExceptAChosenOnesSave(bool chosen)
 	{
-		FSSave.Data = new FSData();
-		FSSave.Data.coach.coins = 7;
-		FSSave.Save();
-		FSSave.Data = null;
+		WriteSaveFile(data => data.coach.coins = 7);
 		Facebook_EasyFB.PlayerId = "555";
 		Facebook_EasyFB.PlayerName = "Pat Coach";
 		Facebook_EasyFB.Friends.Add(new Facebook_EasyFB.Friend("777", "Sam Friend"));

@@ -303,12 +303,9 @@ public class WidgetTests : GameTest
 	{
 		GameObject prefabs = new GameObject(name + " Prefabs");
 		prefabs.SetActive(false);
-		GameObject row = new GameObject("Row");
-		row.transform.parent = prefabs.transform;
+		GameObject row = Obj(prefabs, "Row");
 		row.AddComponent<UISendIntMessageOnClick>();
-		GameObject text = new GameObject("Text");
-		text.transform.parent = row.transform;
-		text.AddComponent<UILabel>();
+		Child<UILabel>(row, "Text");
 
 		DropDown drop = Make<DropDown>(name);
 		drop.options = options;
@@ -317,8 +314,7 @@ public class WidgetTests : GameTest
 		drop.bgPanel = Child<UIFilledSprite>(drop, "Background");
 		drop.grid = Child<GridInstantiater>(drop, "Grid");
 		drop.grid.prefab = row;
-		drop.grid.parentTrans = new GameObject("Rows").transform;
-		drop.grid.parentTrans.parent = drop.transform;
+		drop.grid.parentTrans = Obj(drop, "Rows").transform;
 		drop.callbackTarget = inbox.transform;
 		drop.callbackFunction = "Chosen";
 		drop.groupedDropDowns = new DropDown[0];
