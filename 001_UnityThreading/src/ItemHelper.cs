@@ -33,7 +33,7 @@ public class ItemHelper : MonoBehaviour
     /// <summary>
     /// The entry's button: buys the item when it is not locked and the points cover its cost
     /// (consumables on every press, anything else once), then chooses an owned skin or court
-    /// variant and refreshes the entries.
+    /// variant, or puts a bought power-up ball into play, and refreshes the entries.
     /// </summary>
     public void ItemPressed()
     {
@@ -58,6 +58,11 @@ public class ItemHelper : MonoBehaviour
             ChooseCourt(Manager_Game.Environment.College, "VariantCourtCollege");
         else if (itemData.id.StartsWith("Court.Pro."))
             ChooseCourt(Manager_Game.Environment.Professional, "VariantCourtPro");
+        else if (itemData.id.StartsWith("Balls."))
+        {
+            StandaloneGameManager.Instance.SetPowerUpActive(itemData.id);
+            StandaloneGameManager.Instance.SetupPlayerPowerUpBall();
+        }
 
         foreach (ItemHelper entry in transform.parent.GetComponentsInChildren<ItemHelper>())
             entry.Refresh();

@@ -596,7 +596,8 @@ public class StandaloneTests : GameTest
 			Item("Court.College.Wood", "College Wood", 300, lockedUntilLevel: 1),
 			Item("Player.Option2", "Player Two", 100, lockedAtStart: true),
 			Item("Player.Option3", "Player Three", 100),
-			Item("Court.Pro.Wood", "Pro Wood", 150));
+			Item("Court.Pro.Wood", "Pro Wood", 150),
+			Item("Balls.PerfectShot", "Sure Shot", 250, consumable: true));
 
 		Send(s.gm, "StoreButtonPressed");
 		Assert.True(s.ui.rootStore.activeSelf);
@@ -604,7 +605,7 @@ public class StandaloneTests : GameTest
 		string[] order = new string[list.childCount];
 		for (int i = 0; i < order.Length; i++)
 			order[i] = list.GetChild(i).name;
-		Assert.Equal(new[] { "Balls.BonusTime", "Court.HS.Wood", "Court.College.Wood", "Player.Option2", "Player.Option3", "Court.Pro.Wood", "DummySingleOptionEnd" }, order);
+		Assert.Equal(new[] { "Balls.BonusTime", "Court.HS.Wood", "Court.College.Wood", "Player.Option2", "Player.Option3", "Court.Pro.Wood", "Balls.PerfectShot", "DummySingleOptionEnd" }, order);
 
 		ItemHelper balls = Entry(list, "Balls.BonusTime"), floor = Entry(list, "Court.HS.Wood"), college = Entry(list, "Court.College.Wood");
 		ItemHelper skin = Entry(list, "Player.Option2"), skin3 = Entry(list, "Player.Option3"), pro = Entry(list, "Court.Pro.Wood");
@@ -629,9 +630,12 @@ public class StandaloneTests : GameTest
 		Assert.Equal("300", college.labelCost.text);
 		Assert.Equal("", PlayerPrefs.GetString("VariantCourtCollege"));
 
-		// A consumable is bought on each press; a skin and a court variant are bought and chosen.
+		// A consumable is bought on each press, and a bought power-up ball is the money ball in every rack;
+		// a skin and a court variant are bought and chosen.
 		Send(balls, "ItemPressed");
 		Assert.Equal("50  (x4)", balls.labelCost.text);
+		Assert.Same(s.bonusTimeBall, s.player.moneyBall);
+		Assert.All(s.gm.ballRacks, r => Assert.NotNull(r.balls[4].GetComponent<Rigidbody>()));
 		Send(skin3, "ItemPressed");
 		Assert.Equal("OWNED", skin3.labelCost.text);
 		Assert.Equal(2, PlayerPrefs.GetInt("Skin"));
@@ -647,9 +651,11 @@ public class StandaloneTests : GameTest
 		Assert.Equal((int)Environment.HighSchool, PlayerPrefs.GetInt("CurrentCourt"));
 		Assert.Equal(new[] { false, true, false, false, true, true }, Array.ConvertAll(entries, h => h.selectedIcon.activeSelf));
 
-		// Too few points: nothing is bought. An owned court variant is chosen again for free.
+		// Too few points: nothing is bought, and the power-up stays. An owned court variant is chosen again for free.
 		Send(balls, "ItemPressed");
 		Assert.Equal("50  (x4)", balls.labelCost.text);
+		Send(Entry(list, "Balls.PerfectShot"), "ItemPressed");
+		Assert.Equal("Balls.BonusTime", s.gm.getActivePowerUp);
 		Send(floor, "ItemPressed");
 		Assert.Equal(0, s.gm.streetCredPoints);
 		Assert.Equal(new[] { true, false, false }, Array.ConvertAll(s.roots, r => r.activeSelf));
