@@ -78,25 +78,32 @@ public class ChallengeServer : IDisposable
 				return; // closed by Stop
 			}
 
-			string answer;
-			if (context.Request.HttpMethod == "GET")
+			try
 			{
-				answer = context.Request.Url.AbsolutePath.EndsWith("/status") ? "OK" : "0";
-			}
-			else
-			{
-				string body;
-				using (StreamReader reader = new StreamReader(context.Request.InputStream, Encoding.UTF8))
-					body = reader.ReadToEnd();
-				lock (records)
-					answer = Answer(HttpUtility.ParseQueryString(body));
-			}
+				string answer;
+				if (context.Request.HttpMethod == "GET")
+				{
+					answer = context.Request.Url.AbsolutePath.EndsWith("/status") ? "OK" : "0";
+				}
+				else
+				{
+					string body;
+					using (StreamReader reader = new StreamReader(context.Request.InputStream, Encoding.UTF8))
+						body = reader.ReadToEnd();
+					lock (records)
+						answer = Answer(HttpUtility.ParseQueryString(body));
+				}
 
-			byte[] bytes = Encoding.UTF8.GetBytes(answer);
-			context.Response.ContentType = "text/plain";
-			context.Response.ContentLength64 = bytes.Length;
-			context.Response.OutputStream.Write(bytes, 0, bytes.Length);
-			context.Response.Close();
+				byte[] bytes = Encoding.UTF8.GetBytes(answer);
+				context.Response.ContentType = "text/plain";
+				context.Response.ContentLength64 = bytes.Length;
+				context.Response.OutputStream.Write(bytes, 0, bytes.Length);
+				context.Response.Close();
+			}
+			catch (Exception e) when (e is ObjectDisposedException || e is HttpListenerException || e is IOException)
+			{
+				// the caller went away, or Stop closed the listener while this request was answered
+			}
 		}
 	}
 
