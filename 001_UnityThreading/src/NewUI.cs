@@ -172,6 +172,7 @@ public class NewUI : MonoBehaviour {
 			labelHeaderGameOver.text = "Game Over!";
 			StandaloneGameManager.Instance.totalShotsTaken += StandaloneGameManager.Instance.gameShots;
 			StandaloneGameManager.Instance.totalShotsMade += StandaloneGameManager.Instance.gameShotsMade;
+			StandaloneGameManager.Instance.totalPerfectShotsMade += StandaloneGameManager.Instance.gamePerfectShotsMade;
 			if (StandaloneGameManager.Instance.gameShotsMade > StandaloneGameManager.Instance.currentLevel.shotsMade) {
 				StandaloneGameManager.Instance.currentLevel.shotsMade = StandaloneGameManager.Instance.gameShotsMade;
 			}

@@ -370,6 +370,21 @@ public class StandaloneGameManager : MonoBehaviour
         shootFromPro[0].transform.parent.gameObject.SetActive(false);
         shootFromCollege[0].transform.parent.gameObject.SetActive(false);
 
+        foreach (GameObject obj in activeHighSchool)
+        {
+            obj.SetActive(false);
+        }
+
+        foreach (GameObject obj in activeCollege)
+        {
+            obj.SetActive(false);
+        }
+
+        foreach (GameObject obj in activePro)
+        {
+            obj.SetActive(false);
+        }
+
         switch (newCourt)
         {
             case Environment.HighSchool:

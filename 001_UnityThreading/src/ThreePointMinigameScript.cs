@@ -332,6 +332,7 @@ public class ThreePointMinigameScript : Minigame
 			{
 				preTutorial = true;
 				tutorialTimerOn = true;
+				tutorialTimer = 0;
 				activePoint = 0;
 				shotsAtPoint = 0;
 			}
