@@ -328,8 +328,10 @@ public class Minigame_LockerMatchup : Minigame {
 				match = false;
 				matches = 0;
 				attempts = 0;
-				// Sets the clock to gameLength rather than zero, and leaves fails unchanged.
-				gameTime = gameLength;
+				gameTime = 0;
+				fails = 0;
+				if (failUI != null)
+					failUI.Reset();
 				foreach (Locker lk in lockers) {
 					lk.CloseDoor();
 					lk.Matched = false;

@@ -195,6 +195,31 @@ public class PumpLockerRunnerTests : GameTest
 		Assert.Empty(EngineHost.Errors);
 	}
 
+	[Fact]
+	public void LockerMatchup_Standalone_KeepGoingAfterLosing_StartsAFreshRound()
+	{
+		Minigame_LockerMatchup game = FrameWorld.LockerScene(4, 2);
+		EngineHost.Step();
+		// GameCam's Start reads Manager_Game.instance, which a standalone scene lacks.
+		EngineHost.Errors.Clear();
+		for (int round = 1; round <= 2; round++) {
+			game.StartMinigame();
+			for (int miss = 1; miss <= 3; miss++) {
+				EngineHost.Step();
+				Assert.Equal(Minigame.miniGameStates.PLAYING, game.MiniGameState);
+				FrameWorld.OpenPair(game, false);
+				EngineHost.Run(2.1f);
+			}
+			Assert.Equal(Minigame.miniGameStates.POSTGAME, game.MiniGameState);
+			EngineHost.PressGuiButton("Keep Going");
+			EngineHost.Step();
+			Assert.Equal(Minigame.miniGameStates.PREGAME, game.MiniGameState);
+			Assert.Equal(new[] { 0, 0 }, new[] { (int)game.GetTime(), game.GetStats()[1].statValue });
+			Assert.All(game.failUI.FailMarks, m => Assert.False(m.activeSelf));
+		}
+		Assert.Empty(EngineHost.Errors);
+	}
+
 	// ---- hallway runner ----
 
 	static GameObject Blocker(string name, Transform shelf, string tag, float bottom, float height, bool coin)
