@@ -45,6 +45,7 @@ public class RunnerController : MonoBehaviour
 
 	public float heightDeltaMax = .3f;
 	private float heightDelta = 0;
+	private float groundHeight = 0;
 	private bool rampTransfer = false;
 	private float raycastHeight = 10.5f;
 	private bool onRamp = false;
@@ -123,7 +124,7 @@ public class RunnerController : MonoBehaviour
 		// Casts down from raycastHeight above the player onto the ground layer only. If nothing is
 		// hit, newPos.y keeps its last value.
 		if (Physics.Raycast (pos, -Vector3.up, out hit, 100, 1 << groundLayer)) {
-			newPos.y = hit.point.y + heightOffset;	
+			newPos.y = groundHeight = hit.point.y + heightOffset;	
 			if(hit.collider.gameObject.tag == "Runner_Ramp"){
 				onRamp = true;
 			}else{
@@ -188,7 +189,7 @@ public class RunnerController : MonoBehaviour
 		{
 			// The sine goes 0 → 1 → 0 over jumpLength, so the height peaks at jumpHeight halfway
 			// through and returns to ground.
-			newPos.y = Mathf.Lerp (transform.position.y, transform.position.y + jumpHeight, Mathf.Sin ((Time.time - jumpedAt)/jumpLength*Mathf.PI));
+			newPos.y = Mathf.Lerp (groundHeight, groundHeight + jumpHeight, Mathf.Sin ((Time.time - jumpedAt)/jumpLength*Mathf.PI));
 			transform.position = newPos;
 			if (Time.time - jumpedAt > jumpLength)
 			{

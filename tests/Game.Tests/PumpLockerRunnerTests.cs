@@ -273,8 +273,6 @@ public class PumpLockerRunnerTests : GameTest
 			p.ballAnim = Add<Animation>("Ball", p.transform);
 			p.ballMesh = Add<MeshRenderer>("BallMesh", p.transform).gameObject;
 			p.ballDummyPrefab = Obj("BallDummy", shelf);
-			// Lets the ground pull a jump back down each frame, so a jump is an arc.
-			p.heightDeltaMax = 3;
 		});
 
 		GameObject[][] halls = {
@@ -336,7 +334,11 @@ public class PumpLockerRunnerTests : GameTest
 		// Segment 1 (at the runner after 3 s): a low obstacle in the middle lane, jumped with W.
 		runTo(2.3f);
 		Press(KeyCode.W);
+		// The jump arcs to jumpHeight (2) above the floor (1.5) and back.
+		runTo(3.3f);
+		Assert.InRange(game.player.transform.position.y, 3.4f, 3.5f);
 		runTo(4.6f);
+		Assert.Equal(1.5f, game.player.transform.position.y, 3);
 		Assert.True(game.player.enabled);
 		Assert.Equal(Minigame.miniGameStates.PLAYING, game.MiniGameState);
 		Assert.Equal(((int)game.player.DistanceRun).ToString(), w.ui.scoreLabel.text);
