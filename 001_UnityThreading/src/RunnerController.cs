@@ -261,6 +261,8 @@ public class RunnerController : MonoBehaviour
 	//controls
 	void SwipedLeft()
 	{
+		if (!enabled)
+			return;
 		curLane--;
 		// At the left edge the lane is restored and nothing else happens: no camera change and no
 		// lane switch.
@@ -286,6 +288,8 @@ public class RunnerController : MonoBehaviour
 	
 	void SwipedRight()
 	{
+		if (!enabled)
+			return;
 		curLane++;
 		// At the right edge the increment is undone and the method returns without switching.
 		if (curLane >= lanes.Length) {
@@ -313,6 +317,8 @@ public class RunnerController : MonoBehaviour
 	/// </summary>
 	public void SwipedUp()
 	{
+		if (!enabled)
+			return;
 		jumpedAt = Time.time;
 		jumping = true;
 		
@@ -328,6 +334,8 @@ public class RunnerController : MonoBehaviour
 	
 	void SwipedDown()
 	{
+		if (!enabled)
+			return;
 		slidAt = Time.time;
 		sliding = true;
 		
