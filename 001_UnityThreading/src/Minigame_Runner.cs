@@ -73,6 +73,7 @@ public class Minigame_Runner : Minigame
         // Set back to 1 in case timeScale was changed during the previous run's end sequence.
         Time.timeScale = 1.0f;
         gameTime = 0.0f;
+        reward.Reward_coin = 0;
         endGame = false;
         endGameTimer = 0.0f;
         miniGameState = Minigame.miniGameStates.PLAYING;
