@@ -90,6 +90,9 @@ public class Minigame_BallPump : Minigame {
 				pump.enabled = false;
 				GetComponent<AudioSource>().PlayOneShot(this.winSound);
 
+				Vector3 pos = pointer.transform.position;
+				pos.y -= pointerYChange;
+				pointer.transform.position = pos;
 				pointer.SetActiveRecursively(false);
 				startBox.SetActiveRecursively(false);
 				endBox.SetActiveRecursively(false);
