@@ -190,7 +190,7 @@ public class BallInflate : MonoBehaviour
         gauge.UnrotatePin();
 
         curRatioPSI = 0;
-        underLimit += 0.03f;
+        underLimit -= 0.03f;
         overinflateLimit -= 0.004f;
         // After 23 balls the pop limit stops at 1.01, 28.28 PSI with the defaults.
         overinflateLimit = Mathf.Clamp(overinflateLimit, 1.01f, ogOverinflateLimit);
