@@ -398,11 +398,10 @@ public class CourtAI : MonoBehaviour
 				break;
 			}
 			int nextSpot;
-			// Rerolls until it differs from the last spot. This loops forever when only one sprint
-			// spot exists.
+			// Rerolls until it differs from the last spot; a single sprint spot is taken again.
 			do{
 				nextSpot = UnityEngine.Random.Range(0, sprintSpots.Length);
-			}while(nextSpot == data);
+			}while(nextSpot == data && sprintSpots.Length > 1);
 			MoveTo(sprintSpots[nextSpot].transform.position, basket.transform.position);
 			data = nextSpot;
 			break;

@@ -393,6 +393,7 @@ public class RosterTests : GameTest
 				}).ToArray();
 			});
 			ai = CourtPlayer(p);
+			ai.sprintSpots = new[] { ai.sprintSpots[1] };
 			ai.shotChance = 1f;
 			ai.dunkChance = 0f;
 		});
