@@ -81,7 +81,7 @@ public class CourtPlayerManager : MonoBehaviour
 		if(FSUtility.curLevel == 0 && playerNum > players.Count)
 		{
 			ArrayList recruitablePlayers = FSSave.GetUnrecruitedPlayers();
-			curRecruitable = playerNum - players.Count;
+			curRecruitable = Mathf.Min(playerNum, maxPlayers) - players.Count;
 
 			if(curRecruitable > recruitablePlayers.Count)
 			{
@@ -106,8 +106,7 @@ public class CourtPlayerManager : MonoBehaviour
 
 		}
 
-		// The cap applies to owned players only; recruits added above can already exceed
-		// maxPlayers.
+		// Recruits above took only the capped slots that owned players leave.
 		if(playerNum > maxPlayers)
 			playerNum = maxPlayers;
 

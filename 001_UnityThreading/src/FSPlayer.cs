@@ -108,10 +108,10 @@ public class FSPlayer {
 	}
 
 	/// <summary>
-	/// race is rolled over 0..11 here, but GetMesh only maps races 0 to 3; other values log an
-	/// error and fall back to mesh 5.
+	/// race is rolled over the PlayerRace values, the races 0 to 3 that GetMesh maps for both
+	/// genders.
 	/// </summary>
-	private static int numFaces = 12;
+	private static int numFaces = (int)PlayerRace.MAX;
 	private const float ADVANCE_HIGHSCHOOL = 25,ADVANCE_COLLEGE = 50,ADVANCE_PRO = 75,ADVANCE_RETIRE = 90;
 	private const int MIN_STARTING_STAT = 10, MAX_STARTING_STAT = 15;
 	

@@ -370,8 +370,14 @@ public class RosterTests : GameTest
 		Assert.Equal(2, shown.Count(ai => ai.MyPlayer.teamLevel < 0 && ai.highlightUnrecruited.activeSelf));
 		Assert.All(shown, ai => Assert.True(ai.GetComponent<PlayerSetup>().rSel.renderers[ai.MyPlayer.GetMesh()].enabled));
 		Assert.Equal(4, FSSave.GetPlayers().Count);
-		// Generated recruits roll races 0 to 11, of which GetMesh maps only 0 to 3 (and logs).
-		Assert.All(EngineHost.Errors, e => Assert.Contains("mesh", e));
+		// Generated recruits roll only races that GetMesh maps; their third variant logs.
+		Assert.All(EngineHost.Errors, e => Assert.Contains("No mesh for", e));
+		Assert.All(Enumerable.Range(0, 40).Select(i => { FSPlayer g = new FSPlayer(); g.GenerateNew(); return g.race; }), r => Assert.InRange(r, 0, 3));
+		// a cap below the slots keeps the owned player on the court before the recruits
+		cpm.maxPlayers = 2;
+		cpm.ResetPlayers();
+		Assert.Equal(2, cpm.PlayerInstances.Count);
+		Assert.Contains(cpm.PlayerInstances, g => g.GetComponent<CourtAI>().MyPlayer == owned);
 	}
 
 	[Fact]
