@@ -23,8 +23,7 @@ public class MenuCourtEditor : MenuBase
 	public GameObject[] partTags;
 	
 	/// <summary>
-	/// Only its Count is read, in RebuildTags. Nothing in this class adds to it, so that rebuild
-	/// asks the grid for zero elements.
+	/// Nothing in this class adds to it or reads it; RebuildTags sizes the grid by GetParts.
 	/// </summary>
 	ArrayList displayedParts = new ArrayList();
 	/// <summary>
@@ -410,7 +409,7 @@ public class MenuCourtEditor : MenuBase
 	
 	public override void RebuildTags()
 	{
-		grid.InstantiateElements(displayedParts.Count);
+		grid.InstantiateElements(editor.GetParts().Length);
 		SetupPanels();
 	}
 	

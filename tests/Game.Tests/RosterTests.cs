@@ -972,6 +972,8 @@ public class RosterTests : GameTest
 		Assert.Equal("court_c", saved.streetBank["COURT"]);
 		Assert.True(Shown(editor, "court_c"));
 		Assert.False(Shown(editor, "court_b"));
+		editMenu.RebuildTags();
+		Assert.Equal(new[] { "OWNED", "OWNED", "OWNED", "60" }, Items().Select(i => i.costLabel.text));
 		Assert.Empty(EngineHost.Errors);
 
 		FSSave.Load();
