@@ -149,7 +149,8 @@ public class PlayerSelector : MonoBehaviour
             if (GUI.Button(Rect.MinMaxRect(384, 288, 512, 320), blueButton, GUIStyle.none))
             {
                 selector = false;
-                playersSelected.Add(currentPlayer);
+                if (!playersSelected.Contains(currentPlayer))
+                    playersSelected.Add(currentPlayer);
                 showingCard = 0;
             }
 
