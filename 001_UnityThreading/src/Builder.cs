@@ -459,10 +459,7 @@ public class Builder : MonoBehaviour
 				return;
 			}
 
-			curPlacementID = id;
-			curPlacement = place;
-			
-			if (curPlacementID >= 0) {
+			if (id >= 0) {
 
 				bool allowed = true;
 
@@ -473,7 +470,7 @@ public class Builder : MonoBehaviour
 
                     for (int x = 0; x < availablePlacements.Length; x++)
                     {
-                        if (availablePlacements[x] == curPlacementID)
+                        if (availablePlacements[x] == id)
                         {
                             allowed = true;
                             break;
@@ -482,6 +479,8 @@ public class Builder : MonoBehaviour
 				}
 
 				if (allowed){
+					curPlacementID = id;
+					curPlacement = place;
 	                // move building position
 					if (activeBuilding){
 						activeBuilding.transform.parent = place.gameObject.transform;

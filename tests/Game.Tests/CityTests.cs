@@ -46,6 +46,8 @@ public class CityTests : GameTest
 	public void BuyABuildingFromTheBuilderMenuAndPlaceItOnALot()
 	{
 		Open();
+		builder.PlacementsLocked = true;
+		builder.availablePlacements = new int[] { Lot1 };
 		Send(world, "PressedBuild");
 		Frames(1);
 		Assert.True(menu.gameObject.activeSelf);
@@ -66,6 +68,7 @@ public class CityTests : GameTest
 		Frames(1);
 		Send(lots[Lot1], "OnClick");
 		Assert.Equal("Are you sure you want to build this building here?", dialog.textLabel.text);
+		Send(lots[Lot2], "OnClick");	// a lot the locked placements refuse
 		PressDialogButton(0);
 		Frames(2);
 
@@ -74,6 +77,7 @@ public class CityTests : GameTest
 		Assert.Equal(Building.BuildingState.CONSTRUCTION, placed.buildingState);
 		Assert.NotNull(placed.constructionInstance);
 		Assert.False(lots[Lot1].GetComponent<Collider>().enabled);
+		Assert.True(lots[Lot2].GetComponent<Collider>().enabled);
 		Assert.True(info.gameObject.activeSelf);
 		Assert.Equal("CONSTRUCTION TIME:", info.counterTitle.text);
 		Assert.Empty(EngineHost.Errors);
