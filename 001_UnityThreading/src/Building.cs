@@ -836,7 +836,10 @@ public class Building : MonoBehaviour
             myData.buildingState += 1;
             buildingState = (BuildingState)myData.buildingState;
 
-            FSSave.GetBuilding(myData.placementID).buildingState = myData.buildingState;
+            if (myData.placementID >= 0)
+            {
+                FSSave.GetBuilding(myData.placementID).buildingState = myData.buildingState;
+            }
 
             GoogleAnalytics.LogEvent(GoogleAnalytics.eventCatagories.BUILDING, "UPGRADED Building", buildingType.ToString(), 1);
             
@@ -869,7 +872,10 @@ public class Building : MonoBehaviour
     {
         this.buildingState = BuildingState.DISREPAIR;
         myData.buildingState = (int)BuildingState.DISREPAIR;
-        FSSave.GetBuilding(myData.placementID).buildingState = myData.buildingState;
+        if (myData.placementID >= 0)
+        {
+            FSSave.GetBuilding(myData.placementID).buildingState = myData.buildingState;
+        }
 
         UpdateMaterial();
         FSSave.Save();

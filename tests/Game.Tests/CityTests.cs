@@ -217,6 +217,8 @@ public class CityTests : GameTest
 		Assert.Equal(Building.BuildingState.UPGRADE_LEVEL0, BuildingOn(Lot2).buildingState);
 		Assert.Equal(960, FSSave.GetCoach().GetCoins());
 		Assert.True(upgraded.isComplete);
+		court.Damage();	// a building of the scene, with no save entry
+		Assert.Equal(Building.BuildingState.DISREPAIR, court.buildingState);
 		Assert.Empty(EngineHost.Errors);
 		FSSave.Load();
 		Assert.Equal((int)Building.BuildingState.DEFAULT, FSSave.GetBuilding(Lot1).buildingState);
