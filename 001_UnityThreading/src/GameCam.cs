@@ -138,7 +138,9 @@ public class GameCam : MonoBehaviour {
 	}
 	
 	public void BlendToPosition(Vector3 position, Vector3 forward, float time, Recieves_Callback caller){
-		callbackTarget = caller;
+		if(!locked) {
+			callbackTarget = caller;
+		}
 		manual.position = position;
 		manual.forward = forward;
 		BlendToPoint(manual, time);

@@ -112,6 +112,10 @@ public class WidgetTests : GameTest
 		At(cam, courtView);
 		Facing(cam, courtLook);
 		Assert.Equal(-1, cam.LiveID());
+		// Locked, a blend is ignored, and so is its caller: the next blend calls nobody back.
+		cam.Lock();
+		cam.BlendToPosition(Vector3.zero, Vector3.forward, 0.5f, inbox);
+		cam.Unlock();
 		cam.BlendToOrigin(0.5f, false);
 		EngineHost.Run(0.6f);
 		At(cam, origin);
