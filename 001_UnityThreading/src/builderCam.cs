@@ -117,6 +117,9 @@ public class builderCam : MonoBehaviour
 			// Get first instance
 			if(Camera.main != null) {	
 				cam = Camera.main.gameObject.GetComponent<GameCam>();
+				if(cam != null) {
+					Initialize();
+				}
 			}
 		}
 	}

@@ -137,6 +137,8 @@ public class WidgetTests : GameTest
 		UISendMessageOnPress background = Make<UISendMessageOnPress>("Background Button");
 		background.tag = "Background Button";
 		background.functionName = "IsScrolling";
+		courtSelector lot = Make<courtSelector>("Court lot");
+		lot.enabled = false;	// its own start reads the world menu, which is not here
 		EngineHost.Run(1.1f);
 		Assert.Same(builder.gameObject, background.target);
 
@@ -144,9 +146,11 @@ public class WidgetTests : GameTest
 		EngineHost.Run(1.2f);
 		At(cam, new Vector3(0, 10, 30));
 		Assert.Equal(4, builder.GetCurrentID());
+		Assert.False(lot.gameObject.activeSelf);	// the court lot is hidden in the court view
 		builder.BlendTo("main");
 		EngineHost.Run(1.2f);
 		At(cam, origin);
+		Assert.True(lot.gameObject.activeSelf);
 
 		// Pressing the background and moving the mouse right drags the city along: the camera goes left.
 		Send(background, "OnPress", true);
