@@ -748,9 +748,9 @@ public class Building : MonoBehaviour
             time = willCollectAt - DateTime.Now;
         }
 
-        // Only hours and minutes are read, so the days part of the TimeSpan is ignored. Up to 0.5
-        // hours costs 1, up to 1.5 hours costs 2, and anything longer rounds up, so 2h10m costs 3.
-        cost = time.Hours;
+        // Whole hours, days included, and minutes are read. Up to 0.5 hours costs 1, up to 1.5
+        // hours costs 2, and anything longer rounds up, so 2h10m costs 3.
+        cost = (int)time.TotalHours;
         cost += (float)time.Minutes / 60;
 
         if (cost <= 0.5)

@@ -51,8 +51,8 @@ public class BuildingPopup : UI_Element {
 			} else if (curBuilding.buildingState == Building.BuildingState.DISREPAIR) {
 				counter.text = string.Empty;
 			} else {
-				// Hours are not padded, and days are dropped, so 26 hours shows as "2:MM:SS".
-				counter.text = infoTime.Hours.ToString() +":";
+				// Hours are not padded, and days count as hours, so 26 hours shows as "26:MM:SS".
+				counter.text = ((int)infoTime.TotalHours).ToString() +":";
 				if (infoTime.Minutes < 10) {
 					counter.text += "0";	
 				}

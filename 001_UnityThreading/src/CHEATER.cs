@@ -88,11 +88,9 @@ public class CHEATER : MonoBehaviour {
 			
 			//DAILY REWARD r, 1
 			//Advances the Daily Reward by a day
-			 if (Input.GetKey(KeyCode.R) && Input.GetKey(KeyCode.Alpha1)){
+			 if (Input.GetKey(KeyCode.R) && Input.GetKeyDown(KeyCode.Alpha1)){
 			
 				Debug.Log ("CHEAT: Daily Reward");
-				// Uses GetKey, not GetKeyDown, so a day is added on every frame both keys stay
-				// held.
 				FSTimeKeeping.Cheat_AddDay();
 			
 			 }
