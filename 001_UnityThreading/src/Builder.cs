@@ -172,7 +172,9 @@ public class Builder : MonoBehaviour
 				        // in this loop, so the later save entry is dropped.
 				        if (!p.GetComponent<Collider>().enabled){
 							Debug.Log("Multiple buildings found at placement cell "+p.cellID+". Deleting redundant buildings");
-							FSSave.RemoveBuildingAt(p.cellID);
+							FSSave.Data.buildings.Remove(b);
+							i--;
+							numBuildings--;
 						}else{
 			                building.transform.parent = p.gameObject.transform;
 			                building.transform.localPosition = Vector3.zero;

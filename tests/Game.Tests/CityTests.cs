@@ -93,6 +93,8 @@ public class CityTests : GameTest
 	public void ConstructionFinishesOnItsTimer()
 	{
 		Seed(Burgers, Lot1, Building.BuildingState.CONSTRUCTION, 2, 2);	// a 1 hour build, started 2 hours ago
+		Seed(Arcade, Lot1, Building.BuildingState.DEFAULT, 5, 0);	// a second entry on the same lot is dropped
+		Seed(Arcade, Lot2, Building.BuildingState.DEFAULT, 5, 0);
 		Mission_CityBuild built = NewMission<Mission_CityBuild>(101, true);
 		built.threshold = new int[] { 1 };
 		built.types = new Building.BuildingType[0];
@@ -117,6 +119,8 @@ public class CityTests : GameTest
 
 		FSSave.Load();
 		Assert.Equal((int)Building.BuildingState.DEFAULT, FSSave.GetBuilding(Lot1).buildingState);
+		Assert.Equal(Burgers, FSSave.GetBuilding(Lot1).buildingID);
+		Assert.NotNull(BuildingOn(Lot2));
 		Assert.True(FSSave.GetMission(101).completed);
 		Assert.Equal(8, FSSave.GetCoach().GetFans());
 	}
