@@ -337,7 +337,7 @@ public class MenuWorld : UI_Element
 		else
 		{
 			// Standalone court: the Build button opens the court editor instead of the builder.
-			if (state != subMenus.subCourt || !build.gameObject.active) 
+			if (state != subMenus.subCourt || !Manager_UI.GetUIElement(UI_ElementTypes.MENU_COURTEDITOR)[0].gameObject.active) 
 			{
 				HideCurrentMenu();
 				Debug.Log("PressedBuild()");
