@@ -93,12 +93,12 @@ public class BuildingInfo : UI_Element {
 			counterSeconds.text = string.Empty;
 			// Each field is padded to two digits, so 5 hours shows "05". A negative span (the time
 			// already passed) also gets a "0" and is then clamped to 0, so it shows "00".
-			if (infoTime.Hours < 10) {
+			if (infoTime.TotalHours < 10) {
 				counterHours.text += "0";
 			}
-			// The clamp only stops negative parts from showing. Hours never exceed 23 here,
-			// because TimeSpan.Hours drops whole days: 26 hours shows as "02".
-			counterHours.text += Mathf.Clamp(infoTime.Hours, 0, 100);
+			// The clamp only stops negative parts from showing. Whole days count as hours, so
+			// 26 hours shows as "26".
+			counterHours.text += Mathf.Clamp((int)infoTime.TotalHours, 0, 100);
 			if (infoTime.Minutes < 10) {
 				counterMinutes.text += "0";
 			}

@@ -41,7 +41,7 @@ public class GameCam : MonoBehaviour {
 	void Start(){
 		// -7 marks the origin viewpoint; BlendToCamera and LiveID rely on this id.
 		origin.ID = -7;
-		if(!Manager_Game.instance.standaloneCourt && Manager_Game.CurrentGameMode == Manager_Game.GameMode.ENVIRONMENT) {
+		if(Manager_Game.instance && !Manager_Game.instance.standaloneCourt && Manager_Game.CurrentGameMode == Manager_Game.GameMode.ENVIRONMENT) {
 			transform.position = new Vector3(transform.position.x, ((MenuWorld)Manager_UI.GetUIElement(UI_Element.UI_ElementTypes.MENU_WORLD)[0]).GetMaxCameraHeight(), transform.position.z);
 		}
 		origin.position = transform.position;

@@ -200,8 +200,6 @@ public class PumpLockerRunnerTests : GameTest
 	{
 		Minigame_LockerMatchup game = FrameWorld.LockerScene(4, 2);
 		EngineHost.Step();
-		// GameCam's Start reads Manager_Game.instance, which a standalone scene lacks.
-		EngineHost.Errors.Clear();
 		for (int round = 1; round <= 2; round++) {
 			game.StartMinigame();
 			for (int miss = 1; miss <= 3; miss++) {
