@@ -67,7 +67,7 @@ public class DummyStarsGame : Minigame {
 	/// </summary>
 	public override MinigameReward GetRewards() {
 		Debug.Log(gameController);
-		if (gameController.gameWon) {
+		if (GetWin()) {
 			Debug.Log("Return Win");
 			return new MinigameReward(0, 1000, 0, 0, 0, 6);
 		}

@@ -708,6 +708,8 @@ public class MinigameTests : GameTest
 		DummyStarsGame game = (DummyStarsGame)Manager_Game.instance.CurrentMiniGame;
 		PlayerController[] sides = UnityEngine.Object.FindObjectsOfType<PlayerController>().OrderBy(pc => pc.isOpponent).ToArray();
 		EngineHost.Step();
+		// Before a player is linked the match counts as won, and pays as a win.
+		Assert.Equal(1000, game.GetRewards().Reward_coin);
 		game.StartMinigame();
 		Assert.Same(sides[0], game.gameController);
 
