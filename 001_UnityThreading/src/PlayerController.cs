@@ -668,7 +668,11 @@ public class PlayerController : MonoBehaviour {
             arc.DestroyPoints();
         }
 
-        curShotSpot.Deactivate();
+        // No spot is chosen yet when time runs out before the first pick.
+        if (curShotSpot != null)
+        {
+            curShotSpot.Deactivate();
+        }
         // Running out of time always ends the game as a loss.
         FinishGame(false);
     }

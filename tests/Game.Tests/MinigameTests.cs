@@ -744,4 +744,21 @@ public class MinigameTests : GameTest
 		Assert.Equal(win ? 40 + 5 + 3 : 40, FSSave.GetPlayer(0).shooting);
 		Assert.Empty(EngineHost.Errors);
 	}
+
+	[Fact]
+	public void Stars_TheClockRunsOutBeforeTheFirstPick_ALoss()
+	{
+		FSSave.Load();
+		MinigameEndUI end = MinigameFrame();
+		PlayerController player = StarsScene()[0];
+		UnityEngine.Object.FindObjectOfType<gameTimer>().timeLimit = 1;
+		EngineHost.Step();
+		DummyStarsGame.instance.StartMinigame();
+		Until(() => player.gameFinished, 3);
+
+		Assert.Equal(Minigame.miniGameStates.POSTGAME, DummyStarsGame.instance.MiniGameState);
+		Assert.False(DummyStarsGame.instance.GetWin());
+		Assert.True(end.gameObject.activeSelf, "the end panel is shown");
+		Assert.Empty(EngineHost.Errors);
+	}
 }
