@@ -346,16 +346,26 @@ public class MinigameTests : GameTest
 
 		HashSet<BackboardBreaker_Backboard> seen = new HashSet<BackboardBreaker_Backboard>();
 		List<float> spawnTimes = new List<float>();
+		bool swatted = false;
 		for (float t = 0; t < 62; t += 1f / 30f) {
 			EngineHost.Step(1f / 30f);
 			if (Fresh(seen).Count > 0)
 				spawnTimes.Add(Time.time);
+			// The first board, swatted as it leaves, is gone before the ball gets there.
+			BackboardBreaker_Backboard first = seen.FirstOrDefault();
+			if (!swatted && first != null && first.transform.position.x > 1.8f) {
+				Click(first.backBoard.GetComponent<Collider>().bounds.center);
+				swatted = true;
+			}
 		}
 
 		float firstGap = spawnTimes[1] - spawnTimes[0];
 		float lastGap = spawnTimes[spawnTimes.Count - 1] - spawnTimes[spawnTimes.Count - 2];
 		Assert.InRange(firstGap, 3.5f, 4.1f);
 		Assert.InRange(lastGap, 1.9f, 2.6f);
+		Assert.True(swatted);
+		Assert.Equal(0, gui.stat_BadBoardsHit + gui.stat_GoodBoardsHit);
+		Assert.Empty(UnityEngine.Object.FindObjectsOfType<BackboardBreaker_Basketball>());
 		Assert.Empty(EngineHost.Errors);
 	}
 
