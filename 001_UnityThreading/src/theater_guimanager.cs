@@ -52,9 +52,9 @@ public class Theater_GUIManager : Minigame
     {
         get { return score; }
         set {
-            // Score changes are ignored outside PLAYING, so items landing between rounds or after
-            // the end do not count.
-            if ( MiniGameState == miniGameStates.PLAYING )
+            // Score changes are ignored outside PLAYING or once the round's time is up, so items
+            // landing between rounds or after the end do not count.
+            if ( MiniGameState == miniGameStates.PLAYING && remainingTime > 0 )
             score = value;
         }
     }
@@ -73,6 +73,8 @@ public class Theater_GUIManager : Minigame
         quitRect = new Rect(Screen.width * .7f, Screen.height * .55f, Screen.width / 4, Screen.height / 10);
 
         roundLabelRect = new Rect(0, 0, Screen.width, Screen.height);
+        // Kept from the start, so OnDestroy restores it even if no game was ever started.
+        orginalGravity = Physics.gravity;
     }
 
     void OnGUI ()
@@ -137,7 +139,7 @@ public class Theater_GUIManager : Minigame
 
         remainingTime = maxRemainingTime;
         timerActive = true;
-        // miniGameState is set only after the delay, so no score counts during the pause.
+        // The time is set only after the delay, so no score counts during the pause.
         miniGameState = miniGameStates.PLAYING;
     }
 

@@ -445,7 +445,10 @@ public class MinigameTests : GameTest
 			recepticle.guiManager = gui;
 		}
 		Vector3 gravity = Physics.gravity;
+		// A theater left before its round starts keeps the world's gravity.
+		UnityEngine.Object.Destroy(Make<Theater_GUIManager>("LeftEarly").gameObject);
 		EngineHost.Step();
+		Assert.Equal(gravity, Physics.gravity);
 		gui.StartMinigame();
 		Assert.Equal(new Vector3(0, -1, 0), Physics.gravity);
 
