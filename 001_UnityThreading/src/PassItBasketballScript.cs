@@ -15,8 +15,10 @@ public class PassItBasketballScript : MonoBehaviour {
 	}
 	
 	void OnTriggerEnter(Collider collider) {
-		// The ball is destroyed on scoring, so it can score once.
+		// The ball is destroyed on scoring at the end of the frame; hasScored keeps it to one score
+		// until then.
 		if (collider.tag == "Score" && !hasScored) {
+			hasScored = true;
 			Camera.main.GetComponent<PassItGUIManager>().Score += collider.gameObject.GetComponent<PassItScoreObjectScript>().scoreValue;
 			collider.GetComponent<PassItScoreObjectScript>().Activate();
 			Destroy(this.gameObject);
