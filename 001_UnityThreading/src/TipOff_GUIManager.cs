@@ -105,9 +105,6 @@ public class TipOff_GUIManager : Minigame
         if (hitMessageTimer > 0)
         {
             GUI.Label(hitMessageRect, hitMessage, hitMessageGUIStyle);
-            // Counts down inside OnGUI, which can run several times per frame, so the message may
-            // disappear sooner than the reset time.
-            hitMessageTimer -= Time.deltaTime;
         }
     }
 
@@ -116,6 +113,8 @@ public class TipOff_GUIManager : Minigame
     {
         // Clamped at zero so the round-over check sees exactly 0.
         remainingTime = Mathf.Max(remainingTime - Time.deltaTime, 0f);
+        // Counted down here, once per frame, and not in OnGUI, which runs several times per frame.
+        hitMessageTimer -= Time.deltaTime;
     }
 
     IEnumerator StartRoundCoroutine()
