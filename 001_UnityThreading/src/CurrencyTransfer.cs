@@ -179,7 +179,7 @@ public class CurrencyTransfer : MonoBehaviour
         StatValueToHash();
         //create centralized stream
         Stream fileStream = new FileStream(
-            Application.persistentDataPath + "/" + saveFileName, FileMode.OpenOrCreate);
+            Application.persistentDataPath + "/" + saveFileName, FileMode.Create);
 
         //created binary writer so stats can be saved in binary format
         //other formats cannot store longs, ints, and floats correctly

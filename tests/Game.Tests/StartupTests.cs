@@ -387,6 +387,11 @@ public class StartupTests : GameTest
 	[Fact]
 	public void Job10_TransferMovesStandaloneWinningsIntoTheCareerSave()
 	{
+		// An older build's longer file in another format is replaced whole, leaving no stale bytes.
+		using (BinaryWriter old = new BinaryWriter(File.Create(Path.Combine(dataPath, "transfer.dat")))) {
+			old.Write(0);
+			foreach (string key in new[] { "Coins", "Cash", "BestScore", "BestStreak" }) { old.Write(key); old.Write(7); }
+		}
 		// What the standalone game left: its winnings file.
 		CurrencyTransfer earned = Make<CurrencyTransfer>("Standalone");
 		earned.saveFileName = "transfer.dat";
