@@ -674,9 +674,8 @@ public class Manager_Game : Recieves_Callback {
 			FSSave.Data.levelFirstSeen[(int)currentEnvironment] = true;
 			FSSave.Save();
 			courtManager = (CourtPlayerManager) FindObjectOfType(typeof(CourtPlayerManager));
-			// && binds tighter than ||. With standaloneCourt true, this line runs even when
-			// courtManager is null.
-			if(courtManager!=null && courtManager.onStart || standaloneCourt){
+			// A standalone court shows its players even when its manager is not set to on start.
+			if(courtManager!=null && (courtManager.onStart || standaloneCourt)){
 				courtManager.SetPlayersDisplayed(FSSave.GetCoach().numPlayerSlots);
 			}
 

@@ -204,6 +204,8 @@ public class StartupTests : GameTest
 		// A UI set saved before leaving is the one shown again (here without the stat strip).
 		Manager_UI.DisableUIElement(UI_Element.UI_ElementTypes.STAT_STRIP);
 		Manager_UI.DeactivateAllUIElements();
+		// As after a standalone court, which leaves the flag set: Street has no court manager.
+		Manager_Game.instance.standaloneCourt = true;
 		scenesSeen.Clear();
 		Manager_Game.LoadEnvironment(Manager_Game.Environment.Street);
 		Assert.True(RunUntil(() => InEnvironment("HighSchool")));
