@@ -812,7 +812,7 @@ public class Manager_Game : Recieves_Callback {
 		if(minigameMode == MinigameMode.RECEIVING_CHALLENGE || minigameMode == MinigameMode.SENDING_CHALLENGE ){
 			if(challengeID != null && challengeID.facebookId != null){
 				sendingChallenge_Account = challengeID.facebookId;
-			}else{
+			}else if(challengeID != null){
 				string[] fb = challengeID.pictureUrl.Split(new char[]{'/'});
 				for(int i=0;i<fb.Length;i++){
 					Debug.Log(i + ": " + fb[i]);
