@@ -70,6 +70,7 @@ public class YesNoDialog : UI_Element
 	{
 		Close();
 		// Cancel is forwarded to the element that opened the dialog; master is set only in Open.
-		master.PressedCancel();
+		if(master != null)
+			master.PressedCancel();
 	}
 }

@@ -524,6 +524,22 @@ public class WidgetTests : GameTest
 		tooltip.DisplayUIElement(false, null);
 		Assert.False(tooltip.cam.enabled || tooltip.panel.enabled || tooltip.info.enabled);
 
+		// YesNoDialog, shown without a master, closes on cancel and frees the background again.
+		YesNoDialog yesNo = Make<YesNoDialog>("YesNo");
+		yesNo.cam = Make<Camera>("YesNoCam");
+		yesNo.label = Child<UILabel>(yesNo, "Text");
+		yesNo.pane = Child<UISprite>(yesNo, "Pane");
+		yesNo.character = Child<UISprite>(yesNo, "Character");
+		yesNo.yesButton = Child<UISendMessageOnClick>(yesNo, "Yes");
+		yesNo.noButton = Child<UISendMessageOnClick>(yesNo, "No");
+		BoxCollider background = Make<BoxCollider>("Background");
+		background.tag = "Background Button";
+		yesNo.DisplayUIElement(true);
+		Assert.True(yesNo.cam.enabled && yesNo.noButton.gameObject.activeSelf && !background.enabled);
+		yesNo.PressedCancel();
+		Assert.False(yesNo.cam.enabled || yesNo.label.enabled || yesNo.noButton.gameObject.activeSelf);
+		Assert.True(background.enabled);
+
 		// TipViewStars fades its tip in, out, and switches it off at once.
 		stars.ShowTip("Three in a row!");
 		EngineHost.Run(0.6f);
