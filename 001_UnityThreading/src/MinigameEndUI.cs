@@ -44,7 +44,7 @@ public class MinigameEndUI : UI_Element
         {
             // Restores full alpha and reactivates every widget, undoing the dimming applied when a
             // previous call had no player.
-            var childWidgets = playerStatPanel.GetComponentsInChildren<UIWidget>();
+            var childWidgets = playerStatPanel.GetComponentsInChildren<UIWidget>(true);
             foreach (var widget in childWidgets)
             {
                 var col = widget.color;
@@ -132,11 +132,14 @@ public class MinigameEndUI : UI_Element
                 cashLabel.text = "0";
                 coinsLabel.text = "0";
 
-                // Fixed count of four, so statBars must have at least four entries even when no
-                // player is shown.
-                for (int i = 0; i < 4; i++)
+                // Fixed count of four, so statBars must have at least four entries. Without a
+                // player the bars are hidden, and so are the labels the indicators write.
+                if (player != null)
                 {
-                    statBars[ i ].SetIndicator( true, 0 );
+                    for (int i = 0; i < 4; i++)
+                    {
+                        statBars[ i ].SetIndicator( true, 0 );
+                    }
                 }
             }
 
@@ -172,7 +175,7 @@ public class MinigameEndUI : UI_Element
     {
         if (player != null)
         {
-            var childWidgets = playerStatPanel.GetComponentsInChildren<UIWidget>();
+            var childWidgets = playerStatPanel.GetComponentsInChildren<UIWidget>(true);
             foreach (var widget in childWidgets)
             {
                 var col = widget.color;
@@ -250,9 +253,12 @@ public class MinigameEndUI : UI_Element
             cashLabel.text = "0";
             coinsLabel.text = "0";
 
-            for (int i = 0; i < 4; i++)
+            if (player != null)
             {
-                statBars[ i ].SetIndicator( true, 0 );
+                for (int i = 0; i < 4; i++)
+                {
+                    statBars[ i ].SetIndicator( true, 0 );
+                }
             }
         }
         

@@ -254,6 +254,16 @@ public class StoreAndFrameTests : GameTest
 		NameValuePair[] stats = Array.ConvertAll(w.ui.endPanel.grid.GridInstances, g => g.GetComponent<NameValuePair>());
 		Assert.Equal(new[] { "Time Taken", "Misses", "Matches" }, Array.ConvertAll(stats, s => s.nameLabel.text));
 		Assert.Equal("2", stats[2].valueLabel.text);
+		// A game without a player hides and dims the player's part; the next with one shows it again.
+		w.ui.endPanel.SetupStats(game, null);
+		w.ui.endPanel.SetupStats(game, player);
+		Assert.True(w.ui.endPanel.playerNameLabel.gameObject.activeSelf && w.ui.endPanel.playerRankLabel.gameObject.activeSelf);
+		Assert.Equal(1f, w.ui.endPanel.statBars[0].statLabel.color.a);
+		// So from values; and a lost game pays nothing, with or without a player.
+		w.ui.endPanel.SetupStats(false, 0, null, null, null);
+		Assert.Equal("YOU LOSE!", w.ui.endPanel.resultLabel.text);
+		w.ui.endPanel.SetupStats(false, 0, null, null, player);
+		Assert.True(w.ui.endPanel.playerNameLabel.gameObject.activeSelf && w.ui.endPanel.playerRankLabel.gameObject.activeSelf);
 
 		FrameWorld.Click(w.endExit);
 		Assert.Equal(300, FSSave.Data.coach.coins);
