@@ -360,13 +360,13 @@ public class Manager_Challenges : MonoBehaviour
 
                     tempChallenge.myData = tempData;
 
-                    // The else branch also runs when the key exists and the list already holds the
-                    // challenge. In that case Dictionary.Add throws on the duplicate key.
+                    // A new list is made only for a sender or recipient not indexed yet; one already
+                    // listed is left as it is.
                     if (challenge_by_Sender.ContainsKey(tempChallenge.challenger_ID) && !challenge_by_Sender[tempChallenge.challenger_ID].Contains(tempChallenge))
                     {
                         challenge_by_Sender[tempChallenge.challenger_ID].Add(tempChallenge);
                     }
-                    else
+                    else if (!challenge_by_Sender.ContainsKey(tempChallenge.challenger_ID))
                     {
                         List<Challenge> addList = new List<Challenge>();
                         addList.Add(tempChallenge);
@@ -377,7 +377,7 @@ public class Manager_Challenges : MonoBehaviour
                     {
                         challenge_by_Recipient[tempChallenge.challengee_ID].Add(tempChallenge);
                     }
-                    else
+                    else if (!challenge_by_Recipient.ContainsKey(tempChallenge.challengee_ID))
                     {
                         List<Challenge> addList = new List<Challenge>();
                         addList.Add(tempChallenge);
@@ -389,10 +389,11 @@ public class Manager_Challenges : MonoBehaviour
 
                 if (!addToNormalArray)
                 {
-                    // A new challenge built from the save takes score_completed and seen from the
-                    // save, but not completed.
+                    // A new challenge built from the save takes score_completed, completed and seen
+                    // from the save.
                     Challenge newChallenge = new Challenge(tempData.getID(), tempData.challengerID, tempData.getChallengeeID(), tempData.challengeGame, tempData.challengeScore, tempData.challengeDate);
                     newChallenge.score_completed = tempData.getCompletedScore();
+                    newChallenge.completed = tempData.getCompleted();
                     newChallenge.seen = tempData.getSeen();
                     newChallenge.myData = tempData;
                     challenges_sent.Add(tempData.getID(), newChallenge);
@@ -441,7 +442,7 @@ public class Manager_Challenges : MonoBehaviour
                     {
                         challenge_by_Sender[tempChallenge.challenger_ID].Add(tempChallenge);
                     }
-                    else
+                    else if (!challenge_by_Sender.ContainsKey(tempChallenge.challenger_ID))
                     {
                         List<Challenge> addList = new List<Challenge>();
                         addList.Add(tempChallenge);
@@ -452,7 +453,7 @@ public class Manager_Challenges : MonoBehaviour
                     {
                         challenge_by_Recipient[tempChallenge.challengee_ID].Add(tempChallenge);
                     }
-                    else
+                    else if (!challenge_by_Recipient.ContainsKey(tempChallenge.challengee_ID))
                     {
                         List<Challenge> addList = new List<Challenge>();
                         addList.Add(tempChallenge);
@@ -466,6 +467,7 @@ public class Manager_Challenges : MonoBehaviour
                 {
                     Challenge newChallenge = new Challenge(tempData.getID(), tempData.challengerID, tempData.getChallengeeID(), tempData.challengeGame, tempData.challengeScore, tempData.challengeDate);
                     newChallenge.score_completed = tempData.getCompletedScore();
+                    newChallenge.completed = tempData.getCompleted();
                     newChallenge.seen = tempData.getSeen();
                     newChallenge.myData = tempData;
                     challenges_recieved.Add(tempData.getID(), newChallenge);

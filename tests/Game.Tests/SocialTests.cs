@@ -693,11 +693,16 @@ public class SocialTests : GameTest
 		WriteSave(data => {
 			data.challenges.Add(new FSChallenge("7", Ann, Me, "BALL_PUMP", 20, DateTime.UtcNow));
 			data.challenges.Add(new FSChallenge("8", Me, Bob, "BALL_PUMP", 30, DateTime.UtcNow));
+			((FSChallenge)data.challenges[1]).SetMiscInfo("8", Bob, true, 35, false);
 		});
 		StartGame();
+		Assert.True(Manager_Challenges.challenges_sent["8"].completed);
+		// Loading the save again refreshes what is in memory.
+		Manager_Challenges.instance.LoadChallengesFromSaveFile();
 
 		Assert.Equal("Ann Lee", Manager_Challenges.challenges_recieved["7"].getChallengerAccount().name);
 		Assert.Equal(Bob, Manager_Challenges.challenges_sent["8"].challengee_ID);
+		Assert.Single(Manager_Challenges.FindChallengesBySender(Me));
 		FriendButton bobButton = friends.grid.GridInstances[1].GetComponent<FriendButton>();
 		Assert.True(bobButton.button_BlockChallenge.activeSelf);
 		Assert.False(bobButton.button_SendChallenge.activeSelf);
