@@ -712,9 +712,8 @@ public class Manager_Challenges : MonoBehaviour
 	/// <param name="seenChallenge">Seen challenge.</param>
     private void SendChallengeCompletionSeen(Challenge seenChallenge)
     {
-        // This list is the FIFO that pairs each "seen" request with its later "1" reply in
-        // OnDownload_CompletedChallengeSeen. Adding here, before the request starts, keeps that
-        // order matched.
+        // This list holds the challenges whose "seen" request is still waiting for its "1" reply.
+        // The request carries its own challenge, so each reply removes the challenge it was sent for.
         if (challenges_CompletedPendingSeen == null)
             challenges_CompletedPendingSeen = new List<Challenge>();
 
@@ -725,7 +724,7 @@ public class Manager_Challenges : MonoBehaviour
         pollForm.AddField("request", "seen");
         pollForm.AddField("id", seenChallenge.ID);
 
-        StartCoroutine(WebRequest_UNTIYWWW(wwwStates.SEEN_CHALLENGE, pollForm));
+        StartCoroutine(WebRequest_UNTIYWWW(wwwStates.SEEN_CHALLENGE, pollForm, seenChallenge));
     }
 
     /// <summary>
@@ -752,7 +751,7 @@ public class Manager_Challenges : MonoBehaviour
         StartCoroutine(WebRequest_UNTIYWWW(wwwStates.NEW_CHALLENGE, challengeForm));
     }
 
-    private IEnumerator WebRequest_UNTIYWWW(wwwStates wwwState, WWWForm formData)
+    private IEnumerator WebRequest_UNTIYWWW(wwwStates wwwState, WWWForm formData, Challenge seenChallenge = null)
     {
         Debug.Log("Manager_Challenge: WebRequest -" + wwwState);
 
@@ -778,8 +777,7 @@ public class Manager_Challenges : MonoBehaviour
         Debug.Log("Manager_Challenge: WebRequest - " + wwwState + ": Download Complete");
 
         // On a transport error the response is only logged and no handler runs. The matching
-        // ...Checked flag stays unchanged, and for SEEN_CHALLENGE the pending queue is not
-        // advanced.
+        // ...Checked flag stays unchanged, and for SEEN_CHALLENGE the challenge stays pending.
         if (request.error != null)
         {
             Debug.Log("Manager_Challenges: Error - " + request.error);
@@ -830,7 +828,7 @@ public class Manager_Challenges : MonoBehaviour
             case wwwStates.SEEN_CHALLENGE:
                 if (request.text.Equals("1"))
                 {
-                    OnDownload_CompletedChallengeSeen();
+                    OnDownload_CompletedChallengeSeen(seenChallenge);
                 }
                 break;
         }
@@ -1109,8 +1107,8 @@ public class Manager_Challenges : MonoBehaviour
                 }
 
                 // Every completed challenge gets a seen request, including the unknown ones
-                // already queued above. An unknown ID can therefore be queued twice in
-                // challenges_CompletedPendingSeen.
+                // already sent above. An unknown ID is therefore sent twice, and each reply
+                // removes only its own entry from challenges_CompletedPendingSeen.
                 SendChallengeCompletionSeen(tempChallenge);
             }
 
@@ -1119,16 +1117,14 @@ public class Manager_Challenges : MonoBehaviour
     }
 
     /// <summary>
-    /// Pops the oldest pending "seen" challenge. This assumes server replies arrive in the same
-    /// order the seen requests were sent, because the reply carries no challenge ID. A failed or
-    /// non-"1" reply leaves its entry queued, so every later reply then removes the wrong
-    /// challenge.
+    /// Removes the challenge whose "seen" request was answered. The reply carries no challenge ID,
+    /// so the request passes its own challenge here; a failed or non-"1" reply removes nothing.
     /// </summary>
-    private void OnDownload_CompletedChallengeSeen()
+    private void OnDownload_CompletedChallengeSeen(Challenge seenChallenge)
     {
         // The stored challenge, not the parsed copy that was queued, is what the indexes hold.
-        Save_RemoveChallenge(FindChallengeByID_Sent(challenges_CompletedPendingSeen[0].ID) ?? challenges_CompletedPendingSeen[0]);
-        challenges_CompletedPendingSeen.RemoveAt(0);
+        Save_RemoveChallenge(FindChallengeByID_Sent(seenChallenge.ID) ?? seenChallenge);
+        challenges_CompletedPendingSeen.Remove(seenChallenge);
     }
 
     public void PingChallengeServer()
