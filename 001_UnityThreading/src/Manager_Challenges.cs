@@ -105,15 +105,13 @@ public class Manager_Challenges : MonoBehaviour
                         return "3ps";
                     }
                 case GameTypes.PASSIT:
-                    // In PASSIT the names are swapped relative to the other games: the staged
-                    // build gets "pi" and the live build gets "pi-dev".
                     if (Manager_Game.stagedBuild)
                     {
-                        return "pi";
+                        return "pi-dev";
                     }
                     else
                     {
-                        return "pi-dev";
+                        return "pi";
                     }
             }
         }
