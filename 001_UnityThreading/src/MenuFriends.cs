@@ -271,8 +271,12 @@ public class MenuFriends : UI_Element
 	private void OnChallengePressed(int friendIndex)
 	{
 		Debug.Log("OnChallengePressed");
-		// The friend index is used directly as a grid slot. Add-button indices are negative, so a
-		// challenge needs a real friend selected.
+		// The friend index is used directly as a grid slot. Add-button indices are negative and
+		// name no friend, so there is no one to challenge.
+		if(friendIndex < 0)
+		{
+			return;
+		}
 		Manager_Game.instance.ChallengeID = grid.GridInstances[friendIndex].GetComponent<FriendButton>().account; // save off challenge data
 		Manager_Game.instance.ChallengeName = grid.GridInstances[friendIndex].GetComponent<FriendButton>().friendName.text;
 		

@@ -353,6 +353,9 @@ public class SocialTests : GameTest
 		Assert.Single(Facebook_EasyFB.Invites);
 		Assert.Equal(1, (int)invite.MyData.progress[0]);
 		Assert.True(friends.chatChallengePopup.activeSelf);
+		// It names no friend, so its popup's challenge button challenges no one.
+		Click(friends.chatChallengePopup.transform.Find("Challenge"));
+		Assert.False(minigames.gameObject.activeSelf);
 
 		// Chat is not there yet: the popup's chat button says so (mission SOCIAL CHAT).
 		Click(annButton);
