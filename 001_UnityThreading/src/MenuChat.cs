@@ -26,6 +26,7 @@ public class MenuChat : UI_Element {
 
     public override void PressedCancel() {
         isActive = false;
+        playerID = string.Empty;
         DisplayUIElement(false);
     }
 
@@ -68,8 +69,8 @@ public class MenuChat : UI_Element {
         Debug.Log("{" + chatId + "} ?= {" + playerID + "}");
         Debug.Log((playerID==null));
         Debug.Log(playerID != null && playerID.Equals(string.Empty));
-        // The window opens only when no chat is set yet or the same friend is chosen again; Setup
-        // for a different friend still replaces the contents.
+        // The window opens only when no chat is set (none yet, or the last one was cancelled) or the
+        // same friend is chosen again; Setup for a different friend still replaces the contents.
         if(playerID == null || playerID.Equals(string.Empty) || chatId.Equals(playerID)) {
             Debug.Log("Display");
             DisplayUIElement(true);

@@ -560,6 +560,11 @@ public class SocialTests : GameTest
 		chat.Setup(FSSave.Data.account.friends[0], string.Empty);
 		Assert.Equal(new[] { "Ann Lee - hi", "You - hello", "Ann Lee - yo" }, chat.textList.lines);
 		Assert.Equal("hey", Manager_Game.cManager.GetChatLog(FSSave.Data.account.friends[1]).entries[0].message);
+		// Closed, the window opens again for another friend.
+		Send(chat, "PressedCancel");
+		chat.Setup(FSSave.Data.account.friends[1], string.Empty);
+		Assert.True(chat.gameObject.activeSelf);
+		Assert.Equal("Bob Ray", chat.playerName.text);
 		Assert.Empty(EngineHost.Errors);
 	}
 
