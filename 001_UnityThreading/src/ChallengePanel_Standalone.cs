@@ -101,8 +101,9 @@ public class ChallengePanel_Standalone : MonoBehaviour {
 
     public void AcceptChallengePressed(){
 		// This check repeats the button swap, so a press on a hidden or mismatched panel does
-		// nothing. parentMenu is only set once setup gets past every null check.
-		if(correctChallenge)
+		// nothing. parentMenu is only set once setup gets past every null check, so a panel whose
+		// setup stopped early does nothing either.
+		if(correctChallenge && parentMenu != null)
         	parentMenu.AcceptChallengePressed( receivedChallenge );
     }
 

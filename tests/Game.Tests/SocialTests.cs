@@ -824,6 +824,10 @@ public class SocialTests : GameTest
 		Assert.Equal("Ann Lee", annRow.friendName.text);
 		Assert.Equal(target.ToString(), annRow.scoreLabel.text);
 		Assert.Equal("THREE POINT SHOOTOUT", annRow.gameNameLabel.text);
+		// A row set up for a sender who is no friend is not set up; its accept button does nothing.
+		ChallengePanel_Standalone stray = UnityEngine.Object.Instantiate(standaloneMenu.activeChallengePanel_Prefab).GetComponent<ChallengePanel_Standalone>();
+		stray.SetupPanel(new Challenge("99", "300001", Me, "THREE_POINT_SHOOTOUT", 5, DateTime.UtcNow), standaloneMenu);
+		Click(stray.button_Accept.transform);
 
 		gameScore = 30;
 		Click(annRow.button_Accept.transform);
