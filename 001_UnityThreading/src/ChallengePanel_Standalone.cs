@@ -122,10 +122,10 @@ public class ChallengePanel_Standalone : MonoBehaviour {
 		targetTexture.material = new Material( targetTexture.material );
 		targetTexture.material.mainTexture = wwwImage.texture;
 		
-		// The width is scaled by the image's aspect and the height is kept. For example, a 200x100
+		// The height is kept and the width follows it by the image's aspect. For example, a 200x100
 		// image on a 1x1 icon gives a scale of 2 by 1.
 		float aspect = (float)targetTexture.material.mainTexture.width / (float)targetTexture.material.mainTexture.height;
-		targetTexture.transform.localScale = new Vector3( iconWidth * aspect , iconHeight , 1 );
+		targetTexture.transform.localScale = new Vector3( iconHeight * aspect , iconHeight , 1 );
 		
 	}
 

@@ -134,10 +134,10 @@ public class FriendButton : MonoBehaviour
 		// Copies the material so the new texture doesn't change other widgets sharing it.
 		targetTexture.material = new Material(targetTexture.material);
 		targetTexture.material.mainTexture = wwwImage.texture;
-		// Width follows the image aspect. For example, a 128×64 image with 64-unit icons gives 128
-		// by 64.
+		// Width follows the height by the image aspect. For example, a 128×64 image with 64-unit icons
+		// gives 128 by 64.
 		float aspect = (float)targetTexture.material.mainTexture.width / (float)targetTexture.material.mainTexture.height;
-		targetTexture.transform.localScale = new Vector3( iconWidth * aspect, iconHeight, 1);
+		targetTexture.transform.localScale = new Vector3( iconHeight * aspect, iconHeight, 1);
 	}
 
 	

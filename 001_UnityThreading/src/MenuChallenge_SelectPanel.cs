@@ -90,7 +90,7 @@ public class MenuChallenge_SelectPanel : MonoBehaviour
 		
 		// Keeps the original height and scales the width by the image aspect: 64 high with a 2:1
 		// image gives 128 wide.
-		targetTexture.transform.localScale = new Vector3(iconWidth * aspect, iconHeight, 1);
+		targetTexture.transform.localScale = new Vector3(iconHeight * aspect, iconHeight, 1);
     }
 
 }
