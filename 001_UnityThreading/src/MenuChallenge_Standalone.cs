@@ -227,9 +227,9 @@ public class MenuChallenge_Standalone : MonoBehaviour {
         
         activeChallengeGrid.Reposition();
         
-        // This tests every received challenge, including ones of other types or skipped above, so
-        // the empty notice can stay hidden with no panels shown.
-        emptyChallenges.SetActiveRecursively(Manager_Challenges.challenges_recieved.Keys.Count <= 0 ? true : false);
+        // The empty notice shows when no panel was made, counting only challenges of this game from
+        // a known sender.
+        emptyChallenges.SetActiveRecursively(activeChallengePanels.Count <= 0 ? true : false);
     }
     private void SendChallengePressed(int index) {
         GoogleAnalytics.LogEvent(GoogleAnalytics.eventCatagories.MINIGAME, "PLAY MINIGAME", challengeGame.ToString(), 1);
