@@ -153,12 +153,12 @@ public class MenuFriends : UI_Element
 	private void BuildButtons()
 	{
 		int displayedBuddies = minDisplayed;
-		// The friend count replaces the minimum only when friends + 1 is above minDisplayed. For
-		// example, with minDisplayed 9, 9 friends gives 9 slots and 8 friends gives the minimum of
+		// Friends + 1 (one add slot) replaces the minimum only when it is above minDisplayed. For
+		// example, with minDisplayed 9, 9 friends gives 10 slots and 8 friends gives the minimum of
 		// 9.
 		if(FSSave.Data.account.friends != null && FSSave.Data.account.friends.Length+1 > displayedBuddies)
 		{
-			displayedBuddies = FSSave.Data.account.friends.Length;
+			displayedBuddies = FSSave.Data.account.friends.Length+1;
 		}
 		
 		grid.InstantiateElements(displayedBuddies);

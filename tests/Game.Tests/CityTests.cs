@@ -749,6 +749,7 @@ public class CityTests : GameTest
 		friends.staticFriendButton = Child<FriendButton>(friends.gameObject, "AddFriend");
 		friends.staticFriendButton.friendName = Child<UILabel>(friends.staticFriendButton.gameObject, "Name");
 		friends.staticFriendButton.friendPicture = Child<UITexture>(friends.staticFriendButton.gameObject, "Picture");
+		friends.grid.prefab = friends.staticFriendButton.gameObject;
 		friends.chatChallengePopup = Obj(friends.gameObject, "ChatChallenge");
 		friends.addFriendTag = Obj(friends.gameObject, "AddFriendTag");
 		friends.leftArrow = Obj(friends.gameObject, "Left");

@@ -591,6 +591,7 @@ internal sealed class FrameWorld
 			m.grid = Grid(m.transform, null);
 			m.minDisplayed = 0;
 			m.staticFriendButton = Part<FriendButton>("Friend", m.transform, b => { b.friendName = Label("Name", b.transform); b.friendPicture = Add<UITexture>("Picture", b.transform); });
+			m.grid.prefab = m.staticFriendButton.gameObject;
 			m.chatChallengePopup = Obj("Popup", m.transform);
 			m.addFriendTag = Obj("AddTag", m.transform);
 			m.leftArrow = Obj("Left", m.transform);
