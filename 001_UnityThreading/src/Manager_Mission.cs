@@ -254,8 +254,6 @@ public class Manager_Mission : MonoBehaviour {
 		// if so, check if lv2 unlock is complete, if not then make highschool lv3
 		if(FSSave.GetLevelReached() < 3)
 		{
-			// Only missions in activeMissions are searched; any other ID returns false even if
-			// completed.
 			if(IsMissionComplete(13002))
 			{
 				FSSave.SetLevelReached(3);
@@ -339,7 +337,8 @@ public class Manager_Mission : MonoBehaviour {
 	
 	public bool IsMissionComplete(int missionID)
 	{
-		foreach(Mission m in activeMissions)
+		// All missions, since the active list never holds a completed one.
+		foreach(Mission m in allMissionsInGame)
 		{
 			if(m.missionID == missionID)
 				return m.MyData.completed;

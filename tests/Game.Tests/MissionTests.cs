@@ -151,6 +151,7 @@ public class MissionTests : GameTest
 		FSSave.Load();
 		Record(3, false, true);
 		Record(8, false, true);
+		Record(13002, false, true);
 		Mission done = null, next = null, highSchool = null, first = null, courtUnlock = null;
 		Building gym = Prefab("GYM");
 		Boot(delegate {
@@ -160,6 +161,7 @@ public class MissionTests : GameTest
 			highSchool = AddMission<Mission_Dummy>(30, m => m.isActive = true, Mission.environments.HIGHSCHOOL);
 			first = AddMission<Mission_Dummy>(40, null, Mission.environments.ALL);
 			Behaviour<MissionBehavior_FirstMissionInLevel>(first);
+			AddMission<Mission_Dummy>(13002, null, Mission.environments.COLLEGE);
 		});
 
 		Assert.Equal(new[] { 3, 8, 20, 40 }, manager.AllMissions[0].Select(m => m.missionID).OrderBy(i => i));
@@ -167,6 +169,8 @@ public class MissionTests : GameTest
 		Assert.True(done.isComplete && courtUnlock.isComplete);
 		Assert.True(UserActionLock.CheckAction(UserActionLock.UserAction.DESTROY));
 		Assert.True(UserActionLock.CheckAction(UserActionLock.UserAction.OPEN_MENUCOURT));
+		// the completed high school unlock mission raises the level reached to 3
+		Assert.Equal(3, FSSave.GetLevelReached());
 		// the completed mission's building is unlocked under its name's hash, as every reader keys it
 		Assert.True(FSSave.CheckUnlockedBuilding("GYM".StableHashCode()));
 		Assert.Single(FSSave.Data.unlockedBuildings);
