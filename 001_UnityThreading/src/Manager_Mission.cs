@@ -44,7 +44,7 @@ public class Manager_Mission : MonoBehaviour {
 	
 	private bool loaded;
 	
-	private int[] missionCatCounts;
+	private int[] missionCatCounts; // active missions of the current environment per MissionType, set in SortActiveMissions
 	
 	public bool Loaded
 	{
@@ -266,6 +266,7 @@ public class Manager_Mission : MonoBehaviour {
 	{
 		List<Mission> currEnv = new List<Mission>();
 		List<Mission> all = new List<Mission>();
+		missionCatCounts = new int[System.Enum.GetValues(typeof(Mission.MissionType)).Length];
 
 		// go through current level missions , add to
 		// active missions list
@@ -276,6 +277,7 @@ public class Manager_Mission : MonoBehaviour {
 			if(m.isActive && !m.isComplete && m.missionType != Mission.MissionType.NEW_CHAINSTARTER)
 			{
 				currEnv.Add( m );
+				missionCatCounts[(int)m.missionType]++;
 			}
 		}
 

@@ -597,6 +597,7 @@ public class MissionTests : GameTest
 		Assert.Equal("2", NumberLabel("City").text);
 		Assert.Equal("1", NumberLabel("Scouting").text);
 		Assert.Equal("4", NumberLabel("All").text);
+		Assert.Equal(1, manager.GetMissionCountCategory(Mission.MissionType.RECRUIT));
 
 		Send(menu, "OpenTab", 0);
 		Assert.Equal("COMMUNITY", menu.subMenuTitle.text);
