@@ -69,9 +69,7 @@ public class Mission_Challenge : Mission {
 			{
 				if( timeLimitHours > 0 )
 				{
-					// Unlike the base class, this adds hours to the stored time without converting
-					// it to local time.
-					willExpireAt = myData.startedAt.AddHours(this.timeLimitHours);
+					willExpireAt = FSUtility.ConvertToLocalTime(myData.startedAt).AddHours(this.timeLimitHours);
 				}
 				else
 				{
@@ -80,7 +78,7 @@ public class Mission_Challenge : Mission {
 			}
 			else if(m.expired && repeatable)
 			{
-				willActivateAt = myData.expiredAt.AddHours(this.reactivateTime);
+				willActivateAt = FSUtility.ConvertToLocalTime(myData.expiredAt).AddHours(this.reactivateTime);
 			}
 			// Flags are copied after the expiry setup, from the record passed in.
 			this.isActive = m.active;

@@ -59,16 +59,14 @@ public class Mission_Social : Mission {
 			
 			if(!m.expired && !m.completed){
 				if(timeLimitHours > 0f){
-					// Unlike the other missions, these times use the stored timestamps with no
-					// local-time conversion.
-					willExpireAt = myData.startedAt.AddHours(timeLimitHours);
+					willExpireAt = FSUtility.ConvertToLocalTime(myData.startedAt).AddHours(timeLimitHours);
 				}
 				else{
 					willExpireAt = myData.startedAt.AddYears(999);
 				}
 			}
 			else if(m.expired && repeatable){
-				willActivateAt = myData.expiredAt.AddHours(reactivateTime);
+				willActivateAt = FSUtility.ConvertToLocalTime(myData.expiredAt).AddHours(reactivateTime);
 			}
 			isActive = m.active;
 			isComplete = m.completed;

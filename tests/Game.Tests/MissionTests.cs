@@ -130,6 +130,21 @@ public class MissionTests : GameTest
 		Manager_UI.EnableUIElement(game.UI_Environment);
 	}
 
+	readonly string machineZone = Environment.GetEnvironmentVariable("TZ");
+
+	/// <summary>Sets the local time zone as a device there has it; Dispose puts the machine's back.</summary>
+	static void InZone(string zone)
+	{
+		Environment.SetEnvironmentVariable("TZ", zone);
+		TimeZoneInfo.ClearCachedData();
+	}
+
+	public override void Dispose()
+	{
+		InZone(machineZone);
+		base.Dispose();
+	}
+
 	static FSMission Record(int id, bool active, bool completed, int hoursAgo = 0)
 	{
 		DateTime at = DateTime.UtcNow.AddHours(-hoursAgo);
@@ -311,6 +326,7 @@ public class MissionTests : GameTest
 	[InlineData(typeof(Mission_Fans))]
 	public void MissionEvents_AdvanceEachMissionType(Type type)
 	{
+		InZone("Asia/Tokyo"); // a device nine hours ahead of UTC
 		Action<int> fire;
 		Mission mission = EventMission(type, out fire);
 		Frames(1);
