@@ -295,9 +295,11 @@ public abstract class Mission : Recieves_Callback {
 		if(doStartBehavior && startBehavior!=null)
 		{startBehavior.DoBehavior();}
 		
-		// Without a saved record only the scene flags change; myData then ends up null.
-		if(FSSave.GetMission(missionID)== null)
+		// A mission without a saved record, or a locked or expired one, gets a fresh record as a
+		// load makes it, so its time limit runs from now and myData is never null.
+		if(FSSave.GetMission(missionID)== null || !FSSave.GetMission(missionID).active && !FSSave.GetMission(missionID).completed)
 		{
+			SetData(null);
 		}	
 		else
 		{

@@ -388,7 +388,7 @@ public class MissionTests : GameTest
 		Mission next = null, later = null;
 		Building prefab = Prefab("GYM");
 		Boot(delegate {
-			next = AddMission<Mission_Dummy>(21, m => m.missionTitle = "SECOND MISSION");
+			next = AddMission<Mission_Dummy>(21, m => { m.missionTitle = "SECOND MISSION"; m.expirable = true; m.timeLimitHours = 1; });
 			later = AddMission<Mission_Dummy>(22);
 			mission = AddMission<Mission_Recruit>(20, delegate (Mission_Recruit m) {
 				m.isActive = true;
@@ -413,6 +413,8 @@ public class MissionTests : GameTest
 	[Fact]
 	public void CompleteMission_PaysRewards_UnlocksNextMissionsAndBuildings_AndSaves()
 	{
+		FSSave.Load();
+		Record(21, false, false, 2); // the timed next mission's record, made by a session two hours ago
 		Mission next, later;
 		Building gym;
 		Mission_Recruit mission = RewardMission(out next, out later, out gym);
@@ -424,6 +426,7 @@ public class MissionTests : GameTest
 		Assert.Equal(new[] { 20, 100, 5 }, FSSave.GetCoachValues());
 		EngineHost.Run(2.5f); // the stat strip counts up to the new values
 		Assert.Equal("100", strip.values[1].GetComponent<UILabel>().text);
+		// its hour runs from the unlock
 		Assert.True(next.isActive && later.isVisible && !later.isActive);
 		Assert.Contains(gym, builder.UnlockedBuildings.Cast<Building>());
 		Assert.True(world.messageNotifier.activeSelf);
