@@ -200,8 +200,9 @@ public class Mission_Demolish : Mission{
 		for(int i = 0; i < myData.progress.Length; i++)
 		{
 			int a = (int)myData.progress[i];
-			// Capped per type, so extra demolitions of one type do not add to the total shown.
-			if(a > threshold[i])
+			// Capped per type, so extra demolitions of one type do not add to the total shown; a
+			// location flag is 0 or 1 already.
+			if(!locationBased && a > threshold[i])
 			{
 				a = threshold[i];
 			}

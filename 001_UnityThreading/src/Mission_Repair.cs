@@ -90,20 +90,22 @@ public class Mission_Repair : Mission {
 		
 		if(anyHouse){
 			int inDisrepair = 0;
-			Building badHouse = null;
+			Building goodHouse = null;
 			foreach(Building dude in buildings){
 				if(dude.isHouse && dude.buildingState.Equals(Building.BuildingState.DISREPAIR)){
-					badHouse = dude;
 					inDisrepair ++;
+				}
+				else if(dude.isHouse && dude.buildingState != Building.BuildingState.CONSTRUCTION){
+					goodHouse = dude;
 				}
 			}
 			
 			int completeTimes = threshold[0] - inDisrepair;
-			// Credit is given only when some building of the group is still in disrepair, because
-			// that building is the event payload. OnMissionEvent ignores a payload in disrepair.
-			if(completeTimes > 0 && badHouse != null){
+			// A repaired building of the group is the event payload, since OnMissionEvent ignores
+			// one in disrepair; with none repaired there is nothing to credit.
+			if(completeTimes > 0 && goodHouse != null){
 				for(int i = 0; i < completeTimes ; i++)
-					OnMissionEvent(MissionType.CITY_REPAIR, badHouse);
+					OnMissionEvent(MissionType.CITY_REPAIR, goodHouse);
 			}
 			
 			// Setting the checked flag stops this scan from running again on later loads.
@@ -112,11 +114,12 @@ public class Mission_Repair : Mission {
 		}
 		else if(locationBased){
 			foreach(Building dude in buildings){
-				// Only threshold[0] is tested here, while OnMissionEvent tests every entry.
-				if(dude.GetData().placementID == threshold[0]){
+				// A repaired building on any listed placement is marked as its repair would be;
+				// the mission completes once every listed placement is.
+				if(System.Array.IndexOf(threshold, dude.GetData().placementID) >= 0){
 					myData.progress[0] = 1;
 					if(dude.buildingState != Building.BuildingState.DISREPAIR){
-						MissionComplete();
+						OnMissionEvent(MissionType.CITY_REPAIR, dude);
 					}
 				}
 			}
@@ -124,19 +127,21 @@ public class Mission_Repair : Mission {
 		else {
 			for (int i = 0; i < types.Length; i++) {
 				int inDisrepair = 0;
-				Building badHouse = null;
+				Building goodHouse = null;
 				foreach(Building dude in buildings){
 					if(dude.buildingType == types [i] 
 						&& dude.buildingState.Equals(Building.BuildingState.DISREPAIR)){
-						badHouse = dude;
 						inDisrepair ++;
+					}
+					else if(dude.buildingType == types [i] && dude.buildingState != Building.BuildingState.CONSTRUCTION){
+						goodHouse = dude;
 					}
 				}
 				
 				int completeTimes = threshold[i] - inDisrepair;
-				if(completeTimes > 0 && badHouse != null){
+				if(completeTimes > 0 && goodHouse != null){
 					for(int j = 0; j < completeTimes ; j++)
-						OnMissionEvent(MissionType.CITY_REPAIR, badHouse);
+						OnMissionEvent(MissionType.CITY_REPAIR, goodHouse);
 				}
 				
 				myData.progress[0] = 1;
@@ -258,15 +263,16 @@ public class Mission_Repair : Mission {
 	public override string GetProgressString(){
 		int sum = 0;
 		int progress = 0;
+		// A location based mission counts one per placement ID.
 		for (int i = 0; i < threshold.Length; i++) {
-			sum += threshold[i];
+			sum += locationBased ? 1 : threshold[i];
 		}
 		
 		for (int i = 1; i < myData.progress.Length; i++) {
 			int inLoopProgress = (int)myData.progress[i];
 			// Each counter is capped at its threshold, so extra repairs don't push the shown total
 			// past the sum.
-			if(threshold.Length >= i && inLoopProgress > threshold[i-1]){
+			if(!locationBased && threshold.Length >= i && inLoopProgress > threshold[i-1]){
 				inLoopProgress = threshold[i-1];
 			}
 			progress += inLoopProgress;

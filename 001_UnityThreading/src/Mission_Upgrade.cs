@@ -121,14 +121,15 @@ public class Mission_Upgrade : Mission {
 	public override string GetProgressString(){
 		int sum = 0;
 		int progress = 0;
+		// A location based mission counts one per placement ID.
 		for (int i = 0; i < threshold.Length; i++) {
-			sum += threshold[i];
+			sum += locationBased ? 1 : threshold[i];
 		}
 		
 		for (int i = 0; i < myData.progress.Length; i++) {
 			int inLoopProgress = (int)myData.progress[i];
 			// Capped per slot, so the shown total never goes past the sum of thresholds.
-			if(inLoopProgress > threshold[i]){
+			if(!locationBased && inLoopProgress > threshold[i]){
 				inLoopProgress = threshold[i];
 			}
 				

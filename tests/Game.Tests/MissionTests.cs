@@ -660,4 +660,47 @@ public class MissionTests : GameTest
 		Assert.True(Saved(data, 16).completed && Saved(data, 17).completed);
 		Assert.Empty(EngineHost.Errors);
 	}
+
+	/// <summary>A house placed on a lot of the city, in the given state.</summary>
+	static Building Placed(int lot, Building.BuildingState state)
+	{
+		Building b = Make<Building>("Lot " + lot);
+		b.isHouse = true;
+		b.SetData(1, lot, DateTime.Now, DateTime.Now, false, state);
+		return b;
+	}
+
+	[Fact]
+	public void UnlockedRepairMissions_CreditRepairsAlreadyMade_AndLocationMissionsCountPlacements()
+	{
+		Mission_Repair anyHouse = null, byType = null, byLot = null;
+		Mission_Demolish demolish = null;
+		Mission_Upgrade upgrade = null;
+		Building.BuildingType[] none = new Building.BuildingType[0];
+		Boot(delegate {
+			anyHouse = AddMission<Mission_Repair>(51, m => { m.anyHouse = true; m.types = none; m.threshold = new[] { 3 }; });
+			byType = AddMission<Mission_Repair>(52, m => { m.types = new[] { Building.BuildingType.MISC }; m.threshold = new[] { 2 }; });
+			byLot = AddMission<Mission_Repair>(53, m => { m.locationBased = true; m.types = none; m.threshold = new[] { 7, 8 }; });
+			AddMission<Mission_Recruit>(50, m => { m.isActive = true; m.threshold = 1; m.unlock_Mission = new Mission[] { anyHouse, byType, byLot }; });
+			demolish = AddMission<Mission_Demolish>(54, m => { m.isActive = true; m.locationBased = true; m.types = none; m.threshold = new[] { 0, 9 }; });
+			upgrade = AddMission<Mission_Upgrade>(55, m => { m.isActive = true; m.locationBased = true; m.types = none; m.threshold = new[] { 7, 8 }; });
+		});
+		Manager_Game.CurrentGameMode = Manager_Game.GameMode.ENVIRONMENT;
+		// two houses already repaired, the one on lot 8 still in disrepair
+		Building repaired = Placed(7, Building.BuildingState.DEFAULT);
+		Placed(6, Building.BuildingState.DEFAULT);
+		Placed(8, Building.BuildingState.DISREPAIR);
+
+		manager.SendMissionEvent(Mission.MissionType.RECRUIT, null);
+
+		Assert.Equal("2 OF 3 BUILDINGS REPAIRED", anyHouse.GetProgressString());
+		Assert.Equal("1 OF 2 BUILDINGS REPAIRED", byType.GetProgressString());
+		Assert.False(byLot.isComplete);
+		Assert.Equal("1 OF 2 BUILDINGS REPAIRED", byLot.GetProgressString());
+		manager.SendMissionEvent(Mission.MissionType.DEMOLISH, Placed(0, Building.BuildingState.DEFAULT));
+		Assert.Equal("1 OF 2 BUILDINGS DESTROYED", demolish.GetProgressString());
+		manager.SendMissionEvent(Mission.MissionType.CITY_UPGRADE, repaired);
+		Assert.Equal("1 OF 2 BUILDINGS UPGRADED", upgrade.GetProgressString());
+		Assert.Empty(EngineHost.Errors);
+	}
 }
