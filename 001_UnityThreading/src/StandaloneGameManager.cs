@@ -370,20 +370,7 @@ public class StandaloneGameManager : MonoBehaviour
         shootFromPro[0].transform.parent.gameObject.SetActive(false);
         shootFromCollege[0].transform.parent.gameObject.SetActive(false);
 
-        foreach (GameObject obj in activeHighSchool)
-        {
-            obj.SetActive(false);
-        }
-
-        foreach (GameObject obj in activeCollege)
-        {
-            obj.SetActive(false);
-        }
-
-        foreach (GameObject obj in activePro)
-        {
-            obj.SetActive(false);
-        }
+        HideCourtObjects();
 
         switch (newCourt)
         {
@@ -433,6 +420,27 @@ public class StandaloneGameManager : MonoBehaviour
     }
 
     /// <summary>
+    /// Turns off the extra objects of every court.
+    /// </summary>
+    private void HideCourtObjects()
+    {
+        foreach (GameObject obj in activeHighSchool)
+        {
+            obj.SetActive(false);
+        }
+
+        foreach (GameObject obj in activeCollege)
+        {
+            obj.SetActive(false);
+        }
+
+        foreach (GameObject obj in activePro)
+        {
+            obj.SetActive(false);
+        }
+    }
+
+    /// <summary>
     /// Turns off every court's objects first, then enables only the chosen one, so switching courts
     /// never leaves two active.
     /// </summary>
@@ -459,20 +467,7 @@ public class StandaloneGameManager : MonoBehaviour
         shootSplashCollege[0].transform.parent.gameObject.SetActive(false);
         shootSplashPro[0].transform.parent.gameObject.SetActive(false);
 
-        foreach (GameObject obj in activeHighSchool)
-        {
-            obj.SetActive(false);
-        }
-
-        foreach (GameObject obj in activeCollege)
-        {
-            obj.SetActive(false);
-        }
-
-        foreach (GameObject obj in activePro)
-        {
-            obj.SetActive(false);
-        }
+        HideCourtObjects();
 
         bool musicOn = PlayerPrefs.GetInt("PlayMusic", 1) > 0;
         musicSource.enabled = musicOn;
