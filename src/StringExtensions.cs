@@ -83,7 +83,7 @@ public static class StringExtensions
 
         for (int i = 0; i < hash.Length; i++)
         {
-            sum = sum + ((int)hash[i]);
+            sum = sum + hash[i];
         }
 
         return sum;
