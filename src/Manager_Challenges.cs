@@ -343,7 +343,7 @@ public class Manager_Challenges : MonoBehaviour
         {
             if (tempData.challengerID.Equals(FSSave.Data.account.xmppNode))
             {
-                bool addToNormalArray = false;
+                bool alreadyLoaded = false;
                 if (challenges_sent.ContainsKey(tempData.getID()))
                 {
                     Challenge tempChallenge = challenges_sent[tempData.getID()];
@@ -382,10 +382,10 @@ public class Manager_Challenges : MonoBehaviour
                         challenge_by_Recipient.Add(tempChallenge.challengee_ID, addList);
                     }
 
-                    addToNormalArray = true;
+                    alreadyLoaded = true;
                 }
 
-                if (!addToNormalArray)
+                if (!alreadyLoaded)
                 {
                     // A new challenge built from the save takes score_completed, completed and seen
                     // from the save.
@@ -421,7 +421,7 @@ public class Manager_Challenges : MonoBehaviour
             }
             else
             {
-                bool addToNormalArray = false;
+                bool alreadyLoaded = false;
                 if (challenges_recieved.ContainsKey(tempData.getID()))
                 {
                     Challenge tempChallenge = challenges_recieved[tempData.getID()];
@@ -458,10 +458,10 @@ public class Manager_Challenges : MonoBehaviour
                         challenge_by_Recipient.Add(tempChallenge.challengee_ID, addList);
                     }
 
-                    addToNormalArray = true;
+                    alreadyLoaded = true;
                 }
 
-                if (!addToNormalArray)
+                if (!alreadyLoaded)
                 {
                     Challenge newChallenge = new Challenge(tempData.getID(), tempData.challengerID, tempData.getChallengeeID(), tempData.challengeGame, tempData.challengeScore, tempData.challengeDate);
                     newChallenge.score_completed = tempData.getCompletedScore();
