@@ -756,9 +756,6 @@ public class Manager_Challenges : MonoBehaviour
         //Add Authentication
         formData.AddField("key", "YOUR_CHALLENGE_SERVER_KEY");
 
-        string data = " ";
-        System.Text.UTF8Encoding encoder = new System.Text.UTF8Encoding();
-        byte[] dataArray = encoder.GetBytes(data);
         WWW request = new WWW(challengerServerURL, formData);
         request.threadPriority = ThreadPriority.High;
 
@@ -1146,8 +1143,6 @@ public class Manager_Challenges : MonoBehaviour
             pingInProgress = false;
             yield break;
         }
-
-        WWWForm formData = new WWWForm();
 
         Debug.Log("Manager_Challenges: Starting Ping - " + url);
         WWW ping;
