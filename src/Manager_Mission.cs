@@ -231,20 +231,20 @@ public class Manager_Mission : MonoBehaviour {
 	{
 		// load mission data for all missions
 		ArrayList missionData = FSSave.GetMissions();
-		foreach(Mission a in allMissionsInGame)
+		foreach(Mission mission in allMissionsInGame)
 		{
-			FSMission mD = null;
-			foreach(FSMission b in missionData)
+			FSMission savedMission = null;
+			foreach(FSMission record in missionData)
 			{
 				// Missions with no saved record get null, which SetData treats as a fresh mission.
-				if(a.missionID == b.missionID)
+				if(mission.missionID == record.missionID)
 				{
-					mD = b;
+					savedMission = record;
 					break;
 				}	
 			}
 			
-			a.SetData(mD);
+			mission.SetData(savedMission);
 		}
 		
 		
