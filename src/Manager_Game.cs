@@ -813,11 +813,11 @@ public class Manager_Game : Recieves_Callback {
 			if(challengeID != null && challengeID.facebookId != null){
 				sendingChallenge_Account = challengeID.facebookId;
 			}else if(challengeID != null){
-				string[] fb = challengeID.pictureUrl.Split(new char[]{'/'});
-				for(int i=0;i<fb.Length;i++){
-					Debug.Log(i + ": " + fb[i]);
+				string[] urlParts = challengeID.pictureUrl.Split(new char[]{'/'});
+				for(int i=0;i<urlParts.Length;i++){
+					Debug.Log(i + ": " + urlParts[i]);
 				}
-				sendingChallenge_Account = fb[3];
+				sendingChallenge_Account = urlParts[3];
 			}
 			sendingChallenge_Game = CurrentMiniGame.minigameType.ToString();
 			sendingChallenge_Score = currentMiniGame.GetScore();
@@ -847,11 +847,11 @@ public class Manager_Game : Recieves_Callback {
 		GoogleAnalytics.LogEvent(GoogleAnalytics.eventCatagories.MINIGAME, minigame.minigameType.ToString(), "Score", minigame.GetScore());
 		GoogleAnalytics.LogEvent(GoogleAnalytics.eventCatagories.MINIGAME, minigame.minigameType.ToString(), "Time Taken", (int)(minigame.GetAnalyticGameTime()));
 		GoogleAnalytics.LogEvent(GoogleAnalytics.eventCatagories.MINIGAME, minigame.minigameType.ToString(), "Completed Minigame", 1);
-		System.Collections.ArrayList e = new System.Collections.ArrayList();
-		e.Add (Manager_Game.minigame);
-		e.Add (currentMiniGame.GetScore ());
-		e.Add (CurrentMiniGame.minigameType.ToString ());
-		mManager.SendMissionEvent (Mission.MissionType.MINIGAME, e.ToArray ());
+		System.Collections.ArrayList eventData = new System.Collections.ArrayList();
+		eventData.Add (Manager_Game.minigame);
+		eventData.Add (currentMiniGame.GetScore ());
+		eventData.Add (CurrentMiniGame.minigameType.ToString ());
+		mManager.SendMissionEvent (Mission.MissionType.MINIGAME, eventData.ToArray ());
 		Minigame.MinigameReward rewards = minigame.GetRewards();
 		// Rewards are added to the player's stats, cash and coins, and then the save is written.
 		// When GetRewards returns null, nothing is saved here.
