@@ -30,7 +30,7 @@ public class Manager_UI : MonoBehaviour
 	private static bool scrollingEnabled = true;
 	
 	//flags for javascript bridge
-	private static Dictionary<string, int> jx;
+	private static Dictionary<string, int> jsBridgeFlags;
 	// + + + + + + + + + + + + + + + + + +
 	
 	/// <summary>
@@ -197,7 +197,7 @@ public class Manager_UI : MonoBehaviour
 	public static void DeactivateAllUIElements()
 	{
 		//list saving active elements
-		List<UI_Element.UI_ElementTypes> temp = new List<UI_Element.UI_ElementTypes>();
+		List<UI_Element.UI_ElementTypes> activeTypes = new List<UI_Element.UI_ElementTypes>();
 		
 		//all elements registered
 		foreach(UI_Element element in allElements)
@@ -206,11 +206,11 @@ public class Manager_UI : MonoBehaviour
 			if(element.gameObject.active)
 			{
 				//save state
-				temp.Add(element.UI_ElementType);
+				activeTypes.Add(element.UI_ElementType);
 				element.DisplayUIElement(false);
 			}
 		}
-		lastElementSet = temp.ToArray();
+		lastElementSet = activeTypes.ToArray();
 	}
 	
 	/// <summary>
