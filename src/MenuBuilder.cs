@@ -20,7 +20,7 @@ public class MenuBuilder : MenuBase
 	public GameObject categoryTabs;
 	public GameObject clickArrow;
 	private Building.BuildingCategory curArrowCategory;
-	private bool arrow = false;
+	private bool showClickArrow = false;
 	
 	
 	public int minDisplayed = 3;
@@ -95,7 +95,7 @@ public class MenuBuilder : MenuBase
 			OpenCategories();
 			
 		   backupScroll = Manager_UI.ScrollingEnabled;
-		   clickArrow.SetActiveRecursively(arrow);
+		   clickArrow.SetActiveRecursively(showClickArrow);
 		}
 		else
 		{
@@ -172,7 +172,7 @@ public class MenuBuilder : MenuBase
 	{
 		categoryTabs.SetActiveRecursively(true);
 		UpdateCategoryNewStatus();
-		clickArrow.SetActiveRecursively(arrow);
+		clickArrow.SetActiveRecursively(showClickArrow);
 		partMenu.SetActiveRecursively(true);
 		introMenu.SetActiveRecursively(false);
 		confirmationMenu.SetActiveRecursively(false);
@@ -266,9 +266,9 @@ public class MenuBuilder : MenuBase
 				
 				for(int j = 0; j < displayedParts.Count; j++)
 				{
-					Building temp = (Building)Manager_Game.builder.VisibleBuildings[i];
-					if(temp.buildingCurrency == ((Building)displayedParts[j]).buildingCurrency && temp.buildingCost < ((Building)displayedParts[j]).buildingCost
-						|| temp.buildingCurrency < ((Building)displayedParts[j]).buildingCurrency)
+					Building building = (Building)Manager_Game.builder.VisibleBuildings[i];
+					if(building.buildingCurrency == ((Building)displayedParts[j]).buildingCurrency && building.buildingCost < ((Building)displayedParts[j]).buildingCost
+						|| building.buildingCurrency < ((Building)displayedParts[j]).buildingCurrency)
 					{
 						index = j;
 						break;
@@ -439,7 +439,7 @@ public class MenuBuilder : MenuBase
 	/// </summary>
 	public void ActivateArrow(Building.BuildingCategory c, bool active)
 	{
-		arrow = active;
+		showClickArrow = active;
 		curArrowCategory = c;
 	}
 }
