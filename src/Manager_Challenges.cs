@@ -602,7 +602,7 @@ public class Manager_Challenges : MonoBehaviour
         pollForm.AddField("request", "pollnew");
         pollForm.AddField("challengeeId", FSSave.Data.account.xmppNode);
 
-        StartCoroutine(WebRequest_UNTIYWWW(wwwStates.ACTIVE_RECIEVED, pollForm));
+        StartCoroutine(WebRequest_UNITYWWW(wwwStates.ACTIVE_RECIEVED, pollForm));
     }
 
     /// <summary>
@@ -618,7 +618,7 @@ public class Manager_Challenges : MonoBehaviour
         pollForm.AddField("request", "pollcompleted");
         pollForm.AddField("challengeeId", FSSave.Data.account.xmppNode);
 
-        StartCoroutine(WebRequest_UNTIYWWW(wwwStates.COMPLETED_RECIEVED, pollForm));
+        StartCoroutine(WebRequest_UNITYWWW(wwwStates.COMPLETED_RECIEVED, pollForm));
     }
 
     /// <summary>
@@ -634,7 +634,7 @@ public class Manager_Challenges : MonoBehaviour
         pollForm.AddField("request", "pollall");
         pollForm.AddField("challengeeId", FSSave.Data.account.xmppNode);
 
-        StartCoroutine(WebRequest_UNTIYWWW(wwwStates.ALL_RECIEVED, pollForm));
+        StartCoroutine(WebRequest_UNITYWWW(wwwStates.ALL_RECIEVED, pollForm));
     }
 
     /// <summary>
@@ -650,7 +650,7 @@ public class Manager_Challenges : MonoBehaviour
         pollForm.AddField("request", "pollnewme");
         pollForm.AddField("challengerId", FSSave.Data.account.xmppNode);
 
-        StartCoroutine(WebRequest_UNTIYWWW(wwwStates.ACTIVE_SENT, pollForm));
+        StartCoroutine(WebRequest_UNITYWWW(wwwStates.ACTIVE_SENT, pollForm));
     }
 
     /// <summary>
@@ -667,7 +667,7 @@ public class Manager_Challenges : MonoBehaviour
             pollForm.AddField("request", "pollcompletedme");
             pollForm.AddField("challengerId", FSSave.Data.account.xmppNode);
 
-            StartCoroutine(WebRequest_UNTIYWWW(wwwStates.COMPLETED_SENT, pollForm));
+            StartCoroutine(WebRequest_UNITYWWW(wwwStates.COMPLETED_SENT, pollForm));
         }
     }
 
@@ -684,7 +684,7 @@ public class Manager_Challenges : MonoBehaviour
         pollForm.AddField("request", "pollallme");
         pollForm.AddField("challengerId", FSSave.Data.account.xmppNode);
 
-        StartCoroutine(WebRequest_UNTIYWWW(wwwStates.ALL_SENT, pollForm));
+        StartCoroutine(WebRequest_UNITYWWW(wwwStates.ALL_SENT, pollForm));
     }
 
     /// <summary>
@@ -700,7 +700,7 @@ public class Manager_Challenges : MonoBehaviour
         pollForm.AddField("id", completedChallenge.ID);
         pollForm.AddField("completedScore", completedChallenge.score_completed);
 
-        StartCoroutine(WebRequest_UNTIYWWW(wwwStates.COMPLETE_CHALLENGE, pollForm));
+        StartCoroutine(WebRequest_UNITYWWW(wwwStates.COMPLETE_CHALLENGE, pollForm));
     }
 
     /// <summary>
@@ -722,7 +722,7 @@ public class Manager_Challenges : MonoBehaviour
         pollForm.AddField("request", "seen");
         pollForm.AddField("id", seenChallenge.ID);
 
-        StartCoroutine(WebRequest_UNTIYWWW(wwwStates.SEEN_CHALLENGE, pollForm, seenChallenge));
+        StartCoroutine(WebRequest_UNITYWWW(wwwStates.SEEN_CHALLENGE, pollForm, seenChallenge));
     }
 
     /// <summary>
@@ -746,10 +746,10 @@ public class Manager_Challenges : MonoBehaviour
         challengeForm.AddField("game", challengeGame);
         challengeForm.AddField("targetScore", targetScore);
 
-        StartCoroutine(WebRequest_UNTIYWWW(wwwStates.NEW_CHALLENGE, challengeForm));
+        StartCoroutine(WebRequest_UNITYWWW(wwwStates.NEW_CHALLENGE, challengeForm));
     }
 
-    private IEnumerator WebRequest_UNTIYWWW(wwwStates wwwState, WWWForm formData, Challenge seenChallenge = null)
+    private IEnumerator WebRequest_UNITYWWW(wwwStates wwwState, WWWForm formData, Challenge seenChallenge = null)
     {
         Debug.Log("Manager_Challenge: WebRequest -" + wwwState);
 
