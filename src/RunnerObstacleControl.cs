@@ -68,7 +68,7 @@ public class RunnerObstacleControl : MonoBehaviour
 				spawned.transform.position = hit.point;
 				spawned.transform.up = hit.normal;
 				spawned.transform.parent = transform.parent;
-				RunnerObstacle o = spawned.GetComponent<RunnerObstacle>() as RunnerObstacle;
+				RunnerObstacle o = spawned.GetComponent<RunnerObstacle>();
 				
 				if(o != null)
 				{
@@ -131,7 +131,7 @@ public class RunnerObstacleControl : MonoBehaviour
 		if(obstacles.Count > 0)
 		{
 			foreach(GameObject g in obstacles){
-				RunnerObstacle o = g.GetComponent<RunnerObstacle>() as RunnerObstacle;
+				RunnerObstacle o = g.GetComponent<RunnerObstacle>();
 				// Disabling the obstacle marks it as already handled, so each obstacle reports a
 				// hit only once.
 				if(o.enabled){
@@ -147,7 +147,7 @@ public class RunnerObstacleControl : MonoBehaviour
 		if(coins.Count > 0)
 		{
 			foreach(GameObject g in coins){
-				RunnerObstacle o = g.GetComponent<RunnerObstacle>() as RunnerObstacle;
+				RunnerObstacle o = g.GetComponent<RunnerObstacle>();
 				// Deactivating the coin marks it as collected, so each coin scores only once.
 				if(g.active){
 					if(o.Touched){
