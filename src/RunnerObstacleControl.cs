@@ -99,10 +99,10 @@ public class RunnerObstacleControl : MonoBehaviour
 		if(curOffset == 0 && spawnTrigger.bounds.Contains(transform.position))
 		{
 			//Choose a Hallway
-			int stutterIndex = Random.Range(0,hallPrefabs.Length);
-			GameObject[] lane0 = hallPrefabs[stutterIndex].GetComponent<HallPrefab>().leftSide;
-			GameObject[] lane1 = hallPrefabs[stutterIndex].GetComponent<HallPrefab>().center;
-			GameObject[] lane2 = hallPrefabs[stutterIndex].GetComponent<HallPrefab>().rightSide;
+			int hallIndex = Random.Range(0,hallPrefabs.Length);
+			GameObject[] lane0 = hallPrefabs[hallIndex].GetComponent<HallPrefab>().leftSide;
+			GameObject[] lane1 = hallPrefabs[hallIndex].GetComponent<HallPrefab>().center;
+			GameObject[] lane2 = hallPrefabs[hallIndex].GetComponent<HallPrefab>().rightSide;
 			
 			SpawnLane(spawns_lane0, lane0);
 			SpawnLane(spawns_lane1, lane1);
