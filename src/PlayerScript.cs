@@ -77,8 +77,8 @@ public class PlayerScript : MonoBehaviour {
 			maxApex = maxApex / playerSetup.jumpShotAnim.frameRate;
 		}
 		
-		throwMeet = 0.9f - 0.2f * Mathf.Sqrt(((float)gManager.ballHandling + (float)gManager.shooting)/200.0f);
-		slowMotionApex = 0.98f - 0.05f * Mathf.Sqrt((float)gManager.shooting / 100.0f);
+		throwMeet = 0.9f - 0.2f * Mathf.Sqrt((gManager.ballHandling + gManager.shooting)/200.0f);
+		slowMotionApex = 0.98f - 0.05f * Mathf.Sqrt(gManager.shooting / 100.0f);
 		_animation = GetComponent<Animation>();
 		
 		dribbleBall.RespawnBall (dribbleBall.dribbleBall);
