@@ -147,7 +147,7 @@ public class NewUI : MonoBehaviour {
 			labelHeaderGameOver.text = "You Won!";
 			StandaloneGameManager.Instance.streetCredPoints += StandaloneGameManager.Instance.currentLevel.awardPoints;
 			StandaloneGameManager.Instance.fans += UnityEngine.Random.Range(0.0f, 1.0f) > 0.75f ? 1 : 0;
-			StandaloneGameManager.Instance.totalTimePlayed += (int)StandaloneGameManager.Instance.currentLevel.timeLimit;
+			StandaloneGameManager.Instance.totalTimePlayed += StandaloneGameManager.Instance.currentLevel.timeLimit;
 			StandaloneGameManager.Instance.totalShotsTaken += StandaloneGameManager.Instance.gameShots;
 			StandaloneGameManager.Instance.totalShotsMade += StandaloneGameManager.Instance.gameShotsMade;
 			StandaloneGameManager.Instance.totalPerfectShotsMade += StandaloneGameManager.Instance.gamePerfectShotsMade;
