@@ -65,7 +65,7 @@ public class PlayerSelector : MonoBehaviour
                 {
                     selector = true;
                     showingCard = 1;
-                    currentPlayer = (FSPlayer)player;
+                    currentPlayer = player;
                 }
 
 
