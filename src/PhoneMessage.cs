@@ -66,10 +66,10 @@ public class PhoneMessage : MonoBehaviour
 		gameObject.GetComponent<UISendIntMessageOnClick>().target = gameObject;
 		
 		
-		foreach(Mission passedMission in Manager_Game.mManager.activeMissions)
+		foreach(Mission activeMission in Manager_Game.mManager.activeMissions)
 		{
 			// Matches on missionID, not on the object itself.
-			if(passedMission.missionID.Equals(m.missionID))
+			if(activeMission.missionID.Equals(m.missionID))
 			{
 				lockSymbol.enabled = false;
 				lockLayer.enabled = false;
