@@ -48,7 +48,7 @@ public class PhoneMessage : MonoBehaviour
 	public void OnMessageClicked(int message)
 	{
 		// Only meaningful for mission entries, since it reads ReferencedMission.
-		Manager_Game.uiManager.DisplayDialog(DialogBox.Actor.WALLY,"This mission is only valid in " + ReferencedMission.environment.ToString().Replace('_', ' ') + ". Please go there to complete it","OK" , (Recieves_Callback)null);
+		Manager_Game.uiManager.DisplayDialog(DialogBox.Actor.WALLY,"This mission is only valid in " + ReferencedMission.environment.ToString().Replace('_', ' ') + ". Please go there to complete it","OK" , null);
 	}
 	
 	public void Setup( Mission m, GameObject callback, GameObject camera, int msg )
