@@ -70,24 +70,24 @@ public class SloMoCameraScript : MonoBehaviour {
             this.slowYPos = baseCamPos.y;
         }
 
-        float halfSlowMo = slowTimelimit;
+        float limit = slowTimelimit;
         float slowTheta, slowDist, slowYPos;
-        float patternVal = slowTimer;
+        float elapsed = slowTimer;
         
         // The cubic of (2t/limit - 1) runs from -1 to 1, so the angle swings a full turn around
         // the target and moves slowest at the midpoint.
-        slowTheta = this.slowTheta + Mathf.PI + Mathf.PI * Mathf.Pow(2 * patternVal / halfSlowMo - 1, 3);
+        slowTheta = this.slowTheta + Mathf.PI + Mathf.PI * Mathf.Pow(2 * elapsed / limit - 1, 3);
 
         // At t = 0 this gives -2 and at the midpoint -1, so distance and height shrink to a
         // quarter and then a half before growing back toward the start at the end.
-        float signVal = (2 * patternVal > halfSlowMo ? 1 : -1) * Mathf.Pow(2 * patternVal / halfSlowMo - 1, 3) - 1;
+        float signVal = (2 * elapsed > limit ? 1 : -1) * Mathf.Pow(2 * elapsed / limit - 1, 3) - 1;
         slowDist = this.slowDist + (.75f * this.slowDist) * signVal;
         slowYPos = this.slowYPos + (.75f * this.slowYPos) * signVal;
 
         Transform targ;
         // The look target switches to target2 for the second half of the sweep, when one is
         // assigned.
-        if (patternVal >= halfSlowMo / 2 && target2 != null)
+        if (elapsed >= limit / 2 && target2 != null)
         {
             targ = target2;
         }
