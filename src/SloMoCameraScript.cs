@@ -9,7 +9,7 @@ public class SloMoCameraScript : MonoBehaviour {
     float slowFactor = 0.25f;
     float slowTimelimit = 0.5f;
     float slowTimer;
-    float originalDeltaTime = Time.fixedDeltaTime;
+    float originalFixedDeltaTime = Time.fixedDeltaTime;
     float originalTimeScale = Time.timeScale;
 
     public Transform target;
@@ -24,7 +24,7 @@ public class SloMoCameraScript : MonoBehaviour {
     void Start () {
         // Captured again here because field initializers run before the scene has set its own time
         // values.
-        originalDeltaTime = Time.fixedDeltaTime;
+        originalFixedDeltaTime = Time.fixedDeltaTime;
         originalTimeScale = Time.timeScale;
     }
 	
@@ -40,7 +40,7 @@ public class SloMoCameraScript : MonoBehaviour {
             {
                 sloMoOn = false;
                 Time.timeScale = originalTimeScale;
-                Time.fixedDeltaTime = originalDeltaTime;
+                Time.fixedDeltaTime = originalFixedDeltaTime;
             }
         }
     }
