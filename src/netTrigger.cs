@@ -7,9 +7,9 @@ public class netTrigger : MonoBehaviour
 	void OnTriggerEnter(Collider other)
 	{
 		// Every PlayerController in the scene is credited with the make.
-		PlayerController[] p = FindObjectsOfType(typeof(PlayerController)) as PlayerController[];
+		PlayerController[] controllers = FindObjectsOfType(typeof(PlayerController)) as PlayerController[];
 
-        foreach (PlayerController pc in p)
+        foreach (PlayerController pc in controllers)
         {
             if (pc)
             {
