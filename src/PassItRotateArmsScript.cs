@@ -40,10 +40,10 @@ public class PassItRotateArmsScript : MonoBehaviour {
 
             while (guiMan.RemainingTime > 0)
             {
-                float mod = guiMan.RemainingTime / startTime;
-                // Speeds up over a round: with 60s in total and 30s left, mod is 0.5 and a
+                float fractionLeft = guiMan.RemainingTime / startTime;
+                // Speeds up over a round: with 60s in total and 30s left, fractionLeft is 0.5 and a
                 // half-swing is rotateTime * 5/6. At 0s left it is two thirds of rotateTime.
-                newRotateTime = rotateTime - ((rotateTime / 3) * (1-mod));
+                newRotateTime = rotateTime - ((rotateTime / 3) * (1-fractionLeft));
 
                 // A full swing finishes even if the round ends partway, and it only stops at the
                 // outer check.
