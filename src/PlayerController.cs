@@ -487,9 +487,9 @@ public class PlayerController : MonoBehaviour {
                         // which follows the spine point.
                         camra.GetComponent<camraScript>().turnOn();
 
-						SloMoCameraScript cameraBTS = Camera.main.GetComponent<SloMoCameraScript>();
-						cameraBTS.target = spineBRP;
-						cameraBTS.ActivateSlowMo();
+						SloMoCameraScript sloMoCam = Camera.main.GetComponent<SloMoCameraScript>();
+						sloMoCam.target = spineBRP;
+						sloMoCam.ActivateSlowMo();
 
                         Debug.Log("PERFECT SHOT!");
                     }
