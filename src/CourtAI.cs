@@ -85,7 +85,7 @@ public class CourtAI : MonoBehaviour
 	// Starts as if a sprint had just ended, so the first choice is rolled (none never moves on).
 	private eActions currentAction = eActions.sprint;
 	private float lastActionTime;
-	private int data;
+	private int lastSprintSpot;
 	private FSPlayer myPlayer = new FSPlayer();
 
 	public FSPlayer MyPlayer
@@ -108,10 +108,10 @@ public class CourtAI : MonoBehaviour
 		playerSetup = GetComponent<PlayerSetup>();
 		// One random speed in 0.9 to 1 for all clips keeps players on the same court from
 		// animating in lockstep.
-		float strangeOffSetNumber = UnityEngine.Random.Range(.9f, 1f);
+		float animSpeed = UnityEngine.Random.Range(.9f, 1f);
 		foreach(AnimationState anim in playerAnim)
 		{
-			anim.speed = strangeOffSetNumber;
+			anim.speed = animSpeed;
 	    }
 	    SetAnimName(playerSetup.idleAnim);
 	    idling = true;
@@ -208,9 +208,9 @@ public class CourtAI : MonoBehaviour
 			}
 			playerAnim.CrossFade(animName);
 			curMoveTime = 0f;
-			Vector3 dif2 = destinationFacing - cc.transform.position;
-			dif2.y = 0;
-			cc.transform.forward = Vector3.Normalize(dif2);
+			Vector3 toFacing = destinationFacing - cc.transform.position;
+			toFacing.y = 0;
+			cc.transform.forward = Vector3.Normalize(toFacing);
 		}
 	}
 
@@ -401,9 +401,9 @@ public class CourtAI : MonoBehaviour
 			// Rerolls until it differs from the last spot; a single sprint spot is taken again.
 			do{
 				nextSpot = UnityEngine.Random.Range(0, sprintSpots.Length);
-			}while(nextSpot == data && sprintSpots.Length > 1);
+			}while(nextSpot == lastSprintSpot && sprintSpots.Length > 1);
 			MoveTo(sprintSpots[nextSpot].transform.position, basket.transform.position);
-			data = nextSpot;
+			lastSprintSpot = nextSpot;
 			break;
 		case eActions.dunkMove:
 
