@@ -53,7 +53,7 @@ public class BackboardBreaker_Backboard : MonoBehaviour
         {
             renderer.enabled = false;
         }
-        GameObject breakPart = (GameObject)Instantiate(breakParticles, transform.position, transform.rotation);
+        GameObject breakPart = Instantiate(breakParticles, transform.position, transform.rotation);
         Destroy(breakPart, 2.0f);
     }
     /// <summary>
