@@ -74,7 +74,7 @@ public class BackboardMover : MonoBehaviour
                 //Score Points (If Player failed to catch good Backboard)
                 guiManager.GoodBackboardScore();
                 guiManager.stat_GoodBoardsPassed++;
-                GameObject successParticle = (GameObject)Instantiate(successParticles, backboard.transform.position + new Vector3(0.0f, 0.0f, 2.0f), backboard.transform.rotation);
+                GameObject successParticle = Instantiate(successParticles, backboard.transform.position + new Vector3(0.0f, 0.0f, 2.0f), backboard.transform.rotation);
                 Destroy(successParticle, 1.5f);
             }
             else
