@@ -33,11 +33,11 @@ public class BackboardSpawner : MonoBehaviour
                 int badBoardChance = Random.Range(1, 3);
                 if (badBoardChance == 1)
                 {
-                    movers[nextMover].SetAndMoveBackboard((GameObject)Instantiate(backboards_Bad[Random.Range(0, backboards_Bad.Length)]));
+                    movers[nextMover].SetAndMoveBackboard(Instantiate(backboards_Bad[Random.Range(0, backboards_Bad.Length)]));
                 }
                 else
                 {
-                    movers[nextMover].SetAndMoveBackboard((GameObject)Instantiate(backboards_Normal));
+                    movers[nextMover].SetAndMoveBackboard(Instantiate(backboards_Normal));
                 }
                 // Gaps shrink as the round runs: the factor is 1 at the start and near 0.5 at the
                 // end, so a 2 s roll gives 2 s then about 1 s.
