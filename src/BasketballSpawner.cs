@@ -20,7 +20,7 @@ public class BasketballSpawner : MonoBehaviour
                 {
                     if (hit.collider.gameObject.tag == "Backboard")
                     {
-                        GameObject basketballObject = (GameObject)Instantiate(basketBall, transform.position, transform.rotation);
+                        GameObject basketballObject = Instantiate(basketBall, transform.position, transform.rotation);
                         basketballObject.GetComponent<BackboardBreaker_Basketball>().SetTarget(hit.collider.gameObject.transform);
                         shotTimer = resetTime;
                     }
