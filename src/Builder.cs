@@ -155,7 +155,7 @@ public class Builder : MonoBehaviour
 				FSBuilding b = FSSave.BuildingAt(i);
 				for (int j = 0; j < availableBuildings.Length; j++){
 					if (availableBuildings[j].GetComponent<Building>().buildingName.StableHashCode() == b.buildingID){
-                        building = (GameObject)GameObject.Instantiate(availableBuildings[j]);
+                        building = GameObject.Instantiate(availableBuildings[j]);
                     	break;
 					}
 				}
@@ -239,7 +239,7 @@ public class Builder : MonoBehaviour
 			
 			}
 
-			activeBuilding = (GameObject)GameObject.Instantiate (availableBuildings [availId]);
+			activeBuilding = GameObject.Instantiate (availableBuildings [availId]);
 			// Starts far from the play area until a placement is chosen.
 			activeBuilding.transform.position = startPos;
 			activeBuildingID = buildingId;
@@ -318,7 +318,7 @@ public class Builder : MonoBehaviour
 			Building iB = activeBuilding.GetComponent<Building> ();
             // The construction sign is a separate object, not parented to the building, so
             // DestroyBuilding has to remove it explicitly.
-            iB.constructionInstance = (GameObject)GameObject.Instantiate(constructionPrefab, activeBuilding.transform.position, activeBuilding.transform.rotation);
+            iB.constructionInstance = GameObject.Instantiate(constructionPrefab, activeBuilding.transform.position, activeBuilding.transform.rotation);
 			// Rotated 90 degrees about X to match the upright building models.
 			iB.constructionInstance.transform.Rotate (Vector3.right, 90);
 
