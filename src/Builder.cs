@@ -227,7 +227,7 @@ public class Builder : MonoBehaviour
 			if(!noCoach)
 			{
 				// buildingCurrency 0 means coins; any other value is checked against cash.
-				if (availableBuildings [availId].GetComponent<Building>().buildingCurrency == 0){ // check the coins
+				if (availableBuildings [availId].GetComponent<Building>().buildingCurrency == Building.Currency.COINS){ // check the coins
 					if (FSSave.GetCoach().GetCoins() < availableBuildings [availId].GetComponent<Building>().buildingCost) {
 						return 3; // more money plz
 					}
@@ -334,7 +334,7 @@ public class Builder : MonoBehaviour
 			// Cost is charged only here, at confirmation, not when the building is selected;
 			// noCoach builds such as the house are free.
 			if (!noCoach) {
-				if (activeBuilding.GetComponent<Building>().buildingCurrency == 0)
+				if (activeBuilding.GetComponent<Building>().buildingCurrency == Building.Currency.COINS)
 				{
 					FSSave.SpendCoins(iB.buildingCost);
 				}else{
