@@ -178,14 +178,14 @@ public class Builder : MonoBehaviour
 						}else{
 			                building.transform.parent = p.gameObject.transform;
 			                building.transform.localPosition = Vector3.zero;
-			                Building newiB = building.GetComponent<Building>();
-			                newiB.InitCamera();
-			                newiB.SetData(b);
+			                Building placedBuilding = building.GetComponent<Building>();
+			                placedBuilding.InitCamera();
+			                placedBuilding.SetData(b);
 							
 							//Additional Build() code to clear placement
 							p.GetComponent<Collider>().enabled = false;
 			                assigned = true;
-							buildingList.Add(newiB);
+							buildingList.Add(placedBuilding);
 						}
                         break;
                     }
@@ -315,20 +315,20 @@ public class Builder : MonoBehaviour
 		private void build (bool noCoach)
 		{
 			// Instanciates the "Under construction" sign at the building.
-			Building iB = activeBuilding.GetComponent<Building> ();
+			Building building = activeBuilding.GetComponent<Building> ();
             // The construction sign is a separate object, not parented to the building, so
             // DestroyBuilding has to remove it explicitly.
-            iB.constructionInstance = GameObject.Instantiate(constructionPrefab, activeBuilding.transform.position, activeBuilding.transform.rotation);
+            building.constructionInstance = GameObject.Instantiate(constructionPrefab, activeBuilding.transform.position, activeBuilding.transform.rotation);
 			// Rotated 90 degrees about X to match the upright building models.
-			iB.constructionInstance.transform.Rotate (Vector3.right, 90);
+			building.constructionInstance.transform.Rotate (Vector3.right, 90);
 
-			iB.InitCamera();
-			iB.ActivateCam();
+			building.InitCamera();
+			building.ActivateCam();
 			Building.anyZoomed = true;
 			
 			// Re-enable the building's own collider.
 			activeBuilding.GetComponent<Collider>().enabled = true;
-			GoogleAnalytics.LogEvent(GoogleAnalytics.eventCatagories.BUILDING, "BUILT Buidling", iB.buildingType.ToString(), 1);
+			GoogleAnalytics.LogEvent(GoogleAnalytics.eventCatagories.BUILDING, "BUILT Buidling", building.buildingType.ToString(), 1);
             Debug.Log("Builder: Analytic logged");
 
 			// Cost is charged only here, at confirmation, not when the building is selected;
@@ -336,9 +336,9 @@ public class Builder : MonoBehaviour
 			if (!noCoach) {
 				if (activeBuilding.GetComponent<Building>().buildingCurrency == Building.Currency.COINS)
 				{
-					FSSave.SpendCoins(iB.buildingCost);
+					FSSave.SpendCoins(building.buildingCost);
 				}else{
-					FSSave.SpendCash(iB.buildingCost);
+					FSSave.SpendCash(building.buildingCost);
 				}
 
 				if (stats == null) {
@@ -374,10 +374,10 @@ public class Builder : MonoBehaviour
 			// duplicate cells.
 			placements.Clear ();
 
-            Placement[] models = (Placement[])GameObject.FindObjectsOfType(typeof(Placement));
-            foreach (Placement m in models)
+            Placement[] found = (Placement[])GameObject.FindObjectsOfType(typeof(Placement));
+            foreach (Placement p in found)
             {
-                placements.Add(m);
+                placements.Add(p);
             }
 		}
 
@@ -429,11 +429,11 @@ public class Builder : MonoBehaviour
 		public void AcceptBuildingPosition ()
 		{
             Debug.Log("CurrentPlacementID: " + curPlacementID);
-			Building iB = activeBuilding.GetComponent<Building> ();
-            Debug.Log("AcceptBuildingPosition(): activeBuilding.GetComponent<Building>() = " + iB.ToString());
-			iB.SetData (activeBuildingID, curPlacementID, DateTime.Now, DateTime.Now, true, Building.BuildingState.CONSTRUCTION);
-			iB.enabled = true;
-			buildingList.Add(iB);
+			Building building = activeBuilding.GetComponent<Building> ();
+            Debug.Log("AcceptBuildingPosition(): activeBuilding.GetComponent<Building>() = " + building.ToString());
+			building.SetData (activeBuildingID, curPlacementID, DateTime.Now, DateTime.Now, true, Building.BuildingState.CONSTRUCTION);
+			building.enabled = true;
+			buildingList.Add(building);
 			
 			string houseString = "HOME";
 			// The house is recognised by the hash of "HOME" and is built free, with spinning and
@@ -513,36 +513,36 @@ public class Builder : MonoBehaviour
             for (int i = 0; i < availableBuildings.Length; i++)
             {
 				if (availableBuildings[i] != null){
-				    Building iB = availableBuildings[i].GetComponent<Building>();
+				    Building building = availableBuildings[i].GetComponent<Building>();
 				    // Check if the search comes up true.
-                    if (!visibleBuidlings.Contains(iB))
+                    if (!visibleBuidlings.Contains(building))
                     {
-                        visibleBuidlings.Add(iB);
+                        visibleBuidlings.Add(building);
                     }
                     // A building counts as unlocked if flagged on the prefab or recorded in the
                     // save, and also only if it is available for the current level; an unknown
                     // level unlocks nothing.
-                    if (iB.isUnlocked || FSSave.CheckUnlockedBuilding(iB.buildingName.StableHashCode())){ // unlocked
-					    if (!unlockedBuildings.Contains(iB)){ // is not already unlocked
+                    if (building.isUnlocked || FSSave.CheckUnlockedBuilding(building.buildingName.StableHashCode())){ // unlocked
+					    if (!unlockedBuildings.Contains(building)){ // is not already unlocked
 		                    switch (FSUtility.curLevel)
 							{
 								case (int) Manager_Game.Environment.Street: // the city of the "HighSchool" scene
 								case (int) Manager_Game.Environment.HighSchool:
 									// continue skips to the next prefab, leaving it out of the
 									// unlocked list.
-									if(!iB.availableHighSchool){continue;}
+									if(!building.availableHighSchool){continue;}
 									break;
 								case (int) Manager_Game.Environment.College:
-									if(!iB.availableCollege){continue;}
+									if(!building.availableCollege){continue;}
 									break;
 								case (int) Manager_Game.Environment.Professional:
-									if(!iB.availablePro){continue;}
+									if(!building.availablePro){continue;}
 									break;
 								default:
 									continue;
 							}
 							// congratulations its an unlocked building
-							unlockedBuildings.Add(iB);
+							unlockedBuildings.Add(building);
 					    }
 				    }
 				}
