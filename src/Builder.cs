@@ -435,10 +435,9 @@ public class Builder : MonoBehaviour
 			building.enabled = true;
 			buildingList.Add(building);
 			
-			string houseString = "HOME";
 			// The house is recognised by the hash of "HOME" and is built free, with spinning and
 			// rotation disabled.
-			if (activeBuildingID == houseString.StableHashCode()) {
+			if (activeBuildingID == "HOME".StableHashCode()) {
 				hasHouse = true;
 				house = activeBuilding.GetComponent<Building>();
 				house.canSpin = false;
