@@ -147,7 +147,7 @@ public class BallInflate : MonoBehaviour
             // Held between 0 and 100 so leaks never drive the pressure negative.
             curPSI = Mathf.Clamp(curPSI, 0, 100);
 
-            float curRatio = curPSI / (float)maxPSI;
+            float curRatio = curPSI / maxPSI;
 
             //the change in PSI.
             float difference = curRatio - curRatioPSI;
