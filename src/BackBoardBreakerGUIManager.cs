@@ -231,35 +231,35 @@ public class BackBoardBreakerGUIManager : Minigame {
     {
         // Tiers: 7-19 gives 1, 20-29 gives 2, 30-39 gives 3, 40-48 gives 4, 49 or more gives 6;
         // below 7 gives none.
-        int gamesTribute = 0;
+        int blockingGain = 0;
         if (score >= 7 && score <= 19)
         {
-            gamesTribute = 1;
+            blockingGain = 1;
         }
         else if (score >= 20 && score <= 29)
         {
-            gamesTribute = 2;
+            blockingGain = 2;
         }
         else if (score >= 30 && score <= 39)
         {
-            gamesTribute = 3;
+            blockingGain = 3;
         }
         else if (score >= 40 && score <= 48)
         {
-            gamesTribute = 4;
+            blockingGain = 4;
         }
         else if (score >= 49)
         {
-            gamesTribute = 6;
+            blockingGain = 6;
         }
         // This floors the stored score too, so GetScore reads zero afterwards. Example: score 35
-        // gives tribute 3 and 700 in the second reward field.
+        // gives a blocking gain of 3 and 700 in the second reward field.
         if (score < 0)
         {
             score = 0;
         }
 
-        return new MinigameReward(0, score * 20, 0, gamesTribute, 0, 0);
+        return new MinigameReward(0, score * 20, 0, blockingGain, 0, 0);
     }
 
     //Gets the Stats
