@@ -47,36 +47,36 @@ public class BuildingUpgrade : UI_Element {
 		
 		// collectionInterval is read as hours; each label is padded to two digits when its value
 		// is below 10.
-		float times = b.collectionInterval;
+		float remaining = b.collectionInterval;
 		if (b.collectionInterval < 10)
 		{
 			currentHours.text += "0";
 		}
 		currentHours.text += Mathf.FloorToInt(b.collectionInterval).ToString();
-		times -= Mathf.FloorToInt(times);
-		if (times * 60.0f < 10)
+		remaining -= Mathf.FloorToInt(remaining);
+		if (remaining * 60.0f < 10)
 		{
 			currentMinutes.text += "0";
 		}
-		currentMinutes.text += Mathf.FloorToInt(times*60).ToString();
+		currentMinutes.text += Mathf.FloorToInt(remaining*60).ToString();
 		
 		// Keeps only the fractional minutes left after whole minutes, as a fraction of a minute;
 		// the seconds step below scales it by 60 again. Example: 1.5 gives 01 hours, 30 minutes,
 		// 00 seconds.
-		times = times * 60.0f - Mathf.FloorToInt(times*60);
+		remaining = remaining * 60.0f - Mathf.FloorToInt(remaining*60);
 		// A negative remainder from float rounding is clamped so the seconds label never shows a
 		// minus sign.
-		if (times < 0)
+		if (remaining < 0)
 		{
-			times = 0;
+			remaining = 0;
 		}
 		
 		
-		if (times * 60.0f < 10)
+		if (remaining * 60.0f < 10)
 		{
 			currentSeconds.text += "0";
 		}
-		currentSeconds.text += Mathf.FloorToInt(times*60).ToString();
+		currentSeconds.text += Mathf.FloorToInt(remaining*60).ToString();
 		
 		currentPayout.text = b.GetRevenue().ToString();
 		
@@ -117,10 +117,10 @@ public class BuildingUpgrade : UI_Element {
 		
 		// Takes the first BUILDING_INFO element and refreshes it only while active, so a hidden
 		// panel is left unchanged.
-		BuildingInfo tmpBuilding = (BuildingInfo)Manager_UI.GetUIElement(UI_ElementTypes.BUILDING_INFO)[0];
-		if (tmpBuilding.gameObject.active)
+		BuildingInfo info = (BuildingInfo)Manager_UI.GetUIElement(UI_ElementTypes.BUILDING_INFO)[0];
+		if (info.gameObject.active)
 		{
-			tmpBuilding.UpdateUIElement();
+			info.UpdateUIElement();
 		}
 		DisplayUIElement(false);
 	}
