@@ -78,10 +78,10 @@ public class BuildingInfo : UI_Element {
 				infoTime = System.DateTime.Now - System.DateTime.Now;
 				counterTitle.text = "PRESS BUILDING AGAIN TO ENTER COURT";
 			}
-			else if (curData.buildingState == 0) {
+			else if (curData.buildingState == (int)Building.BuildingState.CONSTRUCTION) {
 				infoTime = curBuilding.GetBuildAt() - System.DateTime.Now;
 				counterTitle.text = "CONSTRUCTION TIME:";
-			} else if (curData.buildingState == 1) {
+			} else if (curData.buildingState == (int)Building.BuildingState.DISREPAIR) {
 				infoTime = System.DateTime.Now - System.DateTime.Now;
 				counterTitle.text = "NEEDS REPAIR";
 			} else {
@@ -197,12 +197,12 @@ public class BuildingInfo : UI_Element {
 			if(curBuilding && curBuilding.destroyable) {
 				// Any one of these conditions disables repair. CheckUpgrade below can still turn
 				// the same button back on, as UPGRADE.
-				if ((curBuilding.destroyable && curBuilding.GetData().buildingState != 1 && !curBuilding.CheckUpgrade()) 
+				if ((curBuilding.destroyable && curBuilding.GetData().buildingState != (int)Building.BuildingState.DISREPAIR && !curBuilding.CheckUpgrade()) 
 					|| (!UserActionLock.CheckAction(UserActionLock.UserAction.REPAIR) || 
 					((!curBuilding.destroyable && curBuilding.buildingState != Building.BuildingState.DISREPAIR) 
 					|| !curBuilding.IsRepairUnlocked())))
 					EnableButton(repairButton, false);
-				if (curBuilding.GetData().buildingState == 1) {
+				if (curBuilding.GetData().buildingState == (int)Building.BuildingState.DISREPAIR) {
 					EnableButton(rushButton, false);
 				}
 				if(curBuilding.CheckUpgrade()) {
