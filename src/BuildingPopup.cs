@@ -34,10 +34,10 @@ public class BuildingPopup : UI_Element {
 		if (curBuilding != null && curData != null) {
 			// In the repair state (1), infoTime keeps its last value. The DISREPAIR check below
 			// hides the counter so that stale value is never shown.
-			if (curData.buildingState == 0) {
+			if (curData.buildingState == (int)Building.BuildingState.CONSTRUCTION) {
 				infoTime = curBuilding.GetBuildAt() - System.DateTime.Now;
 				counterTitle.text = "CONSTRUCTED IN:";
-			} else if (curData.buildingState == 1) {
+			} else if (curData.buildingState == (int)Building.BuildingState.DISREPAIR) {
 				counterTitle.text = "N/A";
 			} else {
 				infoTime = curBuilding.GetCollectAt() - System.DateTime.Now;
