@@ -177,11 +177,11 @@ public class BuildingInfo : UI_Element {
 
 			courtLoadControls.SetActiveRecursively(!curBuilding.destroyable);
 
-			BuildingLoad l = curBuilding.GetComponent<BuildingLoad>();
-			if (l != null) {
+			BuildingLoad loader = curBuilding.GetComponent<BuildingLoad>();
+			if (loader != null) {
 				// For enterable buildings, the repair button is only offered while the player's
 				// level is below levelRequired and the upgrade is unlocked.
-				if (FSSave.GetLevelReached() >= l.levelRequired || !curBuilding.IsUpgradeUnlocked()) {
+				if (FSSave.GetLevelReached() >= loader.levelRequired || !curBuilding.IsUpgradeUnlocked()) {
 					EnableButton(repairButton, false);
 				} else {
 					EnableButton(repairButton, true);
@@ -441,9 +441,9 @@ public class BuildingInfo : UI_Element {
 		}
 
 		// This runs on every call, so the arrow moves another 50 units back in local z each frame.
-		Vector3 arrowApos = clickArrow.transform.localPosition;
-		arrowApos.z -= 50;
-		clickArrow.transform.localPosition = arrowApos;
+		Vector3 arrowPos = clickArrow.transform.localPosition;
+		arrowPos.z -= 50;
+		clickArrow.transform.localPosition = arrowPos;
 	}
 
 }
