@@ -124,7 +124,7 @@ public class ChallengePanel_Standalone : MonoBehaviour {
 		
 		// The height is kept and the width follows it by the image's aspect. For example, a 200x100
 		// image on a 1x1 icon gives a scale of 2 by 1.
-		float aspect = (float)targetTexture.material.mainTexture.width / (float)targetTexture.material.mainTexture.height;
+		float aspect = (float)targetTexture.material.mainTexture.width / targetTexture.material.mainTexture.height;
 		targetTexture.transform.localScale = new Vector3( iconHeight * aspect , iconHeight , 1 );
 		
 	}
