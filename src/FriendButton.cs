@@ -56,31 +56,31 @@ public class FriendButton : MonoBehaviour
 			friendID = FSSave.Data.account.friends[index].xmppNode;
 		}
 
-		UISend[] ary = this.gameObject.GetComponentsInChildren<UISend>();
+		UISend[] senders = this.gameObject.GetComponentsInChildren<UISend>();
 		
 		displayAddButton = addButton;
 		
-		if( ary != null )
+		if( senders != null )
 		{
 			// Only senders with no target get callback, so targets set in the prefab are kept.
-			for( int i = 0; i < ary.Length; i++ )	
+			for( int i = 0; i < senders.Length; i++ )	
 			{
-				if( ary[i].target == null )
-					ary[i].target = callback;
+				if( senders[i].target == null )
+					senders[i].target = callback;
 			}
 		}
 		
-		UISendIntMessageOnClick[] ary3 = this.gameObject.GetComponentsInChildren<UISendIntMessageOnClick>();
+		UISendIntMessageOnClick[] intSenders = this.gameObject.GetComponentsInChildren<UISendIntMessageOnClick>();
 		
-		if( ary3 != null )
+		if( intSenders != null )
 		{
-			for( int i = 0; i < ary3.Length; i++ )	
+			for( int i = 0; i < intSenders.Length; i++ )	
 			{
-				if( ary3[i].target == null )
-					ary3[i].target = callback;
+				if( intSenders[i].target == null )
+					intSenders[i].target = callback;
 				
 				// Every int sender gets the friend index, including those whose target was preset.
-				ary3[i].valueToSend = index;
+				intSenders[i].valueToSend = index;
 			}
 		}
 			
@@ -144,28 +144,28 @@ public class FriendButton : MonoBehaviour
 	public void Setup(  Transform moveTarget, Transform bounds, GameObject callback, int msgValue, bool addButton, Texture picTex, string buttonText,
 		string id)
 	{
-		UISendMessageOnClick[] ary = this.gameObject.GetComponentsInChildren<UISendMessageOnClick>();
+		UISendMessageOnClick[] senders = this.gameObject.GetComponentsInChildren<UISendMessageOnClick>();
 		
-		if( ary != null )
+		if( senders != null )
 		{
-			for( int i = 0; i < ary.Length; i++ )	
+			for( int i = 0; i < senders.Length; i++ )	
 			{
-				if( ary[i].target == null )
-					ary[i].target = callback;
+				if( senders[i].target == null )
+					senders[i].target = callback;
 			}
 		}
 		
-		UISendIntMessageOnClick[] ary3 = this.gameObject.GetComponentsInChildren<UISendIntMessageOnClick>();
+		UISendIntMessageOnClick[] intSenders = this.gameObject.GetComponentsInChildren<UISendIntMessageOnClick>();
 		
-		if( ary3 != null )
+		if( intSenders != null )
 		{
-			for( int i = 0; i < ary3.Length; i++ )	
+			for( int i = 0; i < intSenders.Length; i++ )	
 			{
 				// Here both target and value are set only on senders with no target.
-				if( ary3[i].target == null )
+				if( intSenders[i].target == null )
 				{
-					ary3[i].target = callback;
-					ary3[i].valueToSend = msgValue;
+					intSenders[i].target = callback;
+					intSenders[i].valueToSend = msgValue;
 				}
 			}
 		}
