@@ -136,7 +136,7 @@ public class FriendButton : MonoBehaviour
 		targetTexture.material.mainTexture = wwwImage.texture;
 		// Width follows the height by the image aspect. For example, a 128×64 image with 64-unit icons
 		// gives 128 by 64.
-		float aspect = (float)targetTexture.material.mainTexture.width / (float)targetTexture.material.mainTexture.height;
+		float aspect = (float)targetTexture.material.mainTexture.width / targetTexture.material.mainTexture.height;
 		targetTexture.transform.localScale = new Vector3( iconHeight * aspect, iconHeight, 1);
 	}
 
