@@ -43,7 +43,7 @@ public class DropDown : MonoBehaviour
 		{
 			// Fills in proportion to the option count. For example, 3 options with maxOptions 6
 			// give 0.5, and 8 options clamp to 1.
-			bgPanel.fillAmount = Mathf.Clamp01((float)options.Length / (float)this.maxOptions );
+			bgPanel.fillAmount = Mathf.Clamp01((float)options.Length / this.maxOptions );
 			grid.parentTrans.gameObject.SetActiveRecursively(true);
 			// Opening this list closes every grouped list, so only one in the group stays open.
 			if( retractOthers && groupedDropDowns.Length > 0 )
