@@ -53,16 +53,16 @@ public class GameplayMission : Mission {
 			}
 		}
 		
-		bool req = true;
+		bool allReached = true;
 		// Completion needs every counter at or above its own threshold; an empty threshold array
 		// completes on the first win.
 		for(int i = 0; i < threshold.Length; i++)
 		{
 			if((int)myData.progress[i] < threshold[i])
-			{req = false;break;}
+			{allReached = false;break;}
 		}
 		
-		if(req)
+		if(allReached)
 		{
 			mManager.CompleteMission(this);
 		}
