@@ -157,6 +157,6 @@ public class GameplayMission : Mission {
 		
 		// Clamp01 keeps the bar in 0..1; with a zero total the division gives NaN or infinity
 		// before clamping.
-		return Mathf.Clamp01( (float)totalProgress / (float)thresholdTotal);
+		return Mathf.Clamp01( (float)totalProgress / thresholdTotal);
 	}
 }
