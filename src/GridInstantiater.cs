@@ -30,7 +30,7 @@ public class GridInstantiater : MonoBehaviour
 		gridInstances = new GameObject[count];
 		for(int i = 0; i < count; i++)
 		{
-			GameObject element = (GameObject)Instantiate(prefab, parentTrans);
+			GameObject element = Instantiate(prefab, parentTrans);
 			if(tableWidth > 0)
 			{
 				element.transform.localPosition = normalOffset * (i % tableWidth) + nextRowOffset * (i / tableWidth);
