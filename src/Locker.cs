@@ -49,7 +49,7 @@ public class Locker : MonoBehaviour {
 		isOpen = true;
 		door.localRotation = closedRotation * Quaternion.Euler(0, openAngle, 0);
 		if (itemID >= 0)
-			item = (GameObject)Instantiate(itemPrefabs[itemID], itemPoint);
+			item = Instantiate(itemPrefabs[itemID], itemPoint);
 	}
 
 	public void CloseDoor() {
