@@ -25,10 +25,10 @@ public class DummyStarsGame : Minigame {
 	}
 
 	public override void StartMinigame() {
-		PlayerController[] temp = (PlayerController[])FindObjectsOfType(typeof(PlayerController));
+		PlayerController[] players = (PlayerController[])FindObjectsOfType(typeof(PlayerController));
 		// Links to the player that is not the opponent; if several qualify, the last one found
 		// wins.
-		foreach (PlayerController pc in temp) {
+		foreach (PlayerController pc in players) {
 			if (!pc.isOpponent) {
 				gameController = pc;
 				gameController.linkedMinigame = this;
