@@ -246,12 +246,12 @@ public class FSData
 	/// </summary>
 	public bool getLevelFirstSeen(int level){
 		if(this.levelFirstSeen.Length == 3){
-            bool[] temp = new bool[4];
-            temp[0] = this.levelFirstSeen[0];
-            temp[1] = this.levelFirstSeen[1];
-            temp[2] = this.levelFirstSeen[2];
-			temp[3] = false;
-            this.levelFirstSeen = temp;
+            bool[] widened = new bool[4];
+            widened[0] = this.levelFirstSeen[0];
+            widened[1] = this.levelFirstSeen[1];
+            widened[2] = this.levelFirstSeen[2];
+			widened[3] = false;
+            this.levelFirstSeen = widened;
 			return this.levelFirstSeen[level];
         }else if(this.levelFirstSeen.Length == 0){
 			this.levelFirstSeen = new bool[4];
