@@ -383,7 +383,7 @@ public class CourtEditor : MonoBehaviour {
 		Collider[] cols = part.gameObject.GetComponentsInChildren<Collider>();
         Renderer[] rends = part.gameObject.GetComponentsInChildren<Renderer>();
 		Light[] lights = part.gameObject.GetComponentsInChildren<Light>();
-		UILabel[] text = part.gameObject.GetComponentsInChildren<UILabel>();
+		UILabel[] labels = part.gameObject.GetComponentsInChildren<UILabel>();
 		
 		// Special cases
 		if(part.GetComponent<EditorPart>().category != PartCategory.BALLS && cols.Length > 0) {
@@ -404,9 +404,9 @@ public class CourtEditor : MonoBehaviour {
 			}
 		}		
 		
-		if(text.Length > 0) {
-			foreach(UILabel word in text) {
-				word.enabled = enabled;
+		if(labels.Length > 0) {
+			foreach(UILabel label in labels) {
+				label.enabled = enabled;
 			}
 		}
 	}
@@ -479,63 +479,63 @@ public class CourtEditor : MonoBehaviour {
 	
 	// Check to see if the player has completed each preview object
 	public bool CheckCategoryComplete(PartCategory id) {
-		EditorPart[] cat = null;
+		EditorPart[] categoryParts = null;
 		
 		switch (id) {
 			case (PartCategory.BACKBOARD):
-			cat = backboards;
+			categoryParts = backboards;
 			break;
 			
 		case (PartCategory.BENCH):			
-			cat = benches;
+			categoryParts = benches;
 			break;
 
 		case (PartCategory.COURT_LINES):
-			cat = court_lines;
+			categoryParts = court_lines;
 			break;
 
 		case (PartCategory.COURT):
-			cat = grounds;
+			categoryParts = grounds;
 			break;
 
 		case (PartCategory.FENCE):
-			cat = fences;
+			categoryParts = fences;
 			break;
 
 		case (PartCategory.FOUNTAINS):
-			cat = fountains;
+			categoryParts = fountains;
 			break;
 
 		case (PartCategory.HOOPS):
-			cat = hoops;
+			categoryParts = hoops;
 			break;
 
 		case (PartCategory.LIGHTS):
-			cat = lights;
+			categoryParts = lights;
 			break;
 
 		case (PartCategory.NET):
-			cat = nets;
+			categoryParts = nets;
 			break;
 
 		case (PartCategory.SCOREBOARD):
-			cat = scoreboards;
+			categoryParts = scoreboards;
 			break;
 
 		case (PartCategory.WATER):
-			cat = water;
+			categoryParts = water;
 			break;
 			
 		case (PartCategory.BALLS):			
-			cat = balls;
+			categoryParts = balls;
 			break;
 			
 		default:			
 			break;
 		}
 		
-		for(int i = 0; i < cat.Length; i++) {
-			if(!FSSave.DoesOwnPart(cat[i].partID) && cat[i].GetComponent<EditorPart>().partCost != 0) {
+		for(int i = 0; i < categoryParts.Length; i++) {
+			if(!FSSave.DoesOwnPart(categoryParts[i].partID) && categoryParts[i].GetComponent<EditorPart>().partCost != 0) {
 				return false;
 			}
 		}		
