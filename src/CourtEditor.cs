@@ -464,8 +464,7 @@ public class CourtEditor : MonoBehaviour {
 			// See if the selected gameobject is == to what the user has on
 			
 			for(int i = 0; i < balls.Length; i++) {
-				PartCategory ball = PartCategory.BALLS;
-         		if(balls[i].GetComponent<EditorPart>().partID.Equals(currentPartBank[ball.ToString()])) {
+         		if(balls[i].GetComponent<EditorPart>().partID.Equals(currentPartBank[PartCategory.BALLS.ToString()])) {
 					return balls[i].gameObject;
 				}
 			}
