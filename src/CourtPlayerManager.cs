@@ -192,11 +192,11 @@ public class CourtPlayerManager : MonoBehaviour
 			//Handle idle spots for excess players
 			if(i >= playerSpawnPoints.Length)
 			{
-				int setID = i - playerSpawnPoints.Length;
-				if(setID >= idleSpots.Length)
-					setID = setID % idleSpots.Length;
+				int idleIndex = i - playerSpawnPoints.Length;
+				if(idleIndex >= idleSpots.Length)
+					idleIndex = idleIndex % idleSpots.Length;
 
-				ai.idleSpot = idleSpots[setID];
+				ai.idleSpot = idleSpots[idleIndex];
 				ai.gameObject.transform.position = ai.idleSpot.transform.position;
 				ai.standInPlace = true;
 			}
