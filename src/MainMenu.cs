@@ -407,15 +407,15 @@ public class MainMenu : Recieves_Callback {
 	{
 		button.GetComponent<Collider>().enabled = enable;
 		
-		UIWidget[] components = button.GetComponentsInChildren<UIWidget>();
-		for(int i = 0; i < components.Length; i++)
+		UIWidget[] widgets = button.GetComponentsInChildren<UIWidget>();
+		for(int i = 0; i < widgets.Length; i++)
 		{
-			Color color = components[i].color;
+			Color color = widgets[i].color;
 			if(!enable)
 				color.a = 0.2f;
 			else
 				color.a = 1;
-			components[i].color = color;
+			widgets[i].color = color;
 		}
 	}
 	
