@@ -144,47 +144,47 @@ public class FSPlayer {
 	public int GetMesh(){
 		if(gender == 0){
 				switch (race){
-					case 3:
-						return 0;
-					case 1:
+					case (int)PlayerRace.ASIAN:
+						return (int)maleMeshes.ASIAN;
+					case (int)PlayerRace.BLACK:
 						if(altNum == 0)
-							return 1;
+							return (int)maleMeshes.BLACK;
 						else if(altNum == 1)
-							return 2;
+							return (int)maleMeshes.BLACK_ALT01;
 						Debug.LogError("No mesh for black male player variant " + altNum + " found.");
-						return 1;
+						return (int)maleMeshes.BLACK;
 						
-					case 2:
+					case (int)PlayerRace.HISPANIC:
 						if(altNum == 0)
-							return 3;
+							return (int)maleMeshes.HISP;
 						else if(altNum == 1)
-							return 4;
+							return (int)maleMeshes.HISP_ALT01;
 						Debug.LogError("No mesh for hispanic male player variant " + altNum + " found.");
-						return 3;
-					case 0:
+						return (int)maleMeshes.HISP;
+					case (int)PlayerRace.WHITE:
 						if(altNum == 0)
-							return 5;
+							return (int)maleMeshes.WHITE;
 						else if(altNum == 1)
-							return 6;
+							return (int)maleMeshes.WHITE_ALT01;
 						Debug.LogError("No mesh for white male player variant " + altNum + " found.");
-						return 5;
+						return (int)maleMeshes.WHITE;
 				}
 		}else{
 			switch(race){
-				case 3:
-					return 0;
-				case 1:
-					return 1;
-				case 2:
-					return 2;
-				case 0:
+				case (int)PlayerRace.ASIAN:
+					return (int)femaleMeshes.ASIAN;
+				case (int)PlayerRace.BLACK:
+					return (int)femaleMeshes.BLACK;
+				case (int)PlayerRace.HISPANIC:
+					return (int)femaleMeshes.HISP;
+				case (int)PlayerRace.WHITE:
 					if(altNum == 0)
-						return 3;
+						return (int)femaleMeshes.WHITE;
 					else if(altNum == 1)
-						return 4;
+						return (int)femaleMeshes.WHITE_VAR01;
 					// This is the female branch, though the message says male.
 					Debug.LogError("No mesh for white male player variant " + altNum + " found.");
-					return 3;
+					return (int)femaleMeshes.WHITE;
 			}
 		}
 		Debug.LogError("Appropriate mesh for player could not be found");
