@@ -268,6 +268,6 @@ public class FSPlayer {
 	}
 
     public bool IsTraining() {
-        return playerState == 1 || playerState == 3;
+        return playerState == (int)playerStates.TRAINING || playerState == (int)playerStates.TEAM_PRACTICE;
     }
 }
