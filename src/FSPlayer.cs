@@ -191,8 +191,7 @@ public class FSPlayer {
 		return 5;
 	}
 	public int[] GetStats(){
-		int[] returnStats = new int[]{race,gender,ballHandling,shooting,rebounding,blocking};
-		return returnStats;
+		return new int[]{race,gender,ballHandling,shooting,rebounding,blocking};
 	}
 	/// <summary>
 	/// Order differs from GetStats: shooting, blocking, ballHandling, rebounding, then their sum.
