@@ -28,12 +28,12 @@ public class HoopStarsScript: MonoBehaviour {
             // at the longest one, so with maxEnergy 1.5 and 3 it ends at 3 s.
             if (Time.time - timeStarted > activationTime) Deactivate();
 
-            foreach(ParticleEmitter _emitter in emitters)
+            foreach(ParticleEmitter emitter in emitters)
             {
-                if(Time.time - timeStarted > _emitter.maxEnergy)
+                if(Time.time - timeStarted > emitter.maxEnergy)
                 {
-                    _emitter.enabled = false;
-                    _emitter.ClearParticles();
+                    emitter.enabled = false;
+                    emitter.ClearParticles();
                 }
             }
         }
@@ -52,10 +52,10 @@ public class HoopStarsScript: MonoBehaviour {
     public void DoStarBurst()
     {
         activationTime = 0;
-        foreach(ParticleEmitter _e in emitters)
+        foreach(ParticleEmitter emitter in emitters)
         {
-            _e.enabled = true;
-            activationTime = Mathf.Max(activationTime, _e.maxEnergy);
+            emitter.enabled = true;
+            activationTime = Mathf.Max(activationTime, emitter.maxEnergy);
         }
         isActive = true;
         timeStarted = Time.time;
@@ -65,10 +65,10 @@ public class HoopStarsScript: MonoBehaviour {
     {
         isActive = false;
         lockOut = false;
-        foreach (ParticleEmitter _e in emitters)
+        foreach (ParticleEmitter emitter in emitters)
         {
-            _e.enabled = false;
-            _e.ClearParticles();
+            emitter.enabled = false;
+            emitter.ClearParticles();
         }
     }
 }
