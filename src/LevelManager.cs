@@ -63,13 +63,13 @@ public class LevelManager : MonoBehaviour {
 		if (maxIndex >= levels.Length) {
 			maxIndex = levels.Length - 1;
 		}
-		int ret = 0;
+		int highest = 0;
 		for (int i = 0; i <= maxIndex; i++) {
 			if (levels[i].levelComplete) {
-				ret = i;
+				highest = i;
 			}
 		}
-		return ret;
+		return highest;
 	}
 
 	public void ResetAllTutorials() {
