@@ -70,8 +70,8 @@ public static class FSSave {
 		return Data.levelReached;
 	}
 
-	public static void SetLevelReached(int l){
-		Data.levelReached = l;
+	public static void SetLevelReached(int level){
+		Data.levelReached = level;
 	}
 
 	public static void UnlockTrophy(string id){
