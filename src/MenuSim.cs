@@ -190,19 +190,19 @@ public class MenuSim : UI_Element {
 		// Scroll range = grid width minus viewport width, floored at 0. For example, an 800-wide
 		// grid in a 500-wide viewport gives 300; a 400-wide grid gives 0.
 		float gridBounds = NGUIMath.CalculateRelativeWidgetBounds(gridOffense.parentTrans).extents.x * 2.0f;
-		float camBounds = tCamOffense.GetComponent<UIViewport>().bottomRight.localPosition.x - tCamOffense.GetComponent<UIViewport>().topLeft.localPosition.x;
+		float viewWidth = tCamOffense.GetComponent<UIViewport>().bottomRight.localPosition.x - tCamOffense.GetComponent<UIViewport>().topLeft.localPosition.x;
 		
-		camBoundsOffense = gridBounds - camBounds;
+		camBoundsOffense = gridBounds - viewWidth;
 		
 		if(camBoundsOffense < 0.0f){
 			camBoundsOffense = 0.0f;
 		}
 		
 		gridBounds = NGUIMath.CalculateRelativeWidgetBounds(gridDefense.parentTrans).extents.x * 2.0f;
-		camBounds = tCamDefense.GetComponent<UIViewport>().bottomRight.localPosition.x - tCamDefense.GetComponent<UIViewport>().topLeft.localPosition.x;
+		viewWidth = tCamDefense.GetComponent<UIViewport>().bottomRight.localPosition.x - tCamDefense.GetComponent<UIViewport>().topLeft.localPosition.x;
 		
 		
-		camBoundsDefense = gridBounds - camBounds;
+		camBoundsDefense = gridBounds - viewWidth;
 		
 		if(camBoundsDefense < 0.0f){
 			camBoundsDefense = 0.0f;
