@@ -433,8 +433,8 @@ public class MenuSim : UI_Element {
 			resultsPanel.SetActiveRecursively(false);
 			statsPanel.SetActiveRecursively(true);
 			
-			int[] stats = simManager.CalcStatGrowth();
-			statsPanel.GetComponent<StatsEarnedPanel>().SetStatLabels(stats);
+			int[] statGrowth = simManager.CalcStatGrowth();
+			statsPanel.GetComponent<StatsEarnedPanel>().SetStatLabels(statGrowth);
 			
 			statsPanel.GetComponent<StatsEarnedPanel>().SetNameLabels(simManager.TeamA.players);
 			
