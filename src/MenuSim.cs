@@ -457,63 +457,63 @@ public class MenuSim : UI_Element {
 	}
 	
 	void RightOffenseClicked(){
-		Vector3 temp = tCamOffense.transform.localPosition;
-		temp.x += gridOffense.normalOffset.x;
+		Vector3 camPos = tCamOffense.transform.localPosition;
+		camPos.x += gridOffense.normalOffset.x;
 		
 		// Snaps to the right limit when within 10 units of it and hides the right arrow. For
 		// example, with a 300 range and the camera at start+295, it clamps to start+300.
-		if(temp.x > tCamPosOffense.x + camBoundsOffense - 10.0f){
-			temp.x = tCamPosOffense.x + camBoundsOffense;
+		if(camPos.x > tCamPosOffense.x + camBoundsOffense - 10.0f){
+			camPos.x = tCamPosOffense.x + camBoundsOffense;
 			offenseRightArrow.SetActiveRecursively(false);
 		}
 		
 		offenseLeftArrow.SetActiveRecursively(true);
 		
-		tCamOffense.transform.localPosition = temp;
+		tCamOffense.transform.localPosition = camPos;
 	}
 	
 	void LeftOffenseClicked(){
-		Vector3 temp = tCamOffense.transform.localPosition;
-		temp.x -= gridOffense.normalOffset.x;
+		Vector3 camPos = tCamOffense.transform.localPosition;
+		camPos.x -= gridOffense.normalOffset.x;
 		
 		// Snaps to the start position when within 10 units of it and hides the left arrow.
-		if(temp.x < tCamPosOffense.x + 10){
-			temp.x = tCamPosOffense.x;
+		if(camPos.x < tCamPosOffense.x + 10){
+			camPos.x = tCamPosOffense.x;
 			offenseLeftArrow.SetActiveRecursively(false);
 		}
 		
 		offenseRightArrow.SetActiveRecursively(true);
 		
-		tCamOffense.transform.localPosition = temp;
+		tCamOffense.transform.localPosition = camPos;
 	}
 	
 	void RightDefenseClicked(){
-		Vector3 temp = tCamDefense.transform.localPosition;
-		temp.x += gridDefense.normalOffset.x;
+		Vector3 camPos = tCamDefense.transform.localPosition;
+		camPos.x += gridDefense.normalOffset.x;
 		
 		// Uses the same 10-unit snapping as the offense scroll.
-		if(temp.x > tCamPosDefense.x + camBoundsDefense - 10.0f){
-			temp.x = tCamPosDefense.x + camBoundsDefense;
+		if(camPos.x > tCamPosDefense.x + camBoundsDefense - 10.0f){
+			camPos.x = tCamPosDefense.x + camBoundsDefense;
 			defenseRightArrow.SetActiveRecursively(false);
 		}
 		
 		defenseLeftArrow.SetActiveRecursively(true);
 		
-		tCamDefense.transform.localPosition = temp;
+		tCamDefense.transform.localPosition = camPos;
 	}
 	
 	void LeftDefenseClicked(){
-		Vector3 temp = tCamDefense.transform.localPosition;
-		temp.x -= gridDefense.normalOffset.x;
+		Vector3 camPos = tCamDefense.transform.localPosition;
+		camPos.x -= gridDefense.normalOffset.x;
 		
-		if(temp.x < tCamPosDefense.x + 10){
-			temp.x = tCamPosDefense.x;
+		if(camPos.x < tCamPosDefense.x + 10){
+			camPos.x = tCamPosDefense.x;
 			defenseLeftArrow.SetActiveRecursively(false);
 		}
 		
 		defenseRightArrow.SetActiveRecursively(true);
 		
-		tCamDefense.transform.localPosition = temp;
+		tCamDefense.transform.localPosition = camPos;
 	}
 
 	public void SetNeedsTip(bool t){
