@@ -162,13 +162,13 @@ public class MenuMissions : UI_Element {
 		// missionTabs.
 		GameObject mTab = missionTabs[(int)m.missionType];
 		MissionDisplayItem[] mis = mTab.GetComponentsInChildren<MissionDisplayItem>();
-		int num = 0;
+		int itemCount = 0;
 		if(mis != null)
-			num = mis.Length;
+			itemCount = mis.Length;
 		Vector3 mVec = Vector3.zero;
 		// New items stack downward: with three existing items and missionHeight 100, the new one
 		// sits at y = -300.
-		mVec.y = (float)num * -missionHeight;
+		mVec.y = (float)itemCount * -missionHeight;
 		//position offset
 		
 		
