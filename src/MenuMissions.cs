@@ -168,7 +168,7 @@ public class MenuMissions : UI_Element {
 		Vector3 mVec = Vector3.zero;
 		// New items stack downward: with three existing items and missionHeight 100, the new one
 		// sits at y = -300.
-		mVec.y = (float)itemCount * -missionHeight;
+		mVec.y = itemCount * -missionHeight;
 		//position offset
 		
 		
