@@ -165,17 +165,17 @@ public class MenuMissions : UI_Element {
 		int itemCount = 0;
 		if(mis != null)
 			itemCount = mis.Length;
-		Vector3 mVec = Vector3.zero;
+		Vector3 itemPos = Vector3.zero;
 		// New items stack downward: with three existing items and missionHeight 100, the new one
 		// sits at y = -300.
-		mVec.y = itemCount * -missionHeight;
+		itemPos.y = itemCount * -missionHeight;
 		//position offset
 		
 		
 		GameObject misObj = (GameObject)Instantiate(missionPrefab,Vector3.zero,Quaternion.identity);
 		misObj.transform.parent = mTab.transform;
 		misObj.transform.localScale = Vector3.one;
-		misObj.transform.localPosition = mVec;
+		misObj.transform.localPosition = itemPos;
 		MissionDisplayItem mDisp = misObj.GetComponent<MissionDisplayItem>();
 		mDisp.SetMission(m);
 		mDisp.SetBG(mis.Length);
