@@ -544,7 +544,7 @@ public class MenuCourtEditor : MenuBase
 		for(int i = 0; i < button.Length; i++)
 		{
 			button[i].gameObject.GetComponent<ToggleButton>().TurnOnOff(highlightCategories.Contains(button[i].valueToSend));
-			if((int)button[i].valueToSend == (int)curArrowCategory && arrow)
+			if(button[i].valueToSend == (int)curArrowCategory && arrow)
 			{
 				clickArrow.transform.position = button[i].gameObject.transform.position;
 			}
