@@ -422,7 +422,7 @@ public class MenuCourtEditor : MenuBase
 		EditorPart[] parts = editor.GetParts();
 		EditorItem eItem;
 		EditorPart ePart;
-		string full;
+		string iconPath;
 		string partName;
 		for(int i = 0; i < parts.Length; i++)
 		{			
@@ -437,10 +437,10 @@ public class MenuCourtEditor : MenuBase
 			}
 		 	
 			// For example, category NETS with part name "Chain" gives "court parts/NETS/Chain".
-			full = "court parts/"+ePart.category.ToString()+"/"+ePart.partName; // path to the material of the preview
+			iconPath = "court parts/"+ePart.category.ToString()+"/"+ePart.partName; // path to the material of the preview
 						
 			eItem = grid.GridInstances[i].GetComponent<EditorItem>();
-			eItem.Setup(this.gameObject, i, full, ePart, partName);
+			eItem.Setup(this.gameObject, i, iconPath, ePart, partName);
 			// Keyed as EditorCategory reads it, with the court name for balls too.
 			FSSave.AddSeenPart(editor.GetBaseName()+editor.courtName+ePart.partName);
 		}
