@@ -124,7 +124,7 @@ public class MenuCourt : UI_Element {
 
         // With a Builder in the scene the menu stays hidden; otherwise the world menu is hidden
         // and this menu opens at once.
-        if ((bool)FindObjectOfType(typeof(Builder)))
+        if (FindObjectOfType(typeof(Builder)))
         {
             picker.enabled = false;
         }
