@@ -398,12 +398,12 @@ public class MenuRoster : MenuBase {
 	}
 
 	public PlayerPart GetStatBar(int playerID){
-		int id = GetPartIndex (playerID);
+		int partIndex = GetPartIndex (playerID);
 		// Guards against a missing grid and against the -1 not-found index.
-		if(grid.GridInstances==null || id < 0 || id >= grid.GridInstances.Length){
+		if(grid.GridInstances==null || partIndex < 0 || partIndex >= grid.GridInstances.Length){
 			return null;
 		}else{
-			return grid.GridInstances[id].GetComponent<PlayerPart>();
+			return grid.GridInstances[partIndex].GetComponent<PlayerPart>();
 		}
 	}
 	
