@@ -371,15 +371,15 @@ public class MenuPhoneMessages : UI_Element {
 	}
 	
 	public void SetupMessages(){
-		int gi = 0;
+		int slot = 0;
 		for(int i = 0;i<missionGroups.Length;i++){
 			// Empty or null groups are skipped, so grid slots are packed and may not match the
 			// group index.
 			if(missionGroups[i] != null && missionGroups[i].Length>0)
 			{
-				grid.GridInstances[gi].GetComponent<PhoneMessage>().Setup(missionGroups[i][0],gameObject,tCam.gameObject,i);
-				grid.GridInstances[gi].GetComponent<UIDragCamera>().enabled = false;
-				gi++;
+				grid.GridInstances[slot].GetComponent<PhoneMessage>().Setup(missionGroups[i][0],gameObject,tCam.gameObject,i);
+				grid.GridInstances[slot].GetComponent<UIDragCamera>().enabled = false;
+				slot++;
 			}
 		}
 		
