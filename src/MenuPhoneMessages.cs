@@ -285,8 +285,8 @@ public class MenuPhoneMessages : UI_Element {
 			// A message with no mission is taken to be a challenge.
 			if(m == null)
 			{
-				Challenge cp = grid.GridInstances[index].GetComponent<PhoneMessage>().ReferencedChallenge;
-				messageBubbleLabel.text = "Score "+cp.score_target+" or more in "+cp.challenge_Name.Replace("_"," ")+".";
+				Challenge challenge = grid.GridInstances[index].GetComponent<PhoneMessage>().ReferencedChallenge;
+				messageBubbleLabel.text = "Score "+challenge.score_target+" or more in "+challenge.challenge_Name.Replace("_"," ")+".";
 				}
 			else{
 			messageBubbleLabel.text =
