@@ -55,14 +55,14 @@ public class MenuMinigames : MenuBase {
 			// panel indices no longer match minigameList indices.
 			if(selectionType == MinigameSelection.CHALLENGE)
 			{
-				bool exc = false;
+				bool excluded = false;
 				
 				foreach(Minigame.MinigameType mt in excludeFromChallenges)
 				{
 					if(mt.Equals(Manager_Game.instance.minigameList[i].minigameType))
-						exc = true;
+						excluded = true;
 				}
-				if(!exc)
+				if(!excluded)
 					displayedGames.Add(Manager_Game.instance.minigameList[i]);
 			}
 			else
