@@ -209,11 +209,11 @@ public class MenuChallenge_Standalone : MonoBehaviour {
                 continue;
             }
 
-            Challenge cTemp = Manager_Challenges.challenges_recieved[key];
+            Challenge challenge = Manager_Challenges.challenges_recieved[key];
 
             // Challenges from a sender not found by chat ID get no panel.
-            if(FSSave.Data.FindByChatID(cTemp.challenger_ID) == null) { 
-                Debug.Log("Challenger for challenge " + cTemp.ID + " was not found. Not creatingpanel for the challenge.");
+            if(FSSave.Data.FindByChatID(challenge.challenger_ID) == null) { 
+                Debug.Log("Challenger for challenge " + challenge.ID + " was not found. Not creatingpanel for the challenge.");
                 continue;
             }
             ChallengePanel_Standalone comp = ((GameObject)GameObject.Instantiate(activeChallengePanel_Prefab)).GetComponent<ChallengePanel_Standalone>();
