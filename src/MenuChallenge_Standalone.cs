@@ -187,17 +187,17 @@ public class MenuChallenge_Standalone : MonoBehaviour {
         } else if(FSSave.Data.account != null && FSSave.Data.account.friends != null) {
             for(int i=0; i < FSSave.Data.account.friends.Length; i++)
             {
-                FriendButton comp = ((GameObject)GameObject.Instantiate(sendChallengePanel_Prefab)).GetComponent<FriendButton>();
-                comp.transform.parent = sendChallengeGrid.gameObject.transform;
-                comp.transform.localPosition = Vector3.zero;
-                comp.transform.localScale = new Vector3(1,1,1);
+                FriendButton friendButton = ((GameObject)GameObject.Instantiate(sendChallengePanel_Prefab)).GetComponent<FriendButton>();
+                friendButton.transform.parent = sendChallengeGrid.gameObject.transform;
+                friendButton.transform.localPosition = Vector3.zero;
+                friendButton.transform.localScale = new Vector3(1,1,1);
 
-                comp.Setup(null, sendChallengeGrid.transform, this.gameObject, i, false);
+                friendButton.Setup(null, sendChallengeGrid.transform, this.gameObject, i, false);
                 // Each created panel needs the draggable panel set so dragging it scrolls the
                 // list.
-                comp.gameObject.GetComponentInChildren<UIDragPanelContents>().draggablePanel = sendChallengeDragPanel;
+                friendButton.gameObject.GetComponentInChildren<UIDragPanelContents>().draggablePanel = sendChallengeDragPanel;
 
-                sendChallengePanels.Add(comp);
+                sendChallengePanels.Add(friendButton);
             }
         }
         sendChallengeGrid.Reposition();
@@ -216,13 +216,13 @@ public class MenuChallenge_Standalone : MonoBehaviour {
                 Debug.Log("Challenger for challenge " + challenge.ID + " was not found. Not creatingpanel for the challenge.");
                 continue;
             }
-            ChallengePanel_Standalone comp = ((GameObject)GameObject.Instantiate(activeChallengePanel_Prefab)).GetComponent<ChallengePanel_Standalone>();
-            comp.transform.parent = activeChallengeGrid.gameObject.transform;
-            comp.transform.localPosition = Vector3.zero;
-            comp.transform.localScale = new Vector3(1,1,1);
-            comp.SetupPanel(Manager_Challenges.challenges_recieved[key], this);
-            comp.gameObject.GetComponentInChildren<UIDragPanelContents>().draggablePanel = activeChallengeDragPanel;
-            activeChallengePanels.Add(comp);            
+            ChallengePanel_Standalone panel = ((GameObject)GameObject.Instantiate(activeChallengePanel_Prefab)).GetComponent<ChallengePanel_Standalone>();
+            panel.transform.parent = activeChallengeGrid.gameObject.transform;
+            panel.transform.localPosition = Vector3.zero;
+            panel.transform.localScale = new Vector3(1,1,1);
+            panel.SetupPanel(Manager_Challenges.challenges_recieved[key], this);
+            panel.gameObject.GetComponentInChildren<UIDragPanelContents>().draggablePanel = activeChallengeDragPanel;
+            activeChallengePanels.Add(panel);            
         }
         
         activeChallengeGrid.Reposition();
