@@ -126,7 +126,7 @@ public class MenuWorld : UI_Element
 	// Use this for initialization
 	void Start () 
 	{
-		// Web heights are always used here; the iOS fields are never read in the shown code.
+		// Web heights are always used here; nothing reads the iOS fields.
 		worldCamMaxHeight = worldCamMaxHeight_web;
 		worldCamMinHeight = worldCamMinHeight_web;
 		
