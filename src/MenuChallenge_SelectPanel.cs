@@ -74,7 +74,6 @@ public class MenuChallenge_SelectPanel : MonoBehaviour
 	
 	public IEnumerator LoadImage(string url, UITexture targetTexture)
     {
-		float iconWidth = targetTexture.transform.localScale.x;
 		float iconHeight = targetTexture.transform.localScale.y;
 		
 		WWW wwwImage = new WWW(url);
