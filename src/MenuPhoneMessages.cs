@@ -102,14 +102,14 @@ public class MenuPhoneMessages : UI_Element {
 			
 			if(menuState == MenuState.MAP)
 			{
-				UI_Element level = Manager_UI.GetUIElement(UI_ElementTypes.MENU_LEVELSELECT)[0];
-				level.gameObject.active = true;
+				UI_Element levelSelect = Manager_UI.GetUIElement(UI_ElementTypes.MENU_LEVELSELECT)[0];
+				levelSelect.gameObject.active = true;
 				// On the first opening the hand rotates in from rotateVector; later it rotates
 				// back to startingRot. OnPhoneOut is called on the tween's target.
 				if(firstOpen)
-					iTween.RotateFrom(hand,iTween.Hash("rotation",rotateVector,"time",animTime,"oncomplete","OnPhoneOut","oncompletetarget",level.gameObject));
+					iTween.RotateFrom(hand,iTween.Hash("rotation",rotateVector,"time",animTime,"oncomplete","OnPhoneOut","oncompletetarget",levelSelect.gameObject));
 				else
-					iTween.RotateTo(hand,iTween.Hash("rotation",startingRot,"time",animTime,"oncomplete","OnPhoneOut","oncompletetarget",level.gameObject));
+					iTween.RotateTo(hand,iTween.Hash("rotation",startingRot,"time",animTime,"oncomplete","OnPhoneOut","oncompletetarget",levelSelect.gameObject));
 				
 			}
 			else
