@@ -46,17 +46,17 @@ public class StoreCategory : MonoBehaviour {
 		{
 			return;
 		}
-		foreach(GameObject obj in buildings)
+		foreach(GameObject buildingObject in buildings)
 		{
-			Building b = obj.GetComponent<Building>();
+			Building b = buildingObject.GetComponent<Building>();
 			
 			if(b != null && b.category == category && b.buildingName != "HOME")
 			{
 				// Seen buildings are looked up by the hash of the name; the local is true when the
 				// building has not been seen yet.
-				bool seen = !FSSave.CheckSeenBuilding(b.buildingName.StableHashCode());
+				bool unseen = !FSSave.CheckSeenBuilding(b.buildingName.StableHashCode());
 				
-				if(seen == true)
+				if(unseen == true)
 				{
 					newTag.SetActiveRecursively(true);
 					return;
