@@ -79,9 +79,9 @@ public class StoreContent : MonoBehaviour
         Dictionary<string, System.Object> dict = null;
         if (false == string.IsNullOrEmpty(owned))
         {
-            var test = MiniJSON.jsonDecode(owned);
-            if (null != test && test.GetType() == typeof(Dictionary<string, object>))
-                dict = test as Dictionary<string, System.Object>;
+            var decoded = MiniJSON.jsonDecode(owned);
+            if (null != decoded && decoded.GetType() == typeof(Dictionary<string, object>))
+                dict = decoded as Dictionary<string, System.Object>;
         }
         else
             dict = new Dictionary<string, System.Object>();
@@ -136,9 +136,9 @@ public class StoreContent : MonoBehaviour
         Dictionary<string, System.Object> dict = null;
         if (false == string.IsNullOrEmpty(owned))
         {
-            var test = MiniJSON.jsonDecode(owned);
-            if (null != test && test.GetType() == typeof(Dictionary<string, object>))
-                dict = test as Dictionary<string, System.Object>;
+            var decoded = MiniJSON.jsonDecode(owned);
+            if (null != decoded && decoded.GetType() == typeof(Dictionary<string, object>))
+                dict = decoded as Dictionary<string, System.Object>;
         }
         else
             dict = new Dictionary<string, System.Object>();
