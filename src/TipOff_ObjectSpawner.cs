@@ -38,9 +38,9 @@ public class TipOff_ObjectSpawner : MonoBehaviour
         {
             while (guiManager.RemainingTime > 0f)
             {
-                GameObject obj = (GameObject)Instantiate(objects[Random.Range(0, objects.Length)], transform.position, Quaternion.identity);
-                obj.GetComponent<Rigidbody>().AddForce(throwForce);
-                Destroy(obj, objectLifeTime);
+                GameObject thrownObject = (GameObject)Instantiate(objects[Random.Range(0, objects.Length)], transform.position, Quaternion.identity);
+                thrownObject.GetComponent<Rigidbody>().AddForce(throwForce);
+                Destroy(thrownObject, objectLifeTime);
 
                 playerHand.CanSwipe = true;
                 enemyHand.Swipe();
