@@ -38,7 +38,7 @@ public class TipOff_ObjectSpawner : MonoBehaviour
         {
             while (guiManager.RemainingTime > 0f)
             {
-                GameObject thrownObject = (GameObject)Instantiate(objects[Random.Range(0, objects.Length)], transform.position, Quaternion.identity);
+                GameObject thrownObject = Instantiate(objects[Random.Range(0, objects.Length)], transform.position, Quaternion.identity);
                 thrownObject.GetComponent<Rigidbody>().AddForce(throwForce);
                 Destroy(thrownObject, objectLifeTime);
 
