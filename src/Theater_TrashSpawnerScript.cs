@@ -40,7 +40,7 @@ public class Theater_TrashSpawnerScript : MonoBehaviour
                 float xMod = (Random.value - .5f) * 2;
                 spawnPos.x += xMod;
 
-                GameObject trashObj = (GameObject)Instantiate(trash[Random.Range(0, trash.Length)], spawnPos, Quaternion.identity);
+                GameObject trashObj = Instantiate(trash[Random.Range(0, trash.Length)], spawnPos, Quaternion.identity);
                 // Sideways push opposes the offset (0.5 gives -0.4), steering pieces back toward
                 // the centre.
                 trashObj.GetComponent<Rigidbody>().AddForce(-xMod * .8f, Random.Range(minForce, maxForce), zForce);
