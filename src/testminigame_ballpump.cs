@@ -73,7 +73,7 @@ public class TestMinigame_BallPump : Minigame
 
     private void PlayWinParticle()
     {
-        ParticleSystem ps = (Instantiate(winParticle, ball.transform.position, winParticle.transform.localRotation) as GameObject).GetComponentInChildren<ParticleSystem>();
+        ParticleSystem ps = Instantiate(winParticle, ball.transform.position, winParticle.transform.localRotation).GetComponentInChildren<ParticleSystem>();
         ps.Play();
     }
 
