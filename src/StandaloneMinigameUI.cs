@@ -145,8 +145,8 @@ public class StandaloneMinigameUI : MonoBehaviour
             // a new one.
             if (challengeData.data.ContainsKey( "Challenge" ) && challengeData.data[ "Challenge" ] != null)
             {
-                var cComp = (SceneData_Challenge)challengeData.data["Challenge"];
-                var challenge = cComp.challenge;
+                var challengeScene = (SceneData_Challenge)challengeData.data["Challenge"];
+                var challenge = challengeScene.challenge;
 
                 Manager_Game.instance.ChallengeID = challenge.getChallengerAccount();
                 Manager_Game.instance.currentChallenge = challenge;
