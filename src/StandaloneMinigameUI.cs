@@ -407,7 +407,7 @@ public class StandaloneMinigameUI : MonoBehaviour
 		{
 			for (int i = 0; i < tutorialPics.Length; i++)
 			{
-				tutorialPics[i].material = (Material)Instantiate( tutorialPics[i].material );
+				tutorialPics[i].material = Instantiate( tutorialPics[i].material );
 				tutorialPics[i].material.mainTexture = tutPics[i];
 			}
 		}
