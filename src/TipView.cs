@@ -44,19 +44,19 @@ public class TipView : UI_Element {
     {
 		cam.enabled = true;
 		
-		foreach(ColorShiftEffectWidgets obj in effects)
+		foreach(ColorShiftEffectWidgets effect in effects)
 		{
-			obj.SwitchOnOff(false);
-			obj.ShiftOn();
+			effect.SwitchOnOff(false);
+			effect.ShiftOn();
 		}
 
 	}
 
 	void Close()
 	{
-		foreach(ColorShiftEffectWidgets obj in effects)
+		foreach(ColorShiftEffectWidgets effect in effects)
 		{
-			obj.ShiftOff();
+			effect.ShiftOff();
 		}
 	}
 
