@@ -13,7 +13,7 @@ public class TipView : UI_Element {
 	void Start () {
 		cam.enabled = false;
 		// Effects are collected once at Start, so children added later get no fade.
-		effects = (ColorShiftEffectWidgets[])gameObject.GetComponentsInChildren<ColorShiftEffectWidgets>();
+		effects = gameObject.GetComponentsInChildren<ColorShiftEffectWidgets>();
 	}
 	
 	// Update is called once per frame
