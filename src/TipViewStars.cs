@@ -35,8 +35,8 @@ public class TipViewStars : MonoBehaviour {
     }
 
     public void Close() {
-        foreach (ColorShiftEffectWidgets obj in effects) {
-            obj.ShiftOff();
+        foreach (ColorShiftEffectWidgets effect in effects) {
+            effect.ShiftOff();
         }
 
     }
@@ -52,8 +52,8 @@ public class TipViewStars : MonoBehaviour {
     /// </summary>
     public void TurnOff()
     {
-        foreach (ColorShiftEffectWidgets a in effects) {
-            a.SwitchOnOff(false);
+        foreach (ColorShiftEffectWidgets effect in effects) {
+            effect.SwitchOnOff(false);
         }
     }
 
