@@ -9,7 +9,7 @@ public class TipViewStars : MonoBehaviour {
 	
 	// Use this for initialization
 	void Start () {
-	    effects = (ColorShiftEffectWidgets[])GetComponentsInChildren<ColorShiftEffectWidgets>();
+	    effects = GetComponentsInChildren<ColorShiftEffectWidgets>();
 	}
 	
 	// Update is called once per frame
