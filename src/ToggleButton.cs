@@ -69,39 +69,39 @@ public class ToggleButton : MonoBehaviour {
 		
         if (highlightOn)
         {
-			Color offColor;
+			Color color;
 			
 			// An overlay's on sprite draws over the off sprite, so the off sprite stays visible
 			// while highlighted.
 			if(!isOverlay && offSprite)
 			{
-				offColor = offSprite.color; 
-        		offColor.a = 0f; 
-        		offSprite.color = offColor;
+				color = offSprite.color; 
+        		color.a = 0f; 
+        		offSprite.color = color;
 			}
 			
 			if(onSprite)
 			{
-        		offColor = onSprite.color; 
-        		offColor.a = 1f; 
-        		onSprite.color = offColor;
+        		color = onSprite.color; 
+        		color.a = 1f; 
+        		onSprite.color = color;
 			}
         }
         else {
-			Color onColor;
+			Color color;
 			
 			if(onSprite)
 			{
-				onColor = onSprite.color; 
-        		onColor.a = 0f; 
-        		onSprite.color = onColor;
+				color = onSprite.color; 
+        		color.a = 0f; 
+        		onSprite.color = color;
 			}
         	
 			if(offSprite)
 			{
-				onColor = offSprite.color; 
-	        	onColor.a = 1f; 
-	        	offSprite.color = onColor;
+				color = offSprite.color; 
+	        	color.a = 1f; 
+	        	offSprite.color = color;
 			}
         }
 
