@@ -25,7 +25,7 @@ public class ThreePoint_UI_ApexBar : MonoBehaviour
 	public void setPercentage(int newPercent)
 	{
 		newPercent = Mathf.Clamp(newPercent, 0, 100);
-		fgSprite.fillAmount = (float) newPercent / 100.0f;
+		fgSprite.fillAmount = newPercent / 100.0f;
 	}
 	
 	public void setColor(Color newColor)
