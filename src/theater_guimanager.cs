@@ -224,10 +224,10 @@ public class Theater_GUIManager : Minigame
     }
 	
 	public override MinigameStat[] GetStats(){
-		MinigameStat[] s = new MinigameStat[3];
-		s[0] = new MinigameStat("Recycables Landed", stat_RecyclableLanded);
-		s[1] = new MinigameStat("Trash Landed", stat_TrashLanded);
-		s[2] = new MinigameStat("Wrong Items", stat_WrongTrash);
-		return s;
+		MinigameStat[] stats = new MinigameStat[3];
+		stats[0] = new MinigameStat("Recycables Landed", stat_RecyclableLanded);
+		stats[1] = new MinigameStat("Trash Landed", stat_TrashLanded);
+		stats[2] = new MinigameStat("Wrong Items", stat_WrongTrash);
+		return stats;
 	}
 }
