@@ -17,11 +17,11 @@ public static class UserActionLock {
 	/// <summary>
 	/// True when the action is allowed.
 	/// </summary>
-	public static bool CheckAction(UserAction a){
-		return !locked[(int)a];
+	public static bool CheckAction(UserAction action){
+		return !locked[(int)action];
 	}
 
-	public static void UnlockAction(UserAction a){
-		locked[(int)a] = false;
+	public static void UnlockAction(UserAction action){
+		locked[(int)action] = false;
 	}
 }
