@@ -382,9 +382,9 @@ public class StandaloneGameManager : MonoBehaviour
 
                     variantHighSchool.SetPlayerCourtVariant(courtVariant, PlayerPrefs.GetString("VariantHoopHighSchool"));
                     simpleRPGCamera.targetOffset = cameraOffsetHighSchool;
-                    foreach (GameObject obj in activeHighSchool)
+                    foreach (GameObject courtObject in activeHighSchool)
                     {
-                        obj.SetActive(true);
+                        courtObject.SetActive(true);
                     }
                 }
                 break;
@@ -396,9 +396,9 @@ public class StandaloneGameManager : MonoBehaviour
 
                     variantCollege.SetPlayerCourtVariant(courtVariant, PlayerPrefs.GetString("VariantHoopCollege"));
                     simpleRPGCamera.targetOffset = cameraOffsetCollege;
-                    foreach (GameObject obj in activeCollege)
+                    foreach (GameObject courtObject in activeCollege)
                     {
-                        obj.SetActive(true);
+                        courtObject.SetActive(true);
                     }
                 }
                 break;
@@ -410,9 +410,9 @@ public class StandaloneGameManager : MonoBehaviour
 
                     variantProfessional.SetPlayerCourtVariant(courtVariant, PlayerPrefs.GetString("VariantHoopPro"));
                     simpleRPGCamera.targetOffset = cameraOffsetProfessional;
-                    foreach (GameObject obj in activePro)
+                    foreach (GameObject courtObject in activePro)
                     {
-                        obj.SetActive(true);
+                        courtObject.SetActive(true);
                     }
                 }
                 break;
@@ -424,19 +424,19 @@ public class StandaloneGameManager : MonoBehaviour
     /// </summary>
     private void HideCourtObjects()
     {
-        foreach (GameObject obj in activeHighSchool)
+        foreach (GameObject courtObject in activeHighSchool)
         {
-            obj.SetActive(false);
+            courtObject.SetActive(false);
         }
 
-        foreach (GameObject obj in activeCollege)
+        foreach (GameObject courtObject in activeCollege)
         {
-            obj.SetActive(false);
+            courtObject.SetActive(false);
         }
 
-        foreach (GameObject obj in activePro)
+        foreach (GameObject courtObject in activePro)
         {
-            obj.SetActive(false);
+            courtObject.SetActive(false);
         }
     }
 
@@ -499,9 +499,9 @@ public class StandaloneGameManager : MonoBehaviour
 
                     variantHighSchool.SetPlayerCourtVariant(PlayerPrefs.GetString("VariantCourtHighSchool"), PlayerPrefs.GetString("VariantHoopHighSchool"));
                     simpleRPGCamera.targetOffset = cameraOffsetHighSchool;
-                    foreach (GameObject obj in activeHighSchool)
+                    foreach (GameObject courtObject in activeHighSchool)
                     {
-                        obj.SetActive(true);
+                        courtObject.SetActive(true);
                     }
                     basketStarFX.transform.position = goalTriggerHighSchool.transform.position;
                 }
@@ -525,9 +525,9 @@ public class StandaloneGameManager : MonoBehaviour
 
                     variantCollege.SetPlayerCourtVariant(PlayerPrefs.GetString("VariantCourtCollege"), PlayerPrefs.GetString("VariantHoopCollege"));
                     simpleRPGCamera.targetOffset = cameraOffsetCollege;
-                    foreach (GameObject obj in activeCollege)
+                    foreach (GameObject courtObject in activeCollege)
                     {
-                        obj.SetActive(true);
+                        courtObject.SetActive(true);
                     }
                     basketStarFX.transform.position = goalTriggerCollege.transform.position;
                 }
@@ -551,9 +551,9 @@ public class StandaloneGameManager : MonoBehaviour
 
                     variantProfessional.SetPlayerCourtVariant(PlayerPrefs.GetString("VariantCourtPro"), PlayerPrefs.GetString("VariantHoopPro"));
                     simpleRPGCamera.targetOffset = cameraOffsetProfessional;
-                    foreach (GameObject obj in activePro)
+                    foreach (GameObject courtObject in activePro)
                     {
-                        obj.SetActive(true);
+                        courtObject.SetActive(true);
                     }
                     basketStarFX.transform.position = goalTriggerPro.transform.position;
                 }
