@@ -221,7 +221,7 @@ public class StatStrip : UI_Element {
 
 		// The height stays 50 and the width follows the image's aspect, e.g. a 100x50 image gives
 		// a scale of 100 by 50.
-		float aspect = (float)targetTexture.material.mainTexture.width / (float)targetTexture.material.mainTexture.height;
+		float aspect = (float)targetTexture.material.mainTexture.width / targetTexture.material.mainTexture.height;
 
 		targetTexture.transform.localScale = new Vector3(iconWidth * aspect, iconHeight, 1.0f);
     }
