@@ -481,7 +481,7 @@ public class StandaloneMinigameUI : MonoBehaviour
 
         targetTexture.material = new Material( targetTexture.material );
         targetTexture.material.mainTexture = wwwImage.texture;
-        float aspect = (float)targetTexture.material.mainTexture.width / (float)targetTexture.material.mainTexture.height;
+        float aspect = (float)targetTexture.material.mainTexture.width / targetTexture.material.mainTexture.height;
         targetTexture.transform.localScale = new Vector3( iconWidth * aspect, iconHeight, 1 );
     }
 
