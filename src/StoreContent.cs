@@ -60,8 +60,7 @@ public class StoreContent : MonoBehaviour
 
     public static bool IsItemOwned(string id)
     {
-        int count = StoreContent.GetItemOwnedCount(id);
-        return count > 0;
+        return StoreContent.GetItemOwnedCount(id) > 0;
     }
 
     public static bool IsItemOwned(SaleItem item)
@@ -86,8 +85,7 @@ public class StoreContent : MonoBehaviour
         else
             dict = new Dictionary<string, System.Object>();
 
-        int count = dict.getInt(id, false);
-        return count;
+        return dict.getInt(id, false);
     }
 
     public static bool IsItemLocked(SaleItem item)
