@@ -148,7 +148,7 @@ public class Minigame_BallPump : Minigame {
 	}
 
 	private void PlayWinParticle() {
-		ParticleSystem system = (ParticleSystem)Instantiate(winParticle, ball.transform.position, winParticle.transform.localRotation).GetComponentInChildren<ParticleSystem>();
+		ParticleSystem system = Instantiate(winParticle, ball.transform.position, winParticle.transform.localRotation).GetComponentInChildren<ParticleSystem>();
 		system.Play();
 	}
 
