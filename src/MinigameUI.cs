@@ -256,7 +256,7 @@ public class MinigameUI : UI_Element
             {
                 // Each texture gets its own material copy so setting one picture does not change
                 // every texture sharing the material.
-                tutorialPics[ i ].material = (Material)Instantiate( tutorialPics[ i ].material );
+                tutorialPics[ i ].material = Instantiate( tutorialPics[ i ].material );
                 // tutPics must have at least as many entries as tutorialPics.
                 tutorialPics[ i ].material.mainTexture = tutPics[ i ];
             }
