@@ -34,16 +34,16 @@ public class MinigameOptionsTab : UI_Element
 			// minigame is running; a target set on an earlier open is kept.
 			if(msg != null && msg.target == null)
 			{
-				Minigame gm= null;
+				Minigame minigame= null;
 				
 				if(Manager_Game.instance)
 				{
-					gm = Manager_Game.instance.CurrentMiniGame;
+					minigame = Manager_Game.instance.CurrentMiniGame;
 				}
 				
-				if( gm )
+				if( minigame )
 				{
-					msg.target =gm.gameObject;	
+					msg.target =minigame.gameObject;	
 				}
 			}
 		}
