@@ -117,10 +117,10 @@ public class Mission_Harvest : Mission{
 	public override string GetProgressString(){
 		if(coinBased){
 			Debug.Log(myData.progress.ToString());
-		    return (((int)myData.progress[0]).ToString()+" OF "+((int)threshold).ToString()+" COINS COLLECTED");
+		    return (((int)myData.progress[0]).ToString()+" OF "+threshold.ToString()+" COINS COLLECTED");
 		}
 		else
-            return (((int)myData.progress[0]).ToString() + " OF "+((int)threshold).ToString()+" BUILDINGS COLLECTED FROM");
+            return (((int)myData.progress[0]).ToString() + " OF "+threshold.ToString()+" BUILDINGS COLLECTED FROM");
 
 	}
 }
