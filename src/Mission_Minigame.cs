@@ -122,7 +122,7 @@ public class Mission_Minigame : Mission{
 		int th = threshold;
 		// A threshold of zero or below is shown as 1, so the text never reads "OF 0".
 		if(th <= 0) th = 1;
-		return(((int)myData.progress[0]).ToString()+" OF "+((int)th).ToString()+" GAMES PLAYED");
+		return(((int)myData.progress[0]).ToString()+" OF "+th.ToString()+" GAMES PLAYED");
 	}
 }
 
