@@ -71,7 +71,7 @@ public class Mission_Transfer : Mission {
 			myData.startedAt = FSUtility.ConvertToUTCTime(System.DateTime.Now);
 			myData.expiredAt = FSUtility.ConvertToUTCTime(System.DateTime.Now);
 			myData.progress = new object[1];
-			myData.progress[0] = (int)0;
+			myData.progress[0] = 0;
 			
 			FSSave.AddMission(myData);
 			SetData(myData); // the timers as for a saved record
