@@ -215,7 +215,7 @@ public class Mission_Repair : Mission {
 				int placementID = building.GetData().placementID;
 				for (int i = 0; i < threshold.Length; i++) {
 					if(threshold[i] == placementID){
-						myData.progress[i + 1] = (int)1;
+						myData.progress[i + 1] = 1;
 					}
 				}
 				
