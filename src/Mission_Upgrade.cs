@@ -83,7 +83,7 @@ public class Mission_Upgrade : Mission {
 				int placementID = building.GetData().placementID;
 				for (int i = 0; i < threshold.Length; i++) {
 					if(threshold[i] == placementID){
-						myData.progress[i] = (int)1;
+						myData.progress[i] = 1;
 					}
 				}
 				
