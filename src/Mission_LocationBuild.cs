@@ -79,13 +79,13 @@ public class Mission_LocationBuild : Mission{
 				}
 			}
 			// Filled lots are counted, so threshold can be lower than the number of lots.
-			int _c = 0;
+			int filledLots = 0;
 			for(int i = 0; i < myData.progress.Length; i++)
 			{
-				_c+=(int)myData.progress[i];
+				filledLots+=(int)myData.progress[i];
 			}
 			
-			if(_c < threshold)
+			if(filledLots < threshold)
 				return;
 			
 			MissionComplete();
@@ -103,9 +103,9 @@ public class Mission_LocationBuild : Mission{
         if (m != null)
         {
             bool missionStoredAlready = false;
-            foreach (FSMission _resaveMission in FSSave.Data.missions)
+            foreach (FSMission savedMission in FSSave.Data.missions)
             {
-                if (_resaveMission.missionID == missionID)
+                if (savedMission.missionID == missionID)
                 {
                     missionStoredAlready = true;
                     break;
@@ -147,12 +147,12 @@ public class Mission_LocationBuild : Mission{
             myData.expiredAt = FSUtility.ConvertToUTCTime(DateTime.Now);
             myData.progress = new object[0];
             
-            List<object> p = new List<object>();
-            for (int _d = 0; _d < lots.Length; _d++)
+            List<object> progressList = new List<object>();
+            for (int i = 0; i < lots.Length; i++)
             {
-                p.Add(0);
+                progressList.Add(0);
             }
-            myData.progress = p.ToArray();
+            myData.progress = progressList.ToArray();
 
             FSSave.AddMission(myData);
             SetData(myData); // the timers as for a saved record
@@ -197,23 +197,23 @@ public class Mission_LocationBuild : Mission{
 
         if (checkOnUnlock)
         {
-            int _c = 0;
+            int filledLots = 0;
             for(int i = 0; i < lots.Length; i++)
             {
-                FSBuilding _fsb = FSSave.GetBuilding(lots[i]);
-                if (_fsb != null)
+                FSBuilding savedBuilding = FSSave.GetBuilding(lots[i]);
+                if (savedBuilding != null)
                 {
                     // A lot counts if it holds a building of the required type, or any building
                     // when type is NONE.
-                    if (Manager_Game.builder.GetBuildingByHash(_fsb.buildingID).buildingType == type || type == Building.BuildingType.NONE)
+                    if (Manager_Game.builder.GetBuildingByHash(savedBuilding.buildingID).buildingType == type || type == Building.BuildingType.NONE)
                     {
                         myData.progress[i] = 1;
-                        _c++;
+                        filledLots++;
                     }
                 }
             }
 
-            if (_c >= threshold)
+            if (filledLots >= threshold)
             {
                 MissionComplete();
             }
