@@ -53,9 +53,9 @@ public class Mission_CourtBuild : Mission
         if (m != null)
         {
             bool missionStoredAlready = false;
-            foreach (FSMission _resaveMission in FSSave.Data.missions)
+            foreach (FSMission savedMission in FSSave.Data.missions)
             {
-                if (_resaveMission.missionID == missionID)
+                if (savedMission.missionID == missionID)
                 {
                     missionStoredAlready = true;
                     break;
@@ -97,12 +97,12 @@ public class Mission_CourtBuild : Mission
             myData.expiredAt = FSUtility.ConvertToUTCTime(DateTime.Now);
             myData.progress = new object[0];
 
-            List<object> p = new List<object>();
-            for (int _d = 0; _d < threshold.Length; _d++)
+            List<object> progressList = new List<object>();
+            for (int i = 0; i < threshold.Length; i++)
             {
-                p.Add(0);
+                progressList.Add(0);
             }
-            myData.progress = p.ToArray();
+            myData.progress = progressList.ToArray();
 
             FSSave.AddMission(myData);
             SetData(myData); // the timers as for a saved record
@@ -141,9 +141,9 @@ public class Mission_CourtBuild : Mission
             FSSave.Save();
 			
 			// Every category must reach its threshold before the mission completes.
-			for(int _i = 0; _i < threshold.Length; _i++)
+			for(int i = 0; i < threshold.Length; i++)
 			{
-				if((int)myData.progress[_i] < threshold[_i])
+				if((int)myData.progress[i] < threshold[i])
 					return;
 			}
 			
@@ -219,12 +219,12 @@ public class Mission_CourtBuild : Mission
 		
 		for(int i = 0; i < myData.progress.Length; i++)
 		{
-			int a = (int)myData.progress[i];
-			if(a > threshold[i])
+			int slotProgress = (int)myData.progress[i];
+			if(slotProgress > threshold[i])
 			{
-				a = threshold[i];
+				slotProgress = threshold[i];
 			}
-			currentVal += a;
+			currentVal += slotProgress;
 		}
 		
 		return(currentVal.ToString()+" OF "+maxVal.ToString()+" PARTS BOUGHT");
