@@ -58,9 +58,9 @@ public class Mission_Demolish : Mission{
         if (m != null)
         {
             bool missionStoredAlready = false;
-            foreach (FSMission _resaveMission in FSSave.Data.missions)
+            foreach (FSMission savedMission in FSSave.Data.missions)
             {
-                if (_resaveMission.missionID == missionID)
+                if (savedMission.missionID == missionID)
                 {
                     missionStoredAlready = true;
                     break;
@@ -102,12 +102,12 @@ public class Mission_Demolish : Mission{
             myData.expiredAt = FSUtility.ConvertToUTCTime(DateTime.Now);
             myData.progress = new object[0];
 
-            List<object> p = new List<object>();
-            for (int _d = 0; _d < threshold.Length; _d++)
+            List<object> progressList = new List<object>();
+            for (int i = 0; i < threshold.Length; i++)
             {
-                p.Add(0);
+                progressList.Add(0);
             }
-            myData.progress = p.ToArray();
+            myData.progress = progressList.ToArray();
 
             FSSave.AddMission(myData);
             SetData(myData); // the timers as for a saved record
@@ -199,14 +199,14 @@ public class Mission_Demolish : Mission{
 		
 		for(int i = 0; i < myData.progress.Length; i++)
 		{
-			int a = (int)myData.progress[i];
+			int slotProgress = (int)myData.progress[i];
 			// Capped per type, so extra demolitions of one type do not add to the total shown; a
 			// location flag is 0 or 1 already.
-			if(!locationBased && a > threshold[i])
+			if(!locationBased && slotProgress > threshold[i])
 			{
-				a = threshold[i];
+				slotProgress = threshold[i];
 			}
-			currentVal += a;
+			currentVal += slotProgress;
 		}
 		
 		return(currentVal.ToString()+" OF "+maxVal.ToString()+" BUILDINGS DESTROYED");
