@@ -58,9 +58,9 @@ public class Mission_Harvest : Mission{
         if (m != null)
         {
             bool missionStoredAlready = false;
-            foreach (FSMission _resaveMission in FSSave.Data.missions)
+            foreach (FSMission savedMission in FSSave.Data.missions)
             {
-                if (_resaveMission.missionID == missionID)
+                if (savedMission.missionID == missionID)
                 {
                     missionStoredAlready = true;
                     break;
