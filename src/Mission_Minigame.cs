@@ -63,9 +63,9 @@ public class Mission_Minigame : Mission{
         if (m != null)
         {
             bool missionStoredAlready = false;
-            foreach (FSMission _resaveMission in FSSave.Data.missions)
+            foreach (FSMission savedMission in FSSave.Data.missions)
             {
-                if (_resaveMission.missionID == missionID)
+                if (savedMission.missionID == missionID)
                 {
                     missionStoredAlready = true;
                     break;
@@ -168,12 +168,12 @@ public class Mission_Minigame_Play : Mission{
 					if(minigameTypes[i].ToString().Equals(dat[2].ToString()))
 					{
 						myData.progress[i] = (int)myData.progress[i]+1;
-						bool _complete = true;
+						bool allThresholdsMet = true;
 						for(int z = 0; z < minigameTypes.Length; z++)
 						{
 							if(minigamePlayThresholds[z] > (int)myData.progress[z])
 							{
-								_complete = false;
+								allThresholdsMet = false;
 							}else
 							{
 								// Slots that have met their threshold are clamped to it, so extra
@@ -182,7 +182,7 @@ public class Mission_Minigame_Play : Mission{
 								myData.progress[z] = minigamePlayThresholds[z];
 							}
 						}
-						if(_complete)
+						if(allThresholdsMet)
 						{
 							MissionComplete();
 							return;
@@ -203,9 +203,9 @@ public class Mission_Minigame_Play : Mission{
         if (m != null)
         {
             bool missionStoredAlready = false;
-            foreach (FSMission _resaveMission in FSSave.Data.missions)
+            foreach (FSMission savedMission in FSSave.Data.missions)
             {
-                if (_resaveMission.missionID == missionID)
+                if (savedMission.missionID == missionID)
                 {
                     missionStoredAlready = true;
                     break;
@@ -247,12 +247,12 @@ public class Mission_Minigame_Play : Mission{
             myData.expiredAt = FSUtility.ConvertToUTCTime(DateTime.Now);
             myData.progress = new object[0];
             
-            List<object> p = new List<object>();
-            for (int _d = 0; _d < minigamePlayThresholds.Length; _d++)
+            List<object> progressList = new List<object>();
+            for (int i = 0; i < minigamePlayThresholds.Length; i++)
             {
-                p.Add(0);
+                progressList.Add(0);
             }
-            myData.progress = p.ToArray();
+            myData.progress = progressList.ToArray();
 
             FSSave.AddMission(myData);
             SetData(myData); // the timers as for a saved record
@@ -273,14 +273,14 @@ public class Mission_Minigame_Play : Mission{
 		
 		// Sums the counts without a per-slot cap, so it depends on the clamp applied when events
 		// arrive.
-		foreach(int i in minigamePlayThresholds)
+		foreach(int playThreshold in minigamePlayThresholds)
 		{
-			MaxVAL += i;
+			MaxVAL += playThreshold;
 		}
 		
-		foreach(object i in myData.progress)
+		foreach(object plays in myData.progress)
 		{
-			CurrentVAL += (int)i;
+			CurrentVAL += (int)plays;
 		}
 		
 		return(Mathf.Clamp01(CurrentVAL/MaxVAL));
@@ -306,13 +306,13 @@ public class Mission_Minigame_Play : Mission{
 		
 		for(int i = 0; i < myData.progress.Length; i++)
 		{
-			int a = (int)myData.progress[i];
+			int slotProgress = (int)myData.progress[i];
 			// Capped per type, so surplus plays of one type do not fill another.
-			if(a > minigamePlayThresholds[i])
+			if(slotProgress > minigamePlayThresholds[i])
 			{
-				a = minigamePlayThresholds[i];
+				slotProgress = minigamePlayThresholds[i];
 			}
-			currentVal += a;
+			currentVal += slotProgress;
 		}
 		
 		return(currentVal.ToString()+" OF "+maxVal.ToString()+" MINIGAME TYPES PLAYED");
