@@ -39,8 +39,8 @@ public class Mission_Transfer : Mission {
 		if(m != null) {
 			bool alreadyinSave = false;
 			
-			foreach(FSMission dude in FSSave.Data.missions){
-				if(dude.missionID == missionID) {
+			foreach(FSMission savedMission in FSSave.Data.missions){
+				if(savedMission.missionID == missionID) {
 					alreadyinSave = true;
 					break;
 				}
