@@ -28,8 +28,8 @@ public class Mission_Upgrade : Mission {
 		if(m != null) {
 			bool alreadyinSave = false;
 			
-			foreach(FSMission dude in FSSave.Data.missions){
-				if(dude.missionID == missionID) {
+			foreach(FSMission savedMission in FSSave.Data.missions){
+				if(savedMission.missionID == missionID) {
 					alreadyinSave = true;
 					break;
 				}
