@@ -91,12 +91,12 @@ public class Mission_Repair : Mission {
 		if(anyHouse){
 			int inDisrepair = 0;
 			Building goodHouse = null;
-			foreach(Building dude in buildings){
-				if(dude.isHouse && dude.buildingState.Equals(Building.BuildingState.DISREPAIR)){
+			foreach(Building building in buildings){
+				if(building.isHouse && building.buildingState.Equals(Building.BuildingState.DISREPAIR)){
 					inDisrepair ++;
 				}
-				else if(dude.isHouse && dude.buildingState != Building.BuildingState.CONSTRUCTION){
-					goodHouse = dude;
+				else if(building.isHouse && building.buildingState != Building.BuildingState.CONSTRUCTION){
+					goodHouse = building;
 				}
 			}
 			
@@ -113,13 +113,13 @@ public class Mission_Repair : Mission {
 			FSSave.Save();
 		}
 		else if(locationBased){
-			foreach(Building dude in buildings){
+			foreach(Building building in buildings){
 				// A repaired building on any listed placement is marked as its repair would be;
 				// the mission completes once every listed placement is.
-				if(System.Array.IndexOf(threshold, dude.GetData().placementID) >= 0){
+				if(System.Array.IndexOf(threshold, building.GetData().placementID) >= 0){
 					myData.progress[0] = 1;
-					if(dude.buildingState != Building.BuildingState.DISREPAIR){
-						OnMissionEvent(MissionType.CITY_REPAIR, dude);
+					if(building.buildingState != Building.BuildingState.DISREPAIR){
+						OnMissionEvent(MissionType.CITY_REPAIR, building);
 					}
 				}
 			}
@@ -127,21 +127,21 @@ public class Mission_Repair : Mission {
 		else {
 			for (int i = 0; i < types.Length; i++) {
 				int inDisrepair = 0;
-				Building goodHouse = null;
-				foreach(Building dude in buildings){
-					if(dude.buildingType == types [i] 
-						&& dude.buildingState.Equals(Building.BuildingState.DISREPAIR)){
+				Building repairedBuilding = null;
+				foreach(Building building in buildings){
+					if(building.buildingType == types [i] 
+						&& building.buildingState.Equals(Building.BuildingState.DISREPAIR)){
 						inDisrepair ++;
 					}
-					else if(dude.buildingType == types [i] && dude.buildingState != Building.BuildingState.CONSTRUCTION){
-						goodHouse = dude;
+					else if(building.buildingType == types [i] && building.buildingState != Building.BuildingState.CONSTRUCTION){
+						repairedBuilding = building;
 					}
 				}
 				
 				int completeTimes = threshold[i] - inDisrepair;
-				if(completeTimes > 0 && goodHouse != null){
+				if(completeTimes > 0 && repairedBuilding != null){
 					for(int j = 0; j < completeTimes ; j++)
-						OnMissionEvent(MissionType.CITY_REPAIR, goodHouse);
+						OnMissionEvent(MissionType.CITY_REPAIR, repairedBuilding);
 				}
 				
 				myData.progress[0] = 1;
@@ -158,8 +158,8 @@ public class Mission_Repair : Mission {
 		if(m != null) {
 			bool alreadyinSave = false;
 			
-			foreach(FSMission dude in FSSave.Data.missions){
-				if(dude.missionID == missionID) {
+			foreach(FSMission savedMission in FSSave.Data.missions){
+				if(savedMission.missionID == missionID) {
 					alreadyinSave = true;
 					break;
 				}
