@@ -227,7 +227,6 @@ public class Mission_Repair : Mission {
 				MissionComplete();
 			}
 			else {
-				Building.BuildingType buildType = building.buildingType;
 				// A building still in disrepair never counts, nor one only starting construction
 				// (its CITY_BUILD comes again when it is finished).
 				if(building.buildingState == Building.BuildingState.DISREPAIR || building.buildingState == Building.BuildingState.CONSTRUCTION) return;
