@@ -74,18 +74,18 @@ public class Mission_Composite : Mission{
 		Gizmos.color = Color.green;
 		if(unlock_Mission != null && unlock_Mission.Length > 0){
 			
-			foreach(Mission _m in unlock_Mission)
+			foreach(Mission mission in unlock_Mission)
 			{
-				Gizmos.DrawLine(transform.position, _m.transform.position);
+				Gizmos.DrawLine(transform.position, mission.transform.position);
 			}
 		}
 		
 		Gizmos.color = Color.yellow;
 		if(makeVisible_Mission != null && makeVisible_Mission.Length > 0){
 			
-			foreach(Mission _m in makeVisible_Mission)
+			foreach(Mission mission in makeVisible_Mission)
 			{
-				Gizmos.DrawLine(transform.position, _m.transform.position);
+				Gizmos.DrawLine(transform.position, mission.transform.position);
 			}
 		}
 		
@@ -112,8 +112,8 @@ public class Mission_Composite : Mission{
 		if(endBehavior != null) Gizmos.DrawLine(transform.position, endBehavior.transform.position);
 		
 		Gizmos.color = Color.cyan;
-		foreach(Mission _m in subMissions){
-			Gizmos.DrawLine(transform.position, _m.transform.position);
+		foreach(Mission mission in subMissions){
+			Gizmos.DrawLine(transform.position, mission.transform.position);
 		}
 	}
 	
@@ -129,16 +129,16 @@ public class Mission_Composite : Mission{
 		{
 			subMissions = (Mission[])FindObjectsOfType(typeof(Mission));
 			
-			List<Mission> _subMissions = new List<Mission>();
+			List<Mission> otherMissions = new List<Mission>();
 			foreach(Mission m in subMissions)
 			{
 				if(m != this)
 				{
-					_subMissions.Add(m);
+					otherMissions.Add(m);
 				}
 			}
 			
-			subMissions = _subMissions.ToArray();
+			subMissions = otherMissions.ToArray();
 		}
 	}
 
@@ -174,10 +174,10 @@ public class Mission_Composite : Mission{
 		}
         
 		// All sub-missions must be completed; the first incomplete one ends the check.
-		foreach(Mission _sub in subMissions)
+		foreach(Mission subMission in subMissions)
 		{
-            Debug.Log("MissionComposite: mission " + _sub.missionID + " complete - " + _sub.isComplete);
-            if (!_sub.MyData.completed)
+            Debug.Log("MissionComposite: mission " + subMission.missionID + " complete - " + subMission.isComplete);
+            if (!subMission.MyData.completed)
             {
                 return;
             }
