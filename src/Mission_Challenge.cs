@@ -25,7 +25,7 @@ public class Mission_Challenge : Mission {
 				return;
 			}
 			// The event data is matched by name against the minigame type enum name.
-			string mGameType = data.ToString ();
+			string gameTypeName = data.ToString ();
 			if(anyMinigame)
 			{
 				myData.progress[0] = (int)myData.progress[0] + 1;
@@ -33,7 +33,7 @@ public class Mission_Challenge : Mission {
 			else
 			{
 				
-				if(minigameType.ToString().Equals(mGameType))
+				if(minigameType.ToString().Equals(gameTypeName))
 				{
 					myData.progress[0] = (int)myData.progress[0] + 1;
 				}
