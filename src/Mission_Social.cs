@@ -23,7 +23,7 @@ public class Mission_Social : Mission {
 			if(myData.completed) return;
 			
 			// The data must be a SocialAction. It is cast even when anyAction ignores it.
-			SocialAction tempType = (SocialAction)data;
+			SocialAction action = (SocialAction)data;
 			
 			// With anyAction set, every social event counts, whatever its type.
 			if(anyAction){
@@ -32,7 +32,7 @@ public class Mission_Social : Mission {
 					MissionComplete();
 				}
 			}
-			else if(tempType == type){
+			else if(action == type){
 				myData.progress[0] = (int)myData.progress[0] + 1;
 				if( (int)myData.progress[0] >= threshold){
 					//complete mission
