@@ -184,8 +184,8 @@ public abstract class Mission : Recieves_Callback {
 		}
 		Gizmos.color = Color.yellow;
 		if (makeVisible_Mission != null && makeVisible_Mission.Length > 0) {
-			foreach (Mission unlock in makeVisible_Mission) {
-				Gizmos.DrawLine(transform.position, unlock.transform.position);
+			foreach (Mission mission in makeVisible_Mission) {
+				Gizmos.DrawLine(transform.position, mission.transform.position);
 			}
 		}
 
