@@ -48,8 +48,8 @@ public class Mission_Purchase : Mission {
 		if(m != null) {
 			bool alreadyinSave = false;
 			
-			foreach(FSMission dude in FSSave.Data.missions){
-				if(dude.missionID == missionID) {
+			foreach(FSMission savedMission in FSSave.Data.missions){
+				if(savedMission.missionID == missionID) {
 					alreadyinSave = true;
 					break;
 				}
@@ -80,7 +80,7 @@ public class Mission_Purchase : Mission {
 			myData.startedAt = FSUtility.ConvertToUTCTime(System.DateTime.Now);
 			myData.expiredAt = FSUtility.ConvertToUTCTime(System.DateTime.Now);
 			myData.progress = new object[1];
-			myData.progress[0] = (int)0;
+			myData.progress[0] = 0;
 			
 			FSSave.AddMission(myData);
 			SetData(myData); // the timers as for a saved record
