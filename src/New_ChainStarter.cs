@@ -59,9 +59,9 @@ public class New_ChainStarter : Mission {
 		
 		//Using DrawLine to graphically link missions - and visualize mission order
 		if(unlock_Mission != null && unlock_Mission.Length > 0){
-			foreach (Mission dude in unlock_Mission) {
+			foreach (Mission unlock in unlock_Mission) {
 				
-				Gizmos.DrawLine(transform.position,dude.transform.position);
+				Gizmos.DrawLine(transform.position,unlock.transform.position);
 				
 			}
 		}
@@ -69,9 +69,9 @@ public class New_ChainStarter : Mission {
 		Gizmos.color = Color.yellow;
 		
 		if(makeVisible_Mission != null && makeVisible_Mission.Length > 0){
-			foreach (Mission dude in makeVisible_Mission) {
+			foreach (Mission mission in makeVisible_Mission) {
 				
-				Gizmos.DrawLine(transform.position,dude.transform.position);
+				Gizmos.DrawLine(transform.position,mission.transform.position);
 				
 			}
 		}
