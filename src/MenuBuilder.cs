@@ -56,31 +56,31 @@ public class MenuBuilder : MenuBase
 		if (camMoveMod == 0 || !partMenu.active)
 			return;
 		
-		Vector3 temp = tCam.transform.localPosition;
+		Vector3 camPos = tCam.transform.localPosition;
 		// camMoveMod sets the direction: at 200 units/s and 30 fps the camera moves about 6.7
 		// units per frame.
-		temp.x += camScrollSpeed * camMoveMod * Time.deltaTime;
+		camPos.x += camScrollSpeed * camMoveMod * Time.deltaTime;
 		// Clamp to the start position; hitting either end also stops the held scroll so it does
 		// not push past the edge on later frames.
-		if(temp.x < tCamPos.x)
+		if(camPos.x < tCamPos.x)
 		{
-			temp.x = tCamPos.x;
+			camPos.x = tCamPos.x;
 			leftArrow.SetActiveRecursively(false);
 			camMoveMod = 0;
 		}
 		else if(grid.GridInstances == null || grid.GridInstances.Length > minDisplayed)
 			leftArrow.SetActiveRecursively(true);
 		
-		if(temp.x > tCamPos.x + camBounds)
+		if(camPos.x > tCamPos.x + camBounds)
 		{
-			temp.x = tCamPos.x + camBounds;
+			camPos.x = tCamPos.x + camBounds;
 			rightArrow.SetActiveRecursively(false);
 			camMoveMod = 0;
 		}
 		else if(grid.GridInstances == null || grid.GridInstances.Length > minDisplayed)
 			rightArrow.SetActiveRecursively(true);
 		
-		tCam.transform.localPosition = temp;
+		tCam.transform.localPosition = camPos;
 		
 	}
     
@@ -377,32 +377,32 @@ public class MenuBuilder : MenuBase
 	
 	private void ClickedRightArrow()
 	{
-		Vector3 temp = tCam.transform.localPosition;
-		temp.x += grid.nextRowOffset.x;
+		Vector3 camPos = tCam.transform.localPosition;
+		camPos.x += grid.nextRowOffset.x;
 		// Within 10 units of the end, snap to the end and hide the arrow so no sliver of scroll is
 		// left.
-		if(temp.x > tCamPos.x + camBounds - 10)
+		if(camPos.x > tCamPos.x + camBounds - 10)
 		{
-			temp.x = tCamPos.x + camBounds;
+			camPos.x = tCamPos.x + camBounds;
 			rightArrow.SetActiveRecursively(false);
 			camMoveMod = 0;
 		}
 		leftArrow.SetActiveRecursively(true);
-		tCam.transform.localPosition = temp;
+		tCam.transform.localPosition = camPos;
 	}
 	
 	private void ClickedLeftArrow()
 	{
-		Vector3 temp = tCam.transform.localPosition;
-		temp.x -= grid.nextRowOffset.x;
-		if(temp.x < tCamPos.x + 10)
+		Vector3 camPos = tCam.transform.localPosition;
+		camPos.x -= grid.nextRowOffset.x;
+		if(camPos.x < tCamPos.x + 10)
 		{
-			temp.x = tCamPos.x;
+			camPos.x = tCamPos.x;
 			leftArrow.SetActiveRecursively(false);
 			camMoveMod = 0;
 		}
 		rightArrow.SetActiveRecursively(true);
-		tCam.transform.localPosition = temp;
+		tCam.transform.localPosition = camPos;
 	}
 	
 	public override void OnCallback(int playerChoice)

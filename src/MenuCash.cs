@@ -138,30 +138,30 @@ public class MenuCash : MenuBase
 	
 	private void ClickedRightArrow()
 	{
-		Vector3 temp = tCam.transform.localPosition;
-		temp.x += grid.normalOffset.x;
-		if(temp.x > tCamPos.x + camBounds - 10)
+		Vector3 camPos = tCam.transform.localPosition;
+		camPos.x += grid.normalOffset.x;
+		if(camPos.x > tCamPos.x + camBounds - 10)
 		{
-			temp.x = tCamPos.x + camBounds;
+			camPos.x = tCamPos.x + camBounds;
 			rightArrow.SetActiveRecursively(false);
 		}
 		leftArrow.SetActiveRecursively(true);
-		tCam.transform.localPosition = temp;
+		tCam.transform.localPosition = camPos;
 	}
 	
 	private void ClickedLeftArrow()
 	{
-		Vector3 temp = tCam.transform.localPosition;
-		temp.x -= grid.normalOffset.x;
-		if(temp.x < tCamPos.x + 10)
+		Vector3 camPos = tCam.transform.localPosition;
+		camPos.x -= grid.normalOffset.x;
+		if(camPos.x < tCamPos.x + 10)
 		{
-			temp.x = tCamPos.x;
+			camPos.x = tCamPos.x;
 			
 			if(grid.GridInstances.Length > minDisplayed)
 				leftArrow.SetActiveRecursively(false);
 		}
 		rightArrow.SetActiveRecursively(true);
-		tCam.transform.localPosition = temp;
+		tCam.transform.localPosition = camPos;
 	}
 	
 	private void SortPanels()
