@@ -291,7 +291,7 @@ public class MenuBuilder : MenuBase
 		{
 			// With rows, width is the column count times the column step: 7 items in rows of 3
 			// give ceil(7/3) = 3 columns.
-			tableWidth = Mathf.CeilToInt ( (float)grid.GridInstances.Length/(float)grid.tableWidth) * grid.nextRowOffset.x;
+			tableWidth = Mathf.CeilToInt ( (float)grid.GridInstances.Length/grid.tableWidth) * grid.nextRowOffset.x;
 		}
 		else
 		{

@@ -85,7 +85,7 @@ public class MenuChallenge_SelectPanel : MonoBehaviour
 		targetTexture.material = new Material(targetTexture.material);
 		targetTexture.material.mainTexture = wwwImage.texture;
 		
-        float aspect = (float)targetTexture.material.mainTexture.width / (float)targetTexture.material.mainTexture.height;
+        float aspect = (float)targetTexture.material.mainTexture.width / targetTexture.material.mainTexture.height;
 		
 		// Keeps the original height and scales the width by the image aspect: 64 high with a 2:1
 		// image gives 128 wide.
