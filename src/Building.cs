@@ -256,7 +256,7 @@ public class Building : MonoBehaviour
 		
         if (b.buildingState == (int)BuildingState.CONSTRUCTION)
         {
-            constructionInstance = Instantiate(builder.constructionPrefab, this.transform.position, this.transform.rotation) as GameObject;
+            constructionInstance = Instantiate(builder.constructionPrefab, this.transform.position, this.transform.rotation);
             constructionInstance.transform.Rotate(Vector3.right, 90f);
 
             StartBuild();

@@ -454,7 +454,7 @@ public class CourtAI : MonoBehaviour
 		// A ball with its collider still disabled is still held, so no new one is spawned.
 		if(spawnBall && !spawnBall.GetComponent<Collider>().enabled)
 			return;
-		spawnBall = Instantiate(ball, ballBRP.transform.position, Quaternion.identity) as GameObject;
+		spawnBall = Instantiate(ball, ballBRP.transform.position, Quaternion.identity);
 		if(editor != null && editor.GetSelectedBall() != null)
 		{
 			spawnBall.GetComponent<Renderer>().material = editor.GetSelectedBall().GetComponent<Renderer>().material;

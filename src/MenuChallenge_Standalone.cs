@@ -187,7 +187,7 @@ public class MenuChallenge_Standalone : MonoBehaviour {
         } else if(FSSave.Data.account != null && FSSave.Data.account.friends != null) {
             for(int i=0; i < FSSave.Data.account.friends.Length; i++)
             {
-                FriendButton friendButton = ((GameObject)GameObject.Instantiate(sendChallengePanel_Prefab)).GetComponent<FriendButton>();
+                FriendButton friendButton = GameObject.Instantiate(sendChallengePanel_Prefab).GetComponent<FriendButton>();
                 friendButton.transform.parent = sendChallengeGrid.gameObject.transform;
                 friendButton.transform.localPosition = Vector3.zero;
                 friendButton.transform.localScale = new Vector3(1,1,1);
@@ -216,7 +216,7 @@ public class MenuChallenge_Standalone : MonoBehaviour {
                 Debug.Log("Challenger for challenge " + challenge.ID + " was not found. Not creatingpanel for the challenge.");
                 continue;
             }
-            ChallengePanel_Standalone panel = ((GameObject)GameObject.Instantiate(activeChallengePanel_Prefab)).GetComponent<ChallengePanel_Standalone>();
+            ChallengePanel_Standalone panel = GameObject.Instantiate(activeChallengePanel_Prefab).GetComponent<ChallengePanel_Standalone>();
             panel.transform.parent = activeChallengeGrid.gameObject.transform;
             panel.transform.localPosition = Vector3.zero;
             panel.transform.localScale = new Vector3(1,1,1);

@@ -172,7 +172,7 @@ public class MenuMissions : UI_Element {
 		//position offset
 		
 		
-		GameObject misObj = (GameObject)Instantiate(missionPrefab,Vector3.zero,Quaternion.identity);
+		GameObject misObj = Instantiate(missionPrefab,Vector3.zero,Quaternion.identity);
 		misObj.transform.parent = mTab.transform;
 		misObj.transform.localScale = Vector3.one;
 		misObj.transform.localPosition = itemPos;

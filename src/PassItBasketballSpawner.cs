@@ -34,7 +34,7 @@ public class PassItBasketballSpawner : MonoBehaviour {
 	// Use this for initialization
 	void Start ()
     {
-        currentBall = Instantiate(basketBall, this.transform.position, this.transform.rotation) as GameObject;
+        currentBall = Instantiate(basketBall, this.transform.position, this.transform.rotation);
 
 	}
 
@@ -83,7 +83,7 @@ public class PassItBasketballSpawner : MonoBehaviour {
                             // Ownership passes to the physics: the thrown ball is left alone, and
                             // a new ball spawns below, ready to slide up.
                             currentBall = null;
-                            currentBall = Instantiate(basketBall, this.transform.position + respawnOffset, this.transform.rotation) as GameObject;
+                            currentBall = Instantiate(basketBall, this.transform.position + respawnOffset, this.transform.rotation);
                             guiMan.stat_shots++;
                             lerpTime = 0;
                             canShoot = false;

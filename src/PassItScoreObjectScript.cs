@@ -25,7 +25,7 @@ public class PassItScoreObjectScript : MonoBehaviour {
         Vector3 pos = this.transform.position;
         // The effect is spawned 10 units along x from the target.
         pos.x += 10;
-        GameObject part = Instantiate(successParticles, pos, this.transform.rotation) as GameObject;
+        GameObject part = Instantiate(successParticles, pos, this.transform.rotation);
         part.transform.parent = this.transform;
         this.GetComponent<AudioSource>().Play();
         Debug.Log("PassItScoreObjectScript: " + scoreValue);

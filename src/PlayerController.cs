@@ -701,7 +701,7 @@ public class PlayerController : MonoBehaviour {
     private void RespawnBall()
     {
         //Instantiate and follow the spawnBall
-        spawnBall = Instantiate(ball, ballBRP.position, Quaternion.identity) as GameObject;
+        spawnBall = Instantiate(ball, ballBRP.position, Quaternion.identity);
         // The carried ball has no collision until ShootBall turns its collider back on.
         spawnBall.GetComponent<Collider>().enabled = false;
         spawnBall.AddComponent<ballBounceTrigger>();

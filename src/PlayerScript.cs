@@ -242,9 +242,9 @@ public class PlayerScript : MonoBehaviour {
 		Transform spawn;
 		
 		if(!gManager.moneyBall) {
-			spawn = ((GameObject)Instantiate (shotball)).transform;
+			spawn = Instantiate (shotball).transform;
 		} else {
-			spawn = ((GameObject)Instantiate (moneyBall)).transform;
+			spawn = Instantiate (moneyBall).transform;
 		}
 		Rigidbody physics = spawn.GetComponent<Rigidbody>();
 		ThreePointBallScript ballScript = spawn.gameObject.GetComponent<ThreePointBallScript>();

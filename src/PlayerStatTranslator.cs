@@ -31,7 +31,7 @@ public class PlayerStatTranslator : MonoBehaviour
         data = null;
         if (sceneData == null)
         {
-            sceneDataInstance = GameObject.Instantiate(sceneDataPrefab) as GameObject;
+            sceneDataInstance = GameObject.Instantiate(sceneDataPrefab);
             loadStats = false;
         }
         else

@@ -393,7 +393,7 @@ public class RunnerController : MonoBehaviour
 		ballMesh.GetComponent<Renderer>().enabled = false;
 		// Hides the real ball and drops a dummy in its place; Reset destroys the dummy and shows
 		// the ball again.
-		ballDummy = (GameObject)Instantiate(ballDummyPrefab, ballMesh.transform.position, ballMesh.transform.localRotation);
+		ballDummy = Instantiate(ballDummyPrefab, ballMesh.transform.position, ballMesh.transform.localRotation);
 		// Turning off this component stops Update, which freezes running, movement and input until
 		// Reset.
 		enabled = false;

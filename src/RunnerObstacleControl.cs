@@ -59,7 +59,7 @@ public class RunnerObstacleControl : MonoBehaviour
 			if(objects[curOffset] != null)
 			{
 				spawnPos = t.position;
-				GameObject spawned = (GameObject) Instantiate(objects[curOffset], spawnPos, Quaternion.identity);
+				GameObject spawned = Instantiate(objects[curOffset], spawnPos, Quaternion.identity);
 				
 				//place spawns on the ground
 				spawnPos.y += 2;

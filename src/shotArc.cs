@@ -13,7 +13,7 @@ public class shotArc : MonoBehaviour {
 		DestroyPoints();
 		points = new GameObject[pointCount];
 		for (int i = 0; i < pointCount; i++) {
-			points[i] = (GameObject)Instantiate(pointPrefab, transform.position, Quaternion.identity);
+			points[i] = Instantiate(pointPrefab, transform.position, Quaternion.identity);
 		}
 	}
 
