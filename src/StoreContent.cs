@@ -60,7 +60,8 @@ public class StoreContent : MonoBehaviour
 
     public static bool IsItemOwned(string id)
     {
-        return StoreContent.GetItemOwnedCount(id) > 0;
+        int count = StoreContent.GetItemOwnedCount(id);
+        return count > 0;
     }
 
     public static bool IsItemOwned(SaleItem item)
@@ -78,14 +79,15 @@ public class StoreContent : MonoBehaviour
         Dictionary<string, System.Object> dict = null;
         if (false == string.IsNullOrEmpty(owned))
         {
-            var decoded = MiniJSON.jsonDecode(owned);
-            if (null != decoded && decoded.GetType() == typeof(Dictionary<string, object>))
-                dict = decoded as Dictionary<string, System.Object>;
+            var test = MiniJSON.jsonDecode(owned);
+            if (null != test && test.GetType() == typeof(Dictionary<string, object>))
+                dict = test as Dictionary<string, System.Object>;
         }
         else
             dict = new Dictionary<string, System.Object>();
 
-        return dict.getInt(id, false);
+        int count = dict.getInt(id, false);
+        return count;
     }
 
     public static bool IsItemLocked(SaleItem item)
@@ -134,9 +136,9 @@ public class StoreContent : MonoBehaviour
         Dictionary<string, System.Object> dict = null;
         if (false == string.IsNullOrEmpty(owned))
         {
-            var decoded = MiniJSON.jsonDecode(owned);
-            if (null != decoded && decoded.GetType() == typeof(Dictionary<string, object>))
-                dict = decoded as Dictionary<string, System.Object>;
+            var test = MiniJSON.jsonDecode(owned);
+            if (null != test && test.GetType() == typeof(Dictionary<string, object>))
+                dict = test as Dictionary<string, System.Object>;
         }
         else
             dict = new Dictionary<string, System.Object>();
