@@ -297,13 +297,14 @@ public abstract class Mission : Recieves_Callback {
 		
 		// A mission without a saved record, or a locked or expired one, gets a fresh record as a
 		// load makes it, so its time limit runs from now and myData is never null.
-		if(FSSave.GetMission(missionID)== null || !FSSave.GetMission(missionID).active && !FSSave.GetMission(missionID).completed)
+		FSMission saved = FSSave.GetMission(missionID);
+		if(saved == null || !saved.active && !saved.completed)
 		{
 			SetData(null);
 		}	
 		else
 		{
-			FSSave.GetMission(missionID).active = true;
+			saved.active = true;
 		}
 		myData = FSSave.GetMission(missionID);
 	}
